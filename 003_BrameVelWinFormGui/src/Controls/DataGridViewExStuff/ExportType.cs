@@ -1,0 +1,10 @@
+namespace BrameVel.WinFormGui.Controls.DataGridViewExStuff
+{
+    /// <summary>
+    /// Target format of a grid export.
+    /// </summary>
+    public enum ExportType {
+        Excel = 0,
+        Csv = 1
+    }
+}

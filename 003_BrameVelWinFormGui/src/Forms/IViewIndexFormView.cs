@@ -1,0 +1,14 @@
+using BrameVel.WinFormGui.Controls;
+
+namespace BrameVel.WinFormGui.Forms
+{
+    /// <summary>
+    /// Gives the index form's child views to its controller.
+    /// </summary>
+    public interface IViewIndexFormView
+    {
+        ISessionHeadDescriptorView GetSessionHeadDescriptorView();
+        IViewSwitcher GetViewSwitcherView();
+        ISiteTreeView GetSiteTreeView();
+    }
+}

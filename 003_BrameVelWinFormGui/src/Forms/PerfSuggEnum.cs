@@ -1,0 +1,25 @@
+namespace BrameVel.WinFormGui.Forms
+{
+    /// <summary>
+    /// Keys the performance report tabs through GetTabWrapper; Unknown is the default zero value.
+    /// </summary>
+    public enum PerfSuggEnum
+    {
+        Unknown,
+        PagesBiggerThan,
+        FetchTimeGreaterThan,
+        TTFBGreaterThan,
+        MetaCharset,
+        ViewStateSize,
+        UniqueImgsNr,
+        NestedTables,
+        DomDepth,
+        DomElements,
+        ScriptsMoreThan,
+        BlockingScripts,
+        DuplicateScripts,
+        StylesMoreThan,
+        BlockingStyles,
+        DuplicateStyles
+    }
+}

@@ -1,0 +1,13 @@
+namespace BrameVel.WinFormGui.FrameworkForms.Options
+{
+	/// <summary>
+	/// Trackbar setting shown as both a number and a text description.
+	/// </summary>
+	public interface IInterractiveCrawlViewFormView
+	{
+		int TrackBarMinimum { set; }
+		int TrackBarValue { get; set; }
+		string TextBoxValueText { set; }
+		string TextBoxTextualValueText { set; }
+	}
+}

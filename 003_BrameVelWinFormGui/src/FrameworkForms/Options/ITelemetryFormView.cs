@@ -1,0 +1,10 @@
+namespace BrameVel.WinFormGui.FrameworkForms.Options
+{
+	/// <summary>
+	/// Single opt-in switch for telemetry collection.
+	/// </summary>
+	public interface ITelemetryFormView
+	{
+		bool CheckbCollectTelemetryDataChecked { get; set; }
+	}
+}

@@ -1,0 +1,10 @@
+namespace BrameVel.WinFormGui.GuiInterfaces
+{
+	/// <summary>
+	/// Callback run after the form has closed.
+	/// </summary>
+	public interface IClosableForm
+	{
+		void OnFormClosed();
+	}
+}

@@ -1,0 +1,11 @@
+namespace BrameVel.WinFormGui.GuiInterfaces
+{
+	/// <summary>
+	/// Controller side of form closing.
+	/// </summary>
+	public interface ICloseController
+	{
+		void CloseForm();
+		void OnFormClosed();
+	}
+}

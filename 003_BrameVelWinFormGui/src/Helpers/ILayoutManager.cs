@@ -1,0 +1,11 @@
+namespace BrameVel.WinFormGui.Helpers
+{
+    /// <summary>
+    /// Calls are meant to be paired, suspend first and then resume.
+    /// </summary>
+    public interface ILayoutManager
+    {
+        void SuspendLayout();
+        void ResumeLayout();
+    }
+}

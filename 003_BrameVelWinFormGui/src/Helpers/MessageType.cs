@@ -1,0 +1,13 @@
+namespace BrameVel.WinFormGui.Helpers
+{
+	/// <summary>
+	/// Icon type for message boxes.
+	/// </summary>
+	public enum MessageType
+	{
+		Error,
+		Warning,
+		Hand,
+		Information
+	}
+}

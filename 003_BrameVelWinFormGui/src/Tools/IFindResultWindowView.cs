@@ -1,0 +1,16 @@
+using System.Collections.Generic;
+using BrameVel.BL.SearchStuff;
+using BrameVel.Spider.DB.Entities;
+
+namespace BrameVel.WinFormGui.Tools
+{
+	/// <summary>
+	/// Shows search results and copies text.
+	/// </summary>
+	public interface IFindResultWindowView
+	{
+		void SetResults(ICollection<CrawledPage> resultList, SearchPageCriteria searchCriteria);
+		CrawledPage GetCurrentRowItem();
+		void CopyToClipboard(string text);
+	}
+}

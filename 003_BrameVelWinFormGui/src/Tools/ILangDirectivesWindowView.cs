@@ -1,0 +1,16 @@
+using System.Collections.Generic;
+using BrameVel.BL.Descriptors;
+
+namespace BrameVel.WinFormGui.Tools
+{
+	/// <summary>
+	/// Language directive list for the current page.
+	/// </summary>
+	public interface ILangDirectivesWindowView
+	{
+		bool IsSomethingDisposed();
+		bool IsToolVisible();
+		void BindList(List<HRefLangHolder> resultList);
+		void DisplayPageUrl(string pageUrlTxt);
+	}
+}

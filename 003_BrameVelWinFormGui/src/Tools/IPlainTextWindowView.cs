@@ -1,0 +1,14 @@
+namespace BrameVel.WinFormGui.Tools
+{
+	/// <summary>
+	/// Plain text with letter, word and sentence counts.
+	/// </summary>
+	public interface IPlainTextWindowView
+	{
+		bool IsSomethingDisposed();
+		bool IsToolVisible();
+		void DisplayUICounters(int letters, int words, int sentences);
+		void ClearUICounters();
+		void DisplayPlainText(string resourceUrl, string text);
+	}
+}
