@@ -1,0 +1,239 @@
+// Part of the Eto stand-in platform: the one handler behind every Eto handler interface. It keeps
+// each value the widget sets and gives it back, does nothing for other calls, and acts only where
+// the program needs it (application loop, windows, message boxes, file dialogs, timers, selection).
+using System;
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.Linq;
+using System.Reflection;
+using System.Threading.Tasks;
+using Eto.Forms;
+
+namespace Eto.Headless
+{
+    public class HandlerProxy : DispatchProxy
+    {
+        static readonly MethodInfo createMethod = typeof(DispatchProxy).GetMethod(nameof(DispatchProxy.Create));
+        readonly Dictionary<string, object> values = new Dictionary<string, object>();
+        System.Threading.Timer timer;
+        bool closed;
+
+        public Type Interface { get; private set; }
+
+        public Widget Widget => Get<Widget>("Widget");
+
+        public static object Create(Type handlerInterface)
+        {
+            var handler = createMethod.MakeGenericMethod(handlerInterface, typeof(HandlerProxy)).Invoke(null, null);
+            ((HandlerProxy)handler).Interface = handlerInterface;
+            return handler;
+        }
+
+        public static HandlerProxy Of(Widget widget) => widget?.Handler as HandlerProxy;
+
+        public T Get<T>(string name) => values.TryGetValue(name, out var value) && value is T ? (T)value : default(T);
+
+        public void Set(string name, object value) => values[name] = value;
+
+        protected override object Invoke(MethodInfo method, object[] args)
+        {
+            var name = method.Name;
+            switch (name)
+            {
+                // Application
+                case "Run" when Widget is Application app:
+                    HeadlessLoop.SetUiThread();
+                    Raise(app, "OnInitialized", EventArgs.Empty);
+                    app.MainForm?.Show();
+                    Script.Start();
+                    HeadlessLoop.RunUntil(() => false);
+                    return null;
+                case "Quit" when Widget is Application app:
+                    var quitArgs = new CancelEventArgs();
+                    Raise(app, "OnTerminating", quitArgs);
+                    if (!quitArgs.Cancel)
+                        HeadlessLoop.Quit();
+                    return null;
+                case "Invoke" when Widget is Application:
+                    HeadlessLoop.Invoke((Action)args[0]);
+                    return null;
+                case "AsyncInvoke" when Widget is Application:
+                    HeadlessLoop.Post((Action)args[0]);
+                    return null;
+                case "RunIteration":
+                    HeadlessLoop.RunPending();
+                    return null;
+                case "Open" when Widget is Application:
+                    Console.WriteLine("[open] " + args[0]);
+                    return null;
+                case "get_QuitIsSupported":
+                case "get_IsActive":
+                    return true;
+                case "get_CommonModifier":
+                    return Keys.Control;
+                case "get_AlternateModifier":
+                    return Keys.Alt;
+
+                // Windows
+                case "Show" when Widget is Window window:
+                    Open(window);
+                    return null;
+                case "ShowModal" when Widget is Window window:
+                    Open(window);
+                    HeadlessLoop.RunUntil(() => closed);
+                    return null;
+                case "ShowModalAsync" when Widget is Window window:
+                    var shown = new TaskCompletionSource<bool>();
+                    Open(window);
+                    window.Closed += (s, e) => shown.TrySetResult(true);
+                    return shown.Task;
+                case "Close" when Widget is Window window:
+                    if (closed)
+                        return null;
+                    var closing = new CancelEventArgs();
+                    Raise(window, "OnClosing", closing);
+                    if (closing.Cancel)
+                        return null;
+                    closed = true;
+                    values["Visible"] = false;
+                    Windows.Remove(window);
+                    Raise(window, "OnClosed", EventArgs.Empty);
+                    return null;
+
+                // Message boxes and common dialogs
+                case "ShowDialog" when Interface == typeof(MessageBox.IHandler):
+                    return ShowMessageBox();
+                case "ShowDialog" when Widget is FileDialog || Widget is SelectFolderDialog:
+                    return ShowFileDialog();
+                case "ShowDialog":
+                    return DialogResult.Cancel;
+
+                // Timers
+                case "Start" when Widget is UITimer uiTimer:
+                    timer?.Dispose();
+                    var period = TimeSpan.FromSeconds(Math.Max(uiTimer.Interval, 0.001));
+                    timer = new System.Threading.Timer(_ => HeadlessLoop.Post(() => { if (timer != null) Raise(uiTimer, "OnElapsed", EventArgs.Empty); }), null, period, period);
+                    return null;
+                case "Stop" when Widget is UITimer:
+                    timer?.Dispose();
+                    timer = null;
+                    return null;
+
+                // Grid selection
+                case "SelectRow":
+                    SetSelectedRows(SelectedRows.Concat(new[] { (int)args[0] }));
+                    return null;
+                case "UnselectRow":
+                    SetSelectedRows(SelectedRows.Where(r => r != (int)args[0]));
+                    return null;
+                case "UnselectAll":
+                    SetSelectedRows(new int[0]);
+                    return null;
+                case "get_SelectedRows":
+                    return SelectedRows;
+                case "set_SelectedRows":
+                    SetSelectedRows((IEnumerable<int>)args[0] ?? new int[0]);
+                    return null;
+            }
+
+            if (name.StartsWith("get_", StringComparison.Ordinal) && args.Length == 0)
+            {
+                var property = name.Substring(4);
+                if (values.TryGetValue(property, out var value))
+                    return value;
+                if (method.ReturnType == typeof(bool) && (property == "Enabled" || (property == "Visible" && !(Widget is Window))))
+                    return true;
+                return DefaultOf(method.ReturnType);
+            }
+            if (name.StartsWith("set_", StringComparison.Ordinal) && args.Length == 1)
+            {
+                var property = name.Substring(4);
+                values.TryGetValue(property, out var old);
+                values[property] = args[0];
+                if (!Equals(old, args[0]) && property != "Widget")
+                    RaiseChanged(property);
+                return null;
+            }
+            return DefaultOf(method.ReturnType);
+        }
+
+        /// <summary>The windows open now, oldest first; the last one is the active window.</summary>
+        public static readonly List<Window> Windows = new List<Window>();
+
+        void Open(Window window)
+        {
+            closed = false;
+            values["Visible"] = true;
+            if (!Windows.Contains(window))
+                Windows.Add(window);
+            Raise(window, "OnShown", EventArgs.Empty);
+        }
+
+        DialogResult ShowMessageBox()
+        {
+            var buttons = Get<MessageBoxButtons>("Buttons");
+            Console.WriteLine("[message box] {0}: {1} ({2})", Get<string>("Caption"), Get<string>("Text"), buttons);
+            var answer = Script.TakeAnswer();
+            if (answer != null && Enum.TryParse(answer, true, out DialogResult result))
+                return result;
+            var defaultButton = Get<MessageBoxDefaultButton>("DefaultButton");
+            if (defaultButton != MessageBoxDefaultButton.Default && Enum.TryParse(defaultButton.ToString(), true, out result))
+                return result;
+            return buttons == MessageBoxButtons.YesNo || buttons == MessageBoxButtons.YesNoCancel ? DialogResult.Yes : DialogResult.Ok;
+        }
+
+        DialogResult ShowFileDialog()
+        {
+            Console.WriteLine("[file dialog] {0} {1}", Widget.GetType().Name, Get<string>("Title"));
+            var path = Script.TakeFile();
+            if (path == null)
+                return DialogResult.Cancel;
+            values[Widget is SelectFolderDialog ? "Directory" : "FileName"] = path;
+            return DialogResult.Ok;
+        }
+
+        IEnumerable<int> SelectedRows => Get<IEnumerable<int>>("SelectedRows") ?? new int[0];
+
+        void SetSelectedRows(IEnumerable<int> rows)
+        {
+            values["SelectedRows"] = rows.Distinct().ToList();
+            Raise(Widget, "OnSelectionChanged", EventArgs.Empty);
+            Raise(Widget, "OnSelectedRowsChanged", EventArgs.Empty);
+        }
+
+        void RaiseChanged(string property)
+        {
+            var widget = Widget;
+            if (widget == null)
+                return;
+            Raise(widget, "On" + property + "Changed", EventArgs.Empty);
+            if (property == "SelectedItem" && widget is TreeGridView)
+                Raise(widget, "OnSelectionChanged", EventArgs.Empty);
+        }
+
+        /// <summary>Calls the widget's own protected On... method, so its event handlers run.</summary>
+        public static bool Raise(object widget, string method, object args)
+        {
+            for (var type = widget?.GetType(); type != null; type = type.BaseType)
+            {
+                var m = type.GetMethods(BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.DeclaredOnly)
+                    .FirstOrDefault(x => x.Name == method && x.GetParameters().Length == 1 && x.GetParameters()[0].ParameterType.IsInstanceOfType(args));
+                if (m != null)
+                {
+                    try
+                    {
+                        m.Invoke(widget, new[] { args });
+                    }
+                    catch (TargetInvocationException ex)
+                    {
+                        System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture(ex.InnerException).Throw();
+                    }
+                    return true;
+                }
+            }
+            return false;
+        }
+
+        static object DefaultOf(Type type) => type.IsValueType && type != typeof(void) ? Activator.CreateInstance(type) : null;
+    }
+}

@@ -1,0 +1,81 @@
+// Part of the Eto stand-in platform: the application loop on the UI thread.
+using System;
+using System.Collections.Concurrent;
+using System.Threading;
+
+namespace Eto.Headless
+{
+    public static class HeadlessLoop
+    {
+        static readonly BlockingCollection<Action> queue = new BlockingCollection<Action>();
+        static Thread uiThread;
+        static bool quitting;
+
+        /// <summary>Raised on the UI thread whenever the queue is empty.</summary>
+        public static event Action Idle;
+
+        public static bool IsQuitting => quitting;
+
+        public static void SetUiThread() => uiThread = Thread.CurrentThread;
+
+        public static bool IsUiThread => uiThread == null || Thread.CurrentThread == uiThread;
+
+        public static void Post(Action action) => queue.Add(action);
+
+        public static void Invoke(Action action)
+        {
+            if (IsUiThread)
+            {
+                action();
+                return;
+            }
+            Exception error = null;
+            using (var done = new ManualResetEventSlim())
+            {
+                Post(() =>
+                {
+                    try { action(); }
+                    catch (Exception ex) { error = ex; }
+                    finally { done.Set(); }
+                });
+                done.Wait();
+            }
+            if (error != null)
+                throw new System.Reflection.TargetInvocationException(error);
+        }
+
+        /// <summary>Runs queued work until <paramref name="done"/> holds or the application quits.</summary>
+        public static void RunUntil(Func<bool> done)
+        {
+            while (!done() && !quitting)
+            {
+                if (queue.TryTake(out var action, 20))
+                    RunSafely(action);
+                else
+                    RunSafely(() => Idle?.Invoke());
+            }
+        }
+
+        /// <summary>Runs what is queued now, without waiting.</summary>
+        public static void RunPending()
+        {
+            while (queue.TryTake(out var action))
+                RunSafely(action);
+        }
+
+        public static void Quit() => quitting = true;
+
+        static void RunSafely(Action action)
+        {
+            try
+            {
+                action();
+            }
+            catch (Exception ex)
+            {
+                Console.Error.WriteLine("[exception] " + ex);
+                Headless.Script.Fail();
+            }
+        }
+    }
+}
