@@ -7,7 +7,6 @@ using BrameVel.WinFormGui.ObjectModel;
 using BrameVel.BL;
 using BrameVel.BL.Sites;
 using BrameVel.EtoFormGui.Controls.DataGridViewEx;
-using BrameVel.EtoFormGui.Converters;
 
 namespace BrameVel.EtoFormGui.Controls
 {

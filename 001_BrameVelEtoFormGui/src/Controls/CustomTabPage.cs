@@ -1,7 +1,6 @@
 using Eto.Drawing;
 using Eto.Forms;
 using BrameVel.EtoFormGui.Forms;
-using BrameVel.WinFormGui.Common;
 using BrameVel.WinFormGui.Controls;
 using BrameVel.WinFormGui.Forms;
 using BrameVel.WinFormGui.GuiInterfaces;

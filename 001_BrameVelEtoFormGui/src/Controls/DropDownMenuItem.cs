@@ -1,8 +1,6 @@
 using System.Collections.Generic;
 using Eto.Drawing;
 using Eto.Forms;
-using BrameVel.EtoFormGui.Images;
-using BrameVel.EtoFormGui.Windows;
 using BrameVel.WinFormGui.Controls;
 
 

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using BrameVel.BL.Collections;
 using BrameVel.BL.Histogram;
 using BrameVel.EtoFormGui.Helpers;
 using vs = BrameVel.BL;

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using BrameVel.BL.Collections;
 using vs = BrameVel.BL;
 using Eto.Forms;
 using Eto.Drawing;

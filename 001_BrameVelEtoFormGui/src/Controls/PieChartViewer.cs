@@ -1,7 +1,6 @@
 using System;
 using Eto.Forms;
 using Eto.Drawing;
-using BrameVel.WinFormGui.Controls.BreakdownAnalysis;
 using System.IO;
 using BrameVel.WinFormGui.Controls;
 using BrameVel.EtoFormGui.Helpers;

@@ -5,10 +5,7 @@ using System.Linq;
 using Eto.Drawing;
 using Eto.Forms;
 using BrameVel.EtoFormGui.Controls.DataGridViewEx;
-using BrameVel.EtoFormGui.Dialogs;
-using BrameVel.WinFormGui.AI;
 using BrameVel.WinFormGui.Controls;
-using BrameVel.WinFormGui.Forms.ProjectSettingsForm;
 using BrameVel.WinFormGui.Helpers;
 using BrameVel.WinFormGui.ObjectModel;
 

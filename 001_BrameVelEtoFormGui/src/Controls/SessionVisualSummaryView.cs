@@ -9,7 +9,6 @@ using BrameVel.EtoFormGui.Tools;
 using BrameVel.Spider.DB;
 using BrameVel.Spider.DB.Entities;
 using BrameVel.WinFormGui.Controls;
-using BrameVel.WinFormGui.Controls.TabControls;
 using BrameVel.WinFormGui.Forms;
 using BrameVel.WinFormGui.GuiInterfaces;
 using BrameVel.WinFormGui.Resources;

@@ -2,7 +2,6 @@ using Eto.Drawing;
 using Eto.Forms;
 using BrameVel.WinFormGui.Forms;
 using BrameVel.BL.BWT.SearchTrafficCriteria;
-using BrameVel.WinFormGui.Client.Forms;
 using BrameVel.WinFormGui.Controls;
 using BrameVel.EtoFormGui.Controls;
 using BrameVel.EtoFormGui.Helpers;

@@ -5,7 +5,6 @@ using System.Data;
 using Eto.Forms;
 using BrameVel.WinFormGui.Forms;
 using BrameVel.BL.BWT.SearchTrafficCriteria;
-using BrameVel.WinFormGui.Client.Forms;
 using Eto.Drawing;
 using BrameVel.WinFormGui.Resources;
 using BrameVel.EtoFormGui.Helpers;

@@ -23,7 +23,6 @@ using BrameVel.EtoFormGui.Controls.DataGridViewEx;
 using BrameVel.WinFormGui.Resources;
 using GridColumnEx = BrameVel.EtoFormGui.Controls.DataGridViewEx.GridColumnEx;
 using DataGridViewExView = BrameVel.EtoFormGui.Controls.DataGridViewEx.DataGridViewExView;
-using BrameVel.EtoFormGui.UITraits.DataGridView;
 using BrameVel.EtoFormGui.ObjectModel;
 
 namespace BrameVel.EtoFormGui.Forms

@@ -5,7 +5,6 @@ using Eto.Drawing;
 using Eto.Forms;
 using BrameVel.BL;
 using BrameVel.BL.Descriptors;
-using BrameVel.BL.Helpers;
 using BrameVel.BL.Images;
 using BrameVel.EtoFormGui.Controls;
 using BrameVel.EtoFormGui.Controls.DataGridViewEx;

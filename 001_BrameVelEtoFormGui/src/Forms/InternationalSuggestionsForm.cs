@@ -8,10 +8,8 @@ using System.Text;
 using System.Drawing;
 using System.ComponentModel;
 using BrameVel.BL;
-using BrameVel.Common.Mvc;
 using BrameVel.EtoFormGui.Controls;
 using BrameVel.EtoFormGui.Controls.DataGridViewEx;
-using BrameVel.EtoFormGui.Controls.DataGridViewEx.Pickers;
 using BrameVel.EtoFormGui.Helpers;
 using BrameVel.EtoFormGui.Tools;
 using BrameVel.Spider.DB.Entities;
@@ -28,7 +26,6 @@ using BrameVel.WinFormGui.Controls;
 using BrameVel.WinFormGui.Resources;
 using BrameVel.Spider;
 using BrameVel.BL.Histogram;
-using BrameVel.Common.Collections;
 
 
 #endregion

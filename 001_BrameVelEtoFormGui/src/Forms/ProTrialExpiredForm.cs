@@ -5,14 +5,10 @@ using EtoIcon = Eto.Drawing.Icon;
 using Eto.Drawing;
 
 using Eto.Forms;
-using BrameVel.BL.ProViewService;
 using BrameVel.EtoFormGui.Controls;
 using BrameVel.EtoFormGui.Helpers;
 using BrameVel.EtoFormGui.ObjectModel;
-using BrameVel.WinFormGui.Config;
 using BrameVel.WinFormGui.Forms;
-using BrameVel.WinFormGui.Objectmodel;
-using BrameVel.WinFormGui.Services;
 
 namespace BrameVel.EtoFormGui.Forms
 {

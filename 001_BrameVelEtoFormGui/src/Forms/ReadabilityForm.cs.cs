@@ -5,8 +5,6 @@ namespace BrameVel.EtoFormGui.Forms
   using System.ComponentModel;
   using System.Linq;
   using BL;
-  using BL.HRefLangStuff;
-  using BL.Readability;
   using Controls.DataGridViewEx;
   using Controls.DataGridViewEx.BwtSearchTraffic;
   using Controls.DataGridViewEx.Mozscape;
@@ -14,14 +12,11 @@ namespace BrameVel.EtoFormGui.Forms
   using Eto;
   using Eto.Drawing;
   using Eto.Forms;
-  using GuiInterfaces;
   using Helpers;
   using ObjectModel;
-  using Spider.DB.Entities;
   using WinFormGui.Controls;
   using WinFormGui.Controls.DataGridViewExStuff;
   using WinFormGui.Forms;
-  using WinFormGui.Forms.Readability;
   using WinFormGui.Helpers;
 
   public class ReadabilityForm : TabFormView, IReadabilityFormView, ILocalizedTitle, WinFormGui.GuiInterfaces.ICloseView, WinFormGui.GuiInterfaces.IClosableForm

@@ -6,7 +6,6 @@ using System.Collections.ObjectModel;
 using System.ComponentModel;
 using BrameVel.EtoFormGui.Controls.DataGridViewEx;
 using BrameVel.EtoFormGui.Helpers;
-using BrameVel.Extensions.EtoForms.Eto;
 using BrameVel.Spider.DB.Entities;
 using BrameVel.WinFormGui.Forms;
 using BrameVel.WinFormGui.Helpers;

@@ -1,7 +1,5 @@
 using System;
 using BrameVel.WinFormGui.Forms;
-using BrameVel.WinFormGui.Sessions;
-using BrameVel.WinFormGui.Notifiers;
 
 namespace BrameVel.EtoFormGui.Forms
 {

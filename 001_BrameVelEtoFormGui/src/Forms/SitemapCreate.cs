@@ -15,7 +15,6 @@ using BrameVel.WinFormGui.Controls;
 using BrameVel.WinFormGui.Helpers;
 using BrameVel.BL;
 using BrameVel.EtoFormGui.Helpers;
-using BrameVel.WinFormGui.Interfaces;
 using BrameVel.WinFormGui.GuiInterfaces;
 using Panel = Eto.Forms.Panel;
 

@@ -3,11 +3,9 @@ using System.Diagnostics.CodeAnalysis;
 using System.Drawing;
 using System.Threading;
 using BrameVel.EtoFormGui.Controls;
-using BrameVel.WinFormGui.Classes.GuiUtils;
 using BrameVel.WinFormGui.Controls;
 using BrameVel.WinFormGui.Forms;
 using Eto.Forms;
-using BrameVel.WinFormGui._Platform;
 using Point = Eto.Drawing.Point;
 using Size = Eto.Drawing.Size;
 

@@ -4,7 +4,6 @@ using System.Text;
 using BrameVel.BL.Sites;
 using BrameVel.EtoFormGui.Controls;
 using BrameVel.EtoFormGui.ObjectModel;
-using BrameVel.EtoFormGui.Properties;
 using BrameVel.WinFormGui.Controls;
 using BrameVel.WinFormGui.Forms;
 using BrameVel.WinFormGui.GuiInterfaces;

@@ -2,13 +2,10 @@ using System;
 using System.ComponentModel;
 using Eto.Forms;
 using BrameVel.BL;
-using BrameVel.BL.Sessions;
 using BrameVel.EtoFormGui.Controls;
 using BrameVel.WinFormGui.Controls;
 using BrameVel.WinFormGui.Forms;
 using BrameVel.WinFormGui.GuiInterfaces;
-using BrameVel.WinFormGui.Interfaces;
-using BrameVel.WinFormGui.Sessions;
 
 namespace BrameVel.EtoFormGui.Forms
 {

@@ -1,7 +1,6 @@
 using System;
 using System.Text;
 using BrameVel.WinFormGui.Forms;
-using BrameVel.WinFormGui.Forms.Controllers;
 using BrameVel.WinFormGui.ObjectModel;
 using BrameVel.WinFormGui.Resources;
 using BrameVel.WinFormGui.FrameworkForms;

@@ -1,7 +1,6 @@
 using System;
 using System.ComponentModel;
 using BrameVel.WinFormGui.Forms;
-using BrameVel.WinFormGui.Forms.Controllers;
 using BrameVel.WinFormGui.ObjectModel;
 using BrameVel.WinFormGui.FrameworkForms;
 using BrameVel.WinFormGui.Resources;

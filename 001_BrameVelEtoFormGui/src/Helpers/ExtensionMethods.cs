@@ -1,7 +1,5 @@
 using Eto.Drawing;
-using BrameVel.BL.Helpers;
 using BrameVel.WinFormGui.Controls.DataGridViewExStuff;
-using BrameVel.WinFormGui.Enums;
 using System.Collections.Generic;
 
 namespace BrameVel.EtoFormGui.Helpers

@@ -1,11 +1,8 @@
 using System;
 using System.Collections.Generic;
 using BrameVel.BL;
-using BrameVel.BL.Enums;
-using BrameVel.BL.Suggestions;
 using BrameVel.EtoFormGui.Controls;
 using BrameVel.Spider.DB.Entities;
-using BrameVel.WinFormGui.ExcelExportHelper.Enums;
 using BrameVel.WinFormGui.Forms;
 using BrameVel.WinFormGui.GuiInterfaces;
 

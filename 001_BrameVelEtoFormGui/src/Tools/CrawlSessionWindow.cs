@@ -7,7 +7,6 @@ using BrameVel.WinFormGui.Resources;
 using BrameVel.EtoFormGui;
 using BrameVel.EtoFormGui.Controls;
 using BrameVel.EtoFormGui.Forms;
-using BrameVel.EtoFormGui.Properties;
 using BrameVel.Spider;
 using BrameVel.Spider.DB.Entities;
 using BrameVel.WinFormGui.Controls;

@@ -5,10 +5,8 @@ using Eto.Forms;
 using BrameVel.EtoFormGui.Controls;
 using BrameVel.EtoFormGui.Forms;
 using BrameVel.Spider;
-using BrameVel.Spider.Business.Filters;
 using BrameVel.WinFormGui.Controls;
 using BrameVel.WinFormGui.Forms;
-using BrameVel.WinFormGui.Strings;
 using BrameVel.WinFormGui.Tools;
 
 namespace BrameVel.EtoFormGui.Tools {

@@ -11,8 +11,6 @@ using BrameVel.WinFormGui.Forms;
 using BrameVel.WinFormGui.GuiInterfaces;
 using System.Resources;
 using Eto.Forms.ThemedControls;
-using BrameVel.EtoFormGui.Controls.Grids.ModelsForComboBoxes;
-using BrameVel.EtoFormGui.Controls.SearchPanelStuff.Enums;
 namespace BrameVel.EtoFormGui.Tools
 {
 	/// <summary>

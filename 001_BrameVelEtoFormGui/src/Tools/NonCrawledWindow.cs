@@ -14,24 +14,18 @@ using BrameVel.WinFormGui.Helpers;
 
 
 using BrameVel.WinFormGui.GuiInterfaces;
-using BrameVel.WinFormGui.Main.Props;
 
-using BrameVel.WinFormGui.Helpers.MdiHelpers;
-using BrameVel.Core.GuiInterfaces;
 
 using BrameVel.WinFormGui.Forms;
 
 using BrameVel.WinFormGui.Tools;
 
-using BrameVel.WinFormGui.Main.Config;
 using BrameVel.EtoFormGui.Helpers;
-using BrameVel.EtoFormGui.SearchForm;
 using Eto.Forms;
 using BrameVel.EtoFormGui.Controls.DataGridViewEx;
 using BrameVel.EtoFormGui.Controls;
 using Eto.Drawing;
 using BrameVel.EtoFormGui.Forms;
-using BrameVel.WinFormGui.Forms.Main;
 
 namespace BrameVel.EtoFormGui.Tools
 {

@@ -12,10 +12,7 @@ using BrameVel.EtoFormGui.Controls.DataGridViewEx;
 using BrameVel.EtoFormGui.Forms;
 using BrameVel.EtoFormGui.Helpers;
 using BrameVel.Misc;
-using BrameVel.Misc.Config;
 using BrameVel.Spider.RobotsTxt;
-using BrameVel.WinFormGui.AbstractGui.Forms;
-using BrameVel.WinFormGui.Misc;
 using BrameVel.WinFormGui.Tools;
 
 namespace BrameVel.EtoFormGui.Tools

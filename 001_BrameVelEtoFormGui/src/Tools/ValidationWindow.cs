@@ -8,7 +8,6 @@ using BrameVel.WinFormGui.Controls;
 using BrameVel.WinFormGui.Forms;
 using BrameVel.WinFormGui.Tools;
 using System.ComponentModel;
-using BrameVel.WinFormGui.Strings;
 
 namespace BrameVel.EtoFormGui.Tools {
     /// <summary>

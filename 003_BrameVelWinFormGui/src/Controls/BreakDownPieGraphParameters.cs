@@ -3,7 +3,6 @@ using System.Linq.Expressions;
 
 using BrameVel.BL.Images;
 using BrameVel.BL.Breakdown;
-using BrameVel.Spider.Images;
 using BrameVel.BL.Descriptors;
 using BrameVel.Spider.Links;
 using BrameVel.BL.Links;

@@ -9,8 +9,6 @@ using System.Threading;
 using BrameVel.BL.BWT;
 using BrameVel.BL.GWT;
 using BrameVel.WinFormGui.Controls.DataGridViewExStuff;
-using BindingListOfTSortingSearching;
-using MyUtils;
 using BrameVel.WinFormGui.Controls.DataGridViewExStuff.BwtSearchTraffic;
 using BrameVel.WinFormGui.Controls.DataGridViewExStuff.CellValueProviders;
 using BrameVel.WinFormGui.Controls.DataGridViewExStuff.Mozscape;

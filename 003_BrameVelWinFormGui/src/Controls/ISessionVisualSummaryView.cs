@@ -1,6 +1,5 @@
 using BrameVel.Spider.DB.Entities;
 using BrameVel.WinFormGui.GuiInterfaces;
-using BrameVel.WinFormGui.PropertyGridPanel;
 
 namespace BrameVel.WinFormGui.Controls {
     /// <summary>

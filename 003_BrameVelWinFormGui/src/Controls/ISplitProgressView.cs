@@ -1,4 +1,3 @@
-using BrameVel.Spider.DB.Interfaces;
 using System.Windows.Forms;
 
 namespace BrameVel.WinFormGui.Controls {

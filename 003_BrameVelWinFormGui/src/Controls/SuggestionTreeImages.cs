@@ -12,7 +12,6 @@ using NHibernate.Hql.Ast.ANTLR;
 using BrameVel.BL;
 using BrameVel.BL.Breakdown;
 using BrameVel.BL.Descriptors;
-using BrameVel.BL.TextPreprocessors;
 using BrameVel.Spider.DB.Entities;
 using BrameVel.Spider.Events;
 using BrameVel.Spider.Folder;

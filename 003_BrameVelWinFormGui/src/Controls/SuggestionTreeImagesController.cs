@@ -3,8 +3,6 @@ using System.Collections.Generic;
 using System.Globalization;
 using Aga.Controls.Tree;
 using BrameVel.BL.Descriptors;
-using BrameVel.BL.HtmlEngine;
-using BrameVel.BL.Interfaces;
 using BrameVel.Spider;
 using BrameVel.Spider.DB.Entities;
 using BrameVel.Spider.Events;

@@ -16,12 +16,9 @@ using BrameVel.WinFormGui.Forms;
 using BrameVel.Spider.Events;
 using BrameVel.Common;
 using BrameVel.BL;
-using BrameVel.Common.Help;
 using System.Threading;
 using BrameVel.WinFormGui.Helpers;
-using BrameVel.Common.Logging;
 using BrameVel.WinFormGui;
-using BrameVel.Resources;
 
 namespace BrameVel.WinFormGui.Controls
 {

@@ -5,7 +5,6 @@ using Aga.Controls.Tree;
 using BrameVel.Spider.DB.Entities;
 using BrameVel.BL;
 using System.Drawing;
-using BrameVel.WinFormGui.Resources.CodeBased;
 using System.Globalization;
 using BrameVel.Spider.Links;
 

@@ -4,7 +4,6 @@ using System.Linq;
 using Aga.Controls.Tree;
 using BrameVel.Spider.DB.Entities;
 using BrameVel.BL;
-using BrameVel.WinFormGui.Resources.CodeBased;
 using BrameVel.WinFormGui.Helpers;
 using System.Globalization;
 

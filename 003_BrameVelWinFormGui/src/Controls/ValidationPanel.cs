@@ -6,7 +6,6 @@ using System.Linq;
 using System.Windows.Forms;
 using BrameVel.BL;
 using BrameVel.BL.XmlSitemaps;
-using BrameVel.WinFormGui.Controllers;
 using BrameVel.WinFormGui.Resources;
 
 namespace BrameVel.WinFormGui.Controls

@@ -1,7 +1,6 @@
 using System.Diagnostics.CodeAnalysis;
 using System.Globalization;
 using System.Reflection;
-using BrameVel.BL.DataObjects;
 using BrameVel.WinFormGui.AppServiceReference;
 using BrameVel.WinFormGui.Resources;
 

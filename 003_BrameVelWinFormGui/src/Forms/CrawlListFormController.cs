@@ -8,8 +8,6 @@ using BrameVel.BL.CSV;
 using BrameVel.BL.UrlImport;
 using BrameVel.Spider;
 using BrameVel.WinFormGui.BaseClasses;
-using BrameVel.WinFormGui.BaseClasses.TwoColumnsForm;
-using BrameVel.WinFormGui.Config;
 using BrameVel.WinFormGui.EditionMediators;
 using BrameVel.WinFormGui.Helpers;
 using BrameVel.WinFormGui.ObjectModel;

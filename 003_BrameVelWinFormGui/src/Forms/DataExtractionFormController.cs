@@ -17,7 +17,6 @@ using BrameVel.Spider.Exceptions;
 using BrameVel.Spider.Folder;
 using BrameVel.WinFormGui.Controls.DataGridViewExStuff;
 using BrameVel.WinFormGui.EditionMediators;
-using BrameVel.WinFormGui.Events;
 using BrameVel.WinFormGui.GuiInterfaces;
 using BrameVel.WinFormGui.Helpers;
 using BrameVel.WinFormGui.ObjectModel;

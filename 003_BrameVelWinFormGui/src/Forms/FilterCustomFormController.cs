@@ -12,13 +12,10 @@ using BrameVel.WinFormGui.ObjectModel;
 using BrameVel.WinFormGui.FrameworkForms;
 using BrameVel.WinFormGui.Resources;
 using BrameVel.WinFormGui.GuiInterfaces;
-using BrameVel.WinFormGui.GuiComponents;
 using BrameVel.WinFormGui.EditionMediators;
-using BrameVel.WinFormGui.i18n;
 using BrameVel.Spider;
 using BrameVel.Spider.DB.Entities;
 using BrameVel.Spider.Exceptions;
-using BrameVel.Spider.Tools;
 using BrameVel.Spider.DB;
 
 namespace BrameVel.WinFormGui.Forms

@@ -1,11 +1,7 @@
 using System;
 using System.Windows.Forms;
-using BrameVel.BL.GraphStuff;
-using BrameVel.Localization;
 using BrameVel.Spider;
-using BrameVel.Spider.DB.Abstract;
 using BrameVel.Spider.DB.Entities;
-using BrameVel.Spider.DB.HQL;
 using BrameVel.WinFormGui.Controls;
 using BrameVel.WinFormGui.EditionMediators;
 using BrameVel.WinFormGui.FrameworkForms;

@@ -1,12 +1,9 @@
 using System;
 using System.Collections.Generic;
 using BrameVel.BL;
-using BrameVel.Localization;
 using BrameVel.Spider.DB.Entities;
-using BrameVel.Spider.DB.HQL;
 using BrameVel.WinFormGui.Controls;
 using BrameVel.WinFormGui.Controls.DataGridViewExStuff;
-using BrameVel.WinFormGui.Forms.Graph;
 using BrameVel.WinFormGui.Helpers;
 using BrameVel.WinFormGui.Tools;
 

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using BrameVel.BL.Histogram;
-using BrameVel.BL.Readability;
 using BrameVel.Spider.DB.Entities;
 using BrameVel.WinFormGui.Controls;
 using BrameVel.WinFormGui.Controls.DataGridViewExStuff;

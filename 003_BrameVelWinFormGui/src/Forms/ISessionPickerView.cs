@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Windows.Forms;
-using BrameVel.Localization;
 using BrameVel.Spider;
 using BrameVel.Spider.DB.Entities;
 using BrameVel.WinFormGui.Controls;

@@ -1,4 +1,3 @@
-using BrameVel.Localization;
 using BrameVel.WinFormGui.Controls;
 using System;
 

@@ -1,5 +1,4 @@
 using BrameVel.BL.Sites;
-using BrameVel.Localization;
 using BrameVel.Spider.DB.Entities;
 using BrameVel.WinFormGui.ObjectModel;
 

@@ -1,10 +1,8 @@
 using System;
 using System.Collections.Generic;
 using BrameVel.BL;
-using BrameVel.Localization;
 using BrameVel.WinFormGui.Controls;
 using BrameVel.WinFormGui.Controls.DataGridViewExStuff;
-using BrameVel.WinFormGui.Forms.Graph;
 using BrameVel.WinFormGui.Helpers;
 
 namespace BrameVel.WinFormGui.Forms

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using BrameVel.BL.XmlSitemaps;
-using BrameVel.Localization;
 using BrameVel.Spider.DB.Entities;
 using BrameVel.WinFormGui.Controls;
 using BrameVel.WinFormGui.Controls.DataGridViewExStuff;

@@ -7,7 +7,6 @@ using BrameVel.BL;
 using BrameVel.BL.Links;
 using BrameVel.Spider;
 using BrameVel.Spider.DB.Entities;
-using BrameVel.Spider.Enums;
 using BrameVel.Spider.Events;
 using BrameVel.Spider.Links;
 using BrameVel.WinFormGui.Controls;

@@ -8,13 +8,11 @@ using System.Globalization;
 using System.Threading;
 using System.Windows.Forms;
 
-using BrameVel.BL.Readability;
 using BrameVel.BL.Utils;
 using BrameVel.Spider;
 using BrameVel.Spider.DB.Entities;
 using BrameVel.Spider.Helpers;
 using BrameVel.Spider.Exceptions;
-using BrameVel.Spider.Utils;
 using BrameVel.WinFormGui.Controls.DataGridViewExStuff;
 using BrameVel.WinFormGui.Forms.Readability;
 using BrameVel.WinFormGui.GuiInterfaces;
@@ -24,7 +22,6 @@ using BrameVel.WinFormGui.Resources;
 using BrameVel.BL.Histogram;
 using BrameVel.WinFormGui.Controls;
 using BrameVel.Spider.Events;
-using BrameVel.WinFormGui.Controls.Components.Crawling;
 using BrameVel.BL;
 
 #endregion Using directives

@@ -1,12 +1,10 @@
 using System;
 using System.Windows.Forms;
 using WeifenLuo.WinFormsUI.Docking;
-using BrameVel.WinFormGui.PI;
 using BrameVel.Spider.DB;
 using System.ServiceModel.Configuration;
 using System.Threading;
 using BrameVel.Core;
-using BrameVel.WinFormGui.BL;
 using BrameVel.Spider.DB.CrawlRuntimeAlgo;
 using BrameVel.WinFormGui.ObjectModel;
 using BrameVel.WinFormGui.Controls;

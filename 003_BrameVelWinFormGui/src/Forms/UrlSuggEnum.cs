@@ -1,4 +1,3 @@
-using BrameVel.BL.AbstractRules;
 using BrameVel.WinFormGui.Helpers;
 
 namespace BrameVel.WinFormGui.Forms

@@ -5,12 +5,9 @@ using BrameVel.WinFormGui.Controls;
 using BrameVel.WinFormGui.GuiInterfaces;
 using BrameVel.Spider.Events;
 using BrameVel.Spider.DB.Entities;
-using BrameVel.BL.Enums;
 using BrameVel.Spider;
 using BrameVel.BL.SearchStuff;
-using BrameVel.Spider.HtmlElements;
 using BrameVel.WinFormGui.Resources;
-using BrameVel.Spider.UrlNormalization;
 using BrameVel.BL;
 using BrameVel.Spider.DB;
 

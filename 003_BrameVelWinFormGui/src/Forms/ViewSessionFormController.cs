@@ -5,7 +5,6 @@ using System.Windows.Forms;
 using BrameVel.WinFormGui.ObjectModel;
 using BrameVel.WinFormGui.GuiInterfaces;
 using BrameVel.WinFormGui.Helpers;
-using BrameVel.WinFormGui.ObjectModel.Settings;
 using BrameVel.WinFormGui.Resources;
 using BrameVel.WinFormGui.Controls;
 using BrameVel.BL.SearchStuff;

@@ -3,7 +3,6 @@ namespace BrameVel.WinFormGui.Helpers
     using ObjectModel;
     using System;
     using System.Windows.Forms;
-    using Spider.DB.Entities;
     using System.Drawing;
 
     /// <summary>

@@ -5,9 +5,6 @@ using System.Windows.Forms;
 using StructureMap;
 using BrameVel.WinFormGui.CustomControls;
 using BrameVel.WinFormGui.DynCrawlerConfigModule;
-using BrameVel.WinFormGui.DynCrawlerConfigModule.Filters;
-using BrameVel.WinFormGui.DynCrawlerConfigModule.Misc;
-using BrameVel.WinFormGui.DynCrawlerConfigModule.Setup;
 using BrameVel.WinFormGui.Forms;
 using BrameVel.WinFormGui.Resources;
 

@@ -8,7 +8,6 @@ namespace BrameVel.WinFormGui.Tools
     using BrameVel.BL.RobotsTxtStuff;
     using BrameVel.Spider;
     using BrameVel.Spider.DB.Entities;
-    using BrameVel.Spider.DB.Entities.Heplers;
     using BrameVel.Spider.RobotsTxt;
     using BrameVel.WinFormGui.Forms;
     using BrameVel.WinFormGui.GuiInterfaces;

@@ -9,7 +9,6 @@ using Eto.Forms;
 using BrameVel.BL.BWT;
 using BrameVel.BL.GWT;
 using BrameVel.BL.Mozscape;
-using BrameVel.BL.Properties;
 using BrameVel.EtoFormGui.Controls.DataGridViewEx;
 using BrameVel.EtoFormGui.Controls.DataGridViewEx.BwtSearchTraffic;
 using BrameVel.EtoFormGui.Controls.DataGridViewEx.Mozscape;

@@ -9,7 +9,6 @@ namespace BrameVel.EtoFormGui.FrameworkForms.Options
     using System.Text;
     using Eto.Drawing;
     using Eto.Forms;
-    using BrameVel.EtoFormGui.CustomComponents;
     using BrameVel.EtoFormGui.Forms;
     using BrameVel.WinFormGui.FrameworkForms.Options;
     using BrameVel.WinFormGui.ObjectModel;

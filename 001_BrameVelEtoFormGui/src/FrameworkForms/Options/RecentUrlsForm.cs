@@ -8,7 +8,6 @@ namespace BrameVel.EtoFormGui.FrameworkForms.Options
     using Eto.Forms;
     using BrameVel.BL;
     using BrameVel.EtoFormGui.Controls;
-    using BrameVel.EtoFormGui.CustomComponents;
     using BrameVel.EtoFormGui.Forms;
     using BrameVel.EtoFormGui.Helpers;
     using BrameVel.WinFormGui.FrameworkForms.Options;

@@ -9,7 +9,6 @@ namespace BrameVel.EtoFormGui.FrameworkForms.Options
 
     using BrameVel.BL;
     using BrameVel.EtoFormGui.Controls;
-    using BrameVel.EtoFormGui.CustomComponents;
     using BrameVel.EtoFormGui.Helpers;
     using BrameVel.WinFormGui.FrameworkForms.Options;
     using BrameVel.WinFormGui.Helpers;
