@@ -851,8 +851,8 @@ namespace BrameVel.EtoFormGui.Forms
 					dgvData.ReloadData(i);
 			}
 
-			emptyGridC2A.LabelMessage = Resources.EmptySessionGridLabelMessage;
-			emptyGridC2A.LinkMessage = Resources.EmptyGridLinkMessage;
+			emptyGridC2A.LabelMessage = WinFormGui.Resources.Strings.EmptySessionGridLabelMessage;
+			emptyGridC2A.LinkMessage = WinFormGui.Resources.Strings.EmptyGridLinkMessage;
 		}
 
 		#region IClosableForm Members

@@ -24,7 +24,7 @@ namespace BrameVel.EtoFormGui.Helpers
         private static readonly Image robImage =
             new Bitmap(ResourceImageHelper.ImageToByteArray(WinFormGui.Images.ImgResources.Robby_16x16));
         private static readonly Image xmlImage =
-            new Bitmap(ResourceImageHelper.ImageToByteArray(Resources.XmlFile));
+            new Bitmap(ResourceImageHelper.ImageToByteArray(WinFormGui.Properties.Resources.XmlFile));
 
 
         /// <summary>

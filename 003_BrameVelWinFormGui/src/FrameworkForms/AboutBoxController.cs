@@ -51,8 +51,8 @@ namespace BrameVel.WinFormGui.FrameworkForms
             view.CopyrightText = AssemblyCopyright;
             view.WebSiteText = SiteURL.GetPageUrl( SiteURL.SitePage.HomePage );
 
-            view.TbEulaRtf = Resources.license;
-            view.TbCreditsRtf = Resources.credits;
+            view.TbEulaRtf = Properties.Resources.license;
+            view.TbCreditsRtf = Properties.Resources.credits;
         }
 
         public void DisposeForm()
