@@ -1,0 +1,10 @@
+namespace BrameVel.BL.Sites
+{
+    /// <summary>
+    /// The service an administered site was last verified with.
+    /// </summary>
+    public enum VerifiedWith
+    {
+        GoogleAccount
+    }
+}
