@@ -40,7 +40,10 @@ namespace Eto.Headless
             var name = method.Name;
             switch (name)
             {
-                // Application
+                // Application: the thread that makes it is the UI thread
+                case "Initialize" when Interface == typeof(Application.IHandler):
+                    HeadlessLoop.SetUiThread();
+                    return null;
                 case "Run" when Widget is Application app:
                     HeadlessLoop.SetUiThread();
                     Raise(app, "OnInitialized", EventArgs.Empty);
@@ -73,6 +76,13 @@ namespace Eto.Headless
                     return Keys.Control;
                 case "get_AlternateModifier":
                     return Keys.Alt;
+
+                // Screens: one 1920x1080 screen
+                case "get_PrimaryScreen":
+                case "get_Screen":
+                    return PrimaryScreen;
+                case "get_Screens":
+                    return new[] { PrimaryScreen };
 
                 // Windows
                 case "Show" when Widget is Window window:
@@ -155,6 +165,25 @@ namespace Eto.Headless
                 return null;
             }
             return DefaultOf(method.ReturnType);
+        }
+
+        static Screen primaryScreen;
+
+        static Screen PrimaryScreen
+        {
+            get
+            {
+                if (primaryScreen == null)
+                {
+                    primaryScreen = new Screen();
+                    var bounds = new Eto.Drawing.RectangleF(0, 0, 1920, 1080);
+                    Of(primaryScreen).Set("Bounds", bounds);
+                    Of(primaryScreen).Set("WorkingArea", bounds);
+                    Of(primaryScreen).Set("Scale", 1f);
+                    Of(primaryScreen).Set("LogicalPixelSize", 1f);
+                }
+                return primaryScreen;
+            }
         }
 
         /// <summary>The windows open now, oldest first; the last one is the active window.</summary>

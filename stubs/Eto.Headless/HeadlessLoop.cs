@@ -16,7 +16,21 @@ namespace Eto.Headless
 
         public static bool IsQuitting => quitting;
 
-        public static void SetUiThread() => uiThread = Thread.CurrentThread;
+        /// <summary>Makes the calling thread the UI thread, with a synchronization context that posts to this loop.</summary>
+        public static void SetUiThread()
+        {
+            uiThread = Thread.CurrentThread;
+            SynchronizationContext.SetSynchronizationContext(new LoopContext());
+        }
+
+        class LoopContext : SynchronizationContext
+        {
+            public override void Post(SendOrPostCallback d, object state) => HeadlessLoop.Post(() => d(state));
+
+            public override void Send(SendOrPostCallback d, object state) => HeadlessLoop.Invoke(() => d(state));
+
+            public override SynchronizationContext CreateCopy() => this;
+        }
 
         public static bool IsUiThread => uiThread == null || Thread.CurrentThread == uiThread;
 
