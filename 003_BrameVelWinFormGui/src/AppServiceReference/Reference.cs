@@ -38,6 +38,10 @@ namespace BrameVel.WinFormGui.AppServiceReference {
         
         [System.Runtime.Serialization.EnumMemberAttribute()]
         ProTrial,
+        
+        // Names the Eto GUI reads (not on the wire): an edition above Professional, and the community edition.
+        Enterprise,
+        Free = Community,
     }
     
     [System.CodeDom.Compiler.GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
