@@ -6,6 +6,7 @@ using BrameVel.WinFormGui.AppServiceReference;
 using BrameVel.WinFormGui.EditionMediators;
 using BrameVel.WinFormGui.Helpers;
 using BrameVel.WinFormGui.ObjectModel;
+using BrameVel.EtoFormGui.ObjectModel;
 
 namespace BrameVel.WinFormGui
 {
@@ -150,6 +151,11 @@ namespace BrameVel.WinFormGui
             AdministeredSiteCollection adminSiteCollection = ObjectFactory.GetInstance<AdministeredSiteCollection>();
             adminSiteCollection.Init();
             return adminSiteCollection;
+        }
+
+        public static BrameVel.Spider.BotIdentifier CreateBotIdentifier()
+        {
+            return Spider.IocContainer.CreateBotIdentifier();
         }
 
         public static IEditionMediator GetEditionMediator()

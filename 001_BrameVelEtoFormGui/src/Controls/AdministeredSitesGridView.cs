@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using Eto.Forms;
+using GridColumn = Eto.Forms.GridColumn;
 using Eto.Drawing;
 using BrameVel.EtoFormGui.ObjectModel;
 using BrameVel.WinFormGui.ObjectModel;

@@ -1,4 +1,5 @@
 using Eto.Forms;
+using GridColumn = Eto.Forms.GridColumn;
 using System;
 using System.Collections.ObjectModel;
 using System.ComponentModel;

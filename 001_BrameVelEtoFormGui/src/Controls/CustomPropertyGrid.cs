@@ -7,6 +7,7 @@ using BrameVel.WinFormGui.Controls;
 using BrameVel.WinFormGui.Forms;
 using BrameVel.WinFormGui.GuiInterfaces;
 using Eto.Forms;
+using GridColumn = Eto.Forms.GridColumn;
 using System.ComponentModel;
 using System.Linq.Expressions;
 

@@ -5,6 +5,7 @@ using System.Resources;
 using BrameVel.BL.GWT;
 using BrameVel.EtoFormGui.Helpers;
 using Eto.Forms;
+using GridColumn = Eto.Forms.GridColumn;
 using BrameVel.BL.GWT.SearchAnalyticsCriteria;
 using Eto.Drawing;
 using BrameVel.EtoFormGui.Controls.DataGridViewEx;

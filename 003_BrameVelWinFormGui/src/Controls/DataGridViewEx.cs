@@ -1,3 +1,4 @@
+using SynchronizationContextTrait = BrameVel.EtoFormGui.SafeEtoGui;
 using System;
 using System.Collections;
 using System.Collections.Generic;

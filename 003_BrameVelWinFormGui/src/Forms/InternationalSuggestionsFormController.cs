@@ -263,7 +263,7 @@ namespace BrameVel.WinFormGui.Forms
                 this.totHttpRequests = sessData.TotHttpRequests;
 
                 this.intSugg = new IntSuggestions();
-                ObjectModel.AppState state = TheApp.Instance.AppState;
+                Persistence.AppState state = TheApp.Instance.AppState;
                 
                 this.intSugg.PercentageChanged += new EventHandler<BrameVel.BL.ProgressionEventArgs>(this.Processing_PercentageChanged);
                 this.UseComputedProcessingEvents = true;

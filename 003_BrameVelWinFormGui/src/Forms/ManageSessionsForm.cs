@@ -1,4 +1,5 @@
 namespace BrameVel.WinFormGui.Forms {
+    using SynchronizationContextTrait = BrameVel.EtoFormGui.SafeEtoGui;
     using System;
     using System.Collections.Generic;
     using System.ComponentModel;

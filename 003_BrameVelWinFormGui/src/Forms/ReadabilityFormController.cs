@@ -1,5 +1,6 @@
 #region Using directives
 
+using SynchronizationContextTrait = BrameVel.EtoFormGui.SafeEtoGui;
 using HtmlAgilityPack;
 
 using System;

@@ -1,3 +1,4 @@
+using SynchronizationContextTrait = BrameVel.EtoFormGui.SafeEtoGui;
 using System;
 using BrameVel.Core;
 using BrameVel.Spider;

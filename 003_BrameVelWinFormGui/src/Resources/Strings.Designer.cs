@@ -56,6 +56,7 @@ namespace BrameVel.WinFormGui.Resources
         public static string Close => ResourceManager.GetString("Close");
         public static string Collapse => ResourceManager.GetString("Collapse");
         public static string ColumnAlreadyExists => ResourceManager.GetString("ColumnAlreadyExists");
+        public static string CommunityEdition => ResourceManager.GetString("CommunityEdition");
         public static string ConfirmAdministeredSiteDeletion => ResourceManager.GetString("ConfirmAdministeredSiteDeletion");
         public static string ConfirmCustomFilterDeletion => ResourceManager.GetString("ConfirmCustomFilterDeletion");
         public static string ConfirmExpressionDeletion => ResourceManager.GetString("ConfirmExpressionDeletion");

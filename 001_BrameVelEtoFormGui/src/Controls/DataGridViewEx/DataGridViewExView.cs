@@ -6,6 +6,7 @@ using System.Reflection;
 using System.Windows.Input;
 using Eto.Drawing;
 using Eto.Forms;
+using GridColumn = Eto.Forms.GridColumn;
 using BrameVel.BL.BWT;
 using BrameVel.BL.GWT;
 using BrameVel.BL.Mozscape;

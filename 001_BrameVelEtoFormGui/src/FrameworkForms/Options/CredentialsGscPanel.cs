@@ -9,6 +9,7 @@ namespace BrameVel.EtoFormGui.FrameworkForms.Options
     using System.Text;
     using Eto.Drawing;
     using Eto.Forms;
+    using GridColumn = Eto.Forms.GridColumn;
     using BrameVel.EtoFormGui.Forms;
     using BrameVel.WinFormGui.FrameworkForms.Options;
     using BrameVel.WinFormGui.ObjectModel;

@@ -7,6 +7,7 @@ using Eto.Drawing;
 
 using BrameVel.WinFormGui.FrameworkForms.Options;
 using BrameVel.WinFormGui.ObjectModel;
+using Grid = BrameVel.WinFormGui.ObjectModel.Grid;
 using BrameVel.WinFormGui.Persistence;
 using BrameVel.WinFormGui.Resources;
 

@@ -17,6 +17,12 @@ namespace BrameVel.BL.Filters
         CrawlingDepth,
         FetchTimeMS,
         Bytes,
-        CanonicalUrl
+        CanonicalUrl,
+        /// <summary>The absolute URLs the page links to, without fragment.</summary>
+        OutgoingLink,
+        /// <summary>The page's HTML source.</summary>
+        HtmlSource,
+        /// <summary>The text of the page's body, without tags, scripts and styles.</summary>
+        PlainText
     }
 }
