@@ -108,6 +108,8 @@ namespace Eto.Headless
                     values["Visible"] = false;
                     Windows.Remove(window);
                     Raise(window, "OnClosed", EventArgs.Empty);
+                    if (Application.Instance?.MainForm == window)
+                        HeadlessLoop.Quit();
                     return null;
 
                 // Message boxes and common dialogs

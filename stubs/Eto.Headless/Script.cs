@@ -8,7 +8,7 @@
 //   wait <text>|idle    wait until the text shows in an open window (30 s at most), or one idle turn
 //   dump                print the open windows as indented text
 //   close               close the active window
-//   quit                end the program
+//   quit                end the program (the run also ends after the last line)
 // Lines starting with # are comments. A line that matches nothing ends the run with exit code 1.
 using System;
 using System.Collections.Generic;
@@ -47,8 +47,14 @@ namespace Eto.Headless
 
         static void Step()
         {
-            if (lines == null || lines.Count == 0)
+            if (lines == null)
                 return;
+            if (lines.Count == 0)
+            {
+                // The script is done: the run ends.
+                HeadlessLoop.Quit();
+                return;
+            }
             var line = lines.Peek();
             var space = line.IndexOf(' ');
             var verb = space < 0 ? line : line.Substring(0, space);
