@@ -32,7 +32,13 @@ namespace Eto.Headless
             public override SynchronizationContext CreateCopy() => this;
         }
 
-        public static bool IsUiThread => uiThread == null || Thread.CurrentThread == uiThread;
+        /// <summary>
+        /// When set, work invoked from any thread runs at once on that thread (for code driven
+        /// from a test, with no loop running); posted work waits for RunPending.
+        /// </summary>
+        public static bool Inline { get; set; }
+
+        public static bool IsUiThread => Inline || uiThread == null || Thread.CurrentThread == uiThread;
 
         public static void Post(Action action) => queue.Add(action);
 
