@@ -30,9 +30,15 @@ namespace Eto.Headless
             var path = Environment.GetEnvironmentVariable("ETO_HEADLESS_SCRIPT");
             if (lines != null || string.IsNullOrEmpty(path))
                 return;
-            lines = new Queue<string>(File.ReadAllLines(path).Select(l => l.Trim()).Where(l => l.Length > 0 && !l.StartsWith("#")));
+            lines = new Queue<string>(System.IO.File.ReadAllLines(path).Select(l => l.Trim()).Where(l => l.Length > 0 && !l.StartsWith("#")));
             HeadlessLoop.Idle += Step;
         }
+
+        /// <summary>Queues the answer of the next message box, as the "answer" line does.</summary>
+        public static void Answer(string button) => answers.Enqueue(button);
+
+        /// <summary>Queues the answer of the next file or folder dialog, as the "file" line does.</summary>
+        public static void File(string path) => files.Enqueue(path);
 
         public static string TakeAnswer() => answers.Count > 0 ? answers.Dequeue() : null;
 
