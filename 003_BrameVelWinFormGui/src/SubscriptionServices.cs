@@ -17,7 +17,9 @@ namespace BrameVel.WinFormGui
         Blue,
         DarkBlue,
         Gray,
-        Green
+        Green,
+        // The Eto GUI shows the dark hues as blue shades, as the legend does.
+        Black, DarkOrange = Blue, DarkRed = DarkBlue
     }
 
     /// <summary>

@@ -7,7 +7,7 @@ namespace BrameVel.EtoFormGui.Helpers
     /// </summary>
     public static class EtoColorConverter
     {
-        public static Eto.Drawing.Color ToEtoColor(UIColor color)
+        public static Eto.Drawing.Color ToEtoColor(this UIColor color)
         {
             switch (color)
             {

@@ -12,7 +12,7 @@ namespace BrameVel.EtoFormGui.Helpers
         /// Blank icon for page types without their own image, so callers never receive null.
         /// </summary>
         private static Bitmap emptyImage =
-            Bitmap.FromResource("BrameVel.EtoFormGui.Images.16_blank.png", null);
+            Bitmap.FromResource("BrameVel.EtoFormGui.Images.16_blank.png", (System.Reflection.Assembly)null);
 
         /// <summary>
         /// Images are built once per process and the same instances are returned on every call.

@@ -52,7 +52,8 @@ namespace BrameVel.EtoFormGui.ObjectModel
             Copy,
             Paste,
             Delete,
-            SelectAll
+            SelectAll,
+            None = Normal
         }
 
         public MenuItemType ItemType { get; set; }

@@ -11,6 +11,8 @@ namespace BrameVel.WinFormGui.Helpers
         Info,
         OK,
         NonCrawlable,
-        ImATeapot
+        ImATeapot,
+        Information = Info,
+        Normal = OK
     }
 }

@@ -8,6 +8,8 @@ namespace BrameVel.WinFormGui.Helpers
 		Error,
 		Warning,
 		Hand,
-		Information
+		Information,
+		Info = Information,
+		Question
 	}
 }
