@@ -999,10 +999,26 @@ namespace BrameVel.EtoFormGui
 					break;
 
 				case CommandType.ShowExtractor:
+				case CommandType.HtmlSuggestions:
+				case CommandType.UrlSuggestions:
+				case CommandType.PerfSuggestions:
+				case CommandType.InternationalSuggestions:
+				case CommandType.GASuggestions:
+				case CommandType.Readability:
+				case CommandType.FilterCustom:
+				case CommandType.SitemapCreate:
+				case CommandType.ViewStoredRobotsTxt:
 					{
-						CommandType cmd = CommandType.ShowExtractor;
-						ShowNotYetImplementedMessage(cmd.ToString());
+						BrameVel.Spider.DB.Entities.CrawlingSession session = e.CrawlingSession;
+						if (session == null) { session = PickASession(); }
+						if (session == null) { break; }
+
+						this.rightPanel.CreateOrSelectTab(e.CommandType, session);
 					}
+					break;
+
+				case CommandType.ManageSessions:
+					this.rightPanel.CreateOrSelectTab(e.CommandType, e.CrawlingSession);
 					break;
 
 				case CommandType.ShowSearchSystem:
@@ -1056,6 +1072,7 @@ namespace BrameVel.EtoFormGui
 
 				// Only happens when double-clicking a link to a crawlsession project;
 				// otherwise (File>Open Project) load project UI is invoked without params
+				case CommandType.NewProject:
 				case CommandType.LoadProjectUI:
 					LoadProjectUI(e.StartMode);
 					break;
@@ -1127,6 +1144,10 @@ namespace BrameVel.EtoFormGui
 
 				case CommandType.SupportAndTechHelp:
 					BrameVel.WinFormGui.Helpers.BrowserLauncher.LaunchTaggedUrl(SiteURL.GetPageUrl(SiteURL.SitePage.Support), CampaignTag.ShowWebPageFromMenu, this.NativeHandle);
+					break;
+
+				case CommandType.HelpGettingStarted:
+					BrameVel.WinFormGui.Helpers.BrowserLauncher.LaunchTaggedUrl(SiteURL.GetPageUrl(SiteURL.SitePage.GettingStarted), CampaignTag.ShowWebPageFromMenu, this.NativeHandle);
 					break;
 
 				case CommandType.BrameVel:
