@@ -15,6 +15,7 @@ using Eto.Forms;
 namespace BrameVel.EtoFormGui
 {
     using BrameVel.WinFormGui.Forms;
+    using IocContainer = BrameVel.WinFormGui.IocContainer;
 
 	/// <summary>
 	/// Launch pad of command links grouped by theme; only groups marked ShowInLaunchPad get an
