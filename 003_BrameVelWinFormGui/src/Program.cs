@@ -9,6 +9,7 @@ using BrameVel.WinFormGui.ObjectModel;
 using BrameVel.WinFormGui.Persistence;
 using BrameVel.WinFormGui.FrameworkForms;
 using BrameVel.WinFormGui.Helpers;
+using CommonUIHelper = BrameVel.EtoFormGui.Helpers.CommonUIHelper;
 using BrameVel.WinFormGui.Resources;
 using BrameVel.WinFormGui.SupportForms;
 using BrameVel.WinFormGui.AppServiceReference;
