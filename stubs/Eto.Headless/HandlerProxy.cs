@@ -69,6 +69,9 @@ namespace Eto.Headless
                 case "Open" when Widget is Application:
                     Console.WriteLine("[open] " + args[0]);
                     return null;
+                case "get_VisualControls":
+                    return (Widget as Eto.Forms.Container)?.Controls ?? Enumerable.Empty<Control>();
+                case "get_RecurseToChildren":
                 case "get_QuitIsSupported":
                 case "get_IsActive":
                     return true;
@@ -195,6 +198,7 @@ namespace Eto.Headless
         {
             closed = false;
             values["Visible"] = true;
+
             if (!Windows.Contains(window))
                 Windows.Add(window);
             Raise(window, "OnShown", EventArgs.Empty);

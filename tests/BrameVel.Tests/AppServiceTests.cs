@@ -11,7 +11,9 @@ namespace BrameVel.Tests
 {
     /// <summary>
     /// The program's client of the vendor's web service against the stand-in of stubs/AppService.
+    /// The service dialogs' tests point the client's ServiceUrl elsewhere, so these share their collection.
     /// </summary>
+    [Collection("ProjectsFolder")]
     public class AppServiceTests : IDisposable
     {
         private readonly AppServiceStandIn standIn;

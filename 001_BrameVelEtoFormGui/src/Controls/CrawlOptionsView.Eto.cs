@@ -166,7 +166,7 @@ namespace BrameVel.EtoFormGui.Controls
         #endregion // Helper methods
 
         #region ICrawlOptionsView Implementation
-        void ICrawlOptionsView.ClearFields()
+        public void ClearFields()
         {
             model.Clear();
         }
@@ -174,7 +174,7 @@ namespace BrameVel.EtoFormGui.Controls
         /// Can be called from any thread; the actual work is posted asynchronously to the UI
         /// context.
         /// </summary>
-        void ICrawlOptionsView.PopulateFieldsThreadSafe(CrawlingSession crawlSession)
+        public void PopulateFieldsThreadSafe(CrawlingSession crawlSession)
         {
             uiContext.Post(PopulateFieldsThreadSafeInternal, crawlSession);
         }

@@ -322,7 +322,7 @@ namespace BrameVel.EtoFormGui.Controls
         /// When adding several pages at once, pass lastTool only with the last one, so header
         /// widths and visibility are worked out once for the whole batch.
         /// </summary>
-        public void AddPage(CustomTabPage tabPage, bool select, bool lastTool)
+        public void AddPage(CustomTabPage tabPage, bool select = false, bool lastTool = false)
         {
             Image img = tabPage.TabImage;
             Image imgActiveClosure = tabPage.TabImageClosureActive;

@@ -34,7 +34,7 @@ namespace BrameVel.EtoFormGui.Controls
         /// <summary>
         /// Uses the view itself as the content, so the view must be a Control.
         /// </summary>
-        public CustomTabPage(IView view, Image image, Image imageClosureActive = null, Image imageClosurePassive = null, Image imageMaximizeActive = null, Image imageMaximizePassive = null) : this(view, (Control)view, image, imageClosureActive, imageClosurePassive, imageMaximizeActive, imageMaximizePassive) { }
+        public CustomTabPage(IView view, Image image = null, Image imageClosureActive = null, Image imageClosurePassive = null, Image imageMaximizeActive = null, Image imageMaximizePassive = null) : this(view, (Control)view, image, imageClosureActive, imageClosurePassive, imageMaximizeActive, imageMaximizePassive) { }
 
         public CustomTabPage(IView view, Control content, Image image, Image imageClosureActive = null, Image imageClosurePassive = null, Image imageMaximizeActive = null, Image imageMaximizePassive = null, List<CustomTabPage> dependencies = null)
         {

@@ -38,7 +38,7 @@ namespace BrameVel.EtoFormGui.Controls
 				Items =
 				{
 					{ nud = new NumericStepper { Width = 85 } },
-					{trackBar = new Slider() , true}
+					new StackLayoutItem(trackBar = new Slider(), true)
 				},
 				Spacing = 5
 			};

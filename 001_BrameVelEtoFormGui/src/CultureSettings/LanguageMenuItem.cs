@@ -23,7 +23,7 @@ namespace  BrameVel.EtoFormGui.CultureSettings
 		Eto.Forms.RadioMenuItem controllerRadio = new Eto.Forms.RadioMenuItem ();
 
 
-		public LanguageMenuItem (ILanguagesProvider languagesProvider)
+		public LanguageMenuItem (ILanguagesProvider languagesProvider = null)
 		{
 			this.languagesProvider = languagesProvider;
 			if (this.languagesProvider == null)
@@ -94,13 +94,13 @@ namespace  BrameVel.EtoFormGui.CultureSettings
 			// such as "en-GB", shows no image.
 			switch (imageName)
 			{
-			case "FlagLangEN":  image = Eto.Drawing.Bitmap.FromResource("BrameVel.EtoFormGui.Resources.FlagLangEN.png", null); break;
-			case "FlagLangIT":  image = Eto.Drawing.Bitmap.FromResource("BrameVel.EtoFormGui.Resources.FlagLangIT.png", null); break;
-			case "FlagLangES":  image = Eto.Drawing.Bitmap.FromResource("BrameVel.EtoFormGui.Resources.FlagLangES.png", null); break;
-			case "FlagLangDE":  image = Eto.Drawing.Bitmap.FromResource("BrameVel.EtoFormGui.Resources.FlagLangDE.png", null); break;
-			case "FlagLangPL":  image = Eto.Drawing.Bitmap.FromResource("BrameVel.EtoFormGui.Resources.FlagLangPL.png", null); break;
-			case "FlagLangFR":  image = Eto.Drawing.Bitmap.FromResource("BrameVel.EtoFormGui.Resources.FlagLangFR.png", null); break;
-			case "FlagLangRU":  image = Eto.Drawing.Bitmap.FromResource("BrameVel.EtoFormGui.Resources.FlagLangRU.png", null); break;
+			case "FlagLangEN":  image = Eto.Drawing.Bitmap.FromResource("BrameVel.EtoFormGui.Resources.FlagLangEN.png", (System.Reflection.Assembly)null); break;
+			case "FlagLangIT":  image = Eto.Drawing.Bitmap.FromResource("BrameVel.EtoFormGui.Resources.FlagLangIT.png", (System.Reflection.Assembly)null); break;
+			case "FlagLangES":  image = Eto.Drawing.Bitmap.FromResource("BrameVel.EtoFormGui.Resources.FlagLangES.png", (System.Reflection.Assembly)null); break;
+			case "FlagLangDE":  image = Eto.Drawing.Bitmap.FromResource("BrameVel.EtoFormGui.Resources.FlagLangDE.png", (System.Reflection.Assembly)null); break;
+			case "FlagLangPL":  image = Eto.Drawing.Bitmap.FromResource("BrameVel.EtoFormGui.Resources.FlagLangPL.png", (System.Reflection.Assembly)null); break;
+			case "FlagLangFR":  image = Eto.Drawing.Bitmap.FromResource("BrameVel.EtoFormGui.Resources.FlagLangFR.png", (System.Reflection.Assembly)null); break;
+			case "FlagLangRU":  image = Eto.Drawing.Bitmap.FromResource("BrameVel.EtoFormGui.Resources.FlagLangRU.png", (System.Reflection.Assembly)null); break;
 			}
 			if (image != null)
 				menuItem.Image = image;

@@ -41,5 +41,7 @@ namespace BrameVel.EtoFormGui.ObjectModel
         {
             get { return Themes.PastelGreen; }
         }
+
+        public static Color DefaulDialogtBackColor { get { return SystemColors.Control; } }
     }
 }

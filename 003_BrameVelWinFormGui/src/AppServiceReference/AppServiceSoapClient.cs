@@ -18,13 +18,18 @@ namespace BrameVel.WinFormGui.AppServiceReference
         }
 
         /// <summary>
-        /// The "AppServiceUrl" setting of the program's app.config, when present, is the service's
-        /// address in place of the given one; for a plain http address the binding drops transport
-        /// security, which only https carries.
+        /// The service's address in place of the one a caller gives, when set: the "AppServiceUrl"
+        /// setting of the program's app.config.
+        /// </summary>
+        public static string ServiceUrl { get; set; } = ConfigurationManager.AppSettings["AppServiceUrl"];
+
+        /// <summary>
+        /// ServiceUrl, when set, is the service's address in place of the given one; for a plain http
+        /// address the binding drops transport security, which only https carries.
         /// </summary>
         private static EndpointAddress ConfiguredAddress(Binding binding, EndpointAddress remoteAddress)
         {
-            string url = ConfigurationManager.AppSettings["AppServiceUrl"];
+            string url = ServiceUrl;
             if (string.IsNullOrEmpty(url))
             {
                 return remoteAddress;

@@ -50,6 +50,7 @@ namespace BrameVel.WinFormGui.AppServiceReference
 
     public class ProTrialSubscription
     {
+        public ProTrialSubscriptionResult Result { get; set; }
     }
 
     public class SubscriptionCheckResult

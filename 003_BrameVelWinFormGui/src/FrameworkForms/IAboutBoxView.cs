@@ -3,7 +3,7 @@ namespace BrameVel.WinFormGui.FrameworkForms
     /// <summary>
     /// Setter-only about box; the controller fills in the fields.
     /// </summary>
-    public interface IAboutBoxView
+    public interface IAboutBoxView : Forms.IView
     {
         string FormTitle { get; set; }
 

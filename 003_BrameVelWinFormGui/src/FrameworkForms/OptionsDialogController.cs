@@ -29,7 +29,13 @@ namespace BrameVel.WinFormGui.FrameworkForms
             Telemetry,
             Proxy,
             Mozscape,
-            BwtKey
+            BwtKey,
+            // The Eto dialog's names of the same pages
+            none = Unknown, pnlGeneral = Projects, pnlCrawler = IgnoreExtensions, pnlCrawVisualView = InterractiveCrawlView,
+            pnlScreenshot = ScreenshotOptions, pnlCustomGridView = GridsCustomizations, pnlHtmlSuggThresolds = ThresholdsHtmlSugg,
+            pnlUrlSuggThresholds = ThresholdsUrlSugg, pnlPerfSuggThresholds = ThresholdsPerfSugg, pnlTelemetrySettings = Telemetry,
+            pnlCredentials = Credentials, pnlMozscapeApi = Mozscape, pnlBmwTopicalTrustApi = BwtKey, pnlProxySettings = Proxy,
+            pnlIgnoreParameters = IgnoreParams, pnlRecentUrl = RecentUrls
         }
 
         private IOptionsDialogView view;

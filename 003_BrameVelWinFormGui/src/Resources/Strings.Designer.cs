@@ -21,6 +21,10 @@ namespace BrameVel.WinFormGui.Resources
         }
 
         public static string AcceptLanguage => ResourceManager.GetString("AcceptLanguage");
+        public static string ActivationCodeEmpty => ResourceManager.GetString("ActivationCodeEmpty");
+        public static string ActivationErrorNoNetwork => ResourceManager.GetString("ActivationErrorNoNetwork");
+        public static string ActivationErrorNoSubscription => ResourceManager.GetString("ActivationErrorNoSubscription");
+        public static string ActivationErrorTitle => ResourceManager.GetString("ActivationErrorTitle");
         public static string AddBwtSearchTrafficData => ResourceManager.GetString("AddBwtSearchTrafficData");
         public static string AddGSearchAnalyticsData => ResourceManager.GetString("AddGSearchAnalyticsData");
         public static string AddMozscapeData => ResourceManager.GetString("AddMozscapeData");
@@ -61,6 +65,8 @@ namespace BrameVel.WinFormGui.Resources
         public static string ConfirmCustomFilterDeletion => ResourceManager.GetString("ConfirmCustomFilterDeletion");
         public static string ConfirmExpressionDeletion => ResourceManager.GetString("ConfirmExpressionDeletion");
         public static string ConfirmExpressionSetDeletion => ResourceManager.GetString("ConfirmExpressionSetDeletion");
+        public static string ConfirmProjectDeletion => ResourceManager.GetString("ConfirmProjectDeletion");
+        public static string ConfirmSessionDeletion => ResourceManager.GetString("ConfirmSessionDeletion");
         public static string CrawlerStatusEnumCrawling => ResourceManager.GetString("CrawlerStatusEnumCrawling");
         public static string CrawlFormHideCrawlOptions => ResourceManager.GetString("CrawlFormHideCrawlOptions");
         public static string CrawlFormShowCrawlOptions => ResourceManager.GetString("CrawlFormShowCrawlOptions");
@@ -216,6 +222,7 @@ namespace BrameVel.WinFormGui.Resources
         public static string MessageBodyNoNetworkConnectionCrashReport => ResourceManager.GetString("MessageBodyNoNetworkConnectionCrashReport");
         public static string MessageCannotCloseActiveCrawlSessionsInCurrentTab => ResourceManager.GetString("MessageCannotCloseActiveCrawlSessionsInCurrentTab");
         public static string MessageCannotCloseApiCallInProgress => ResourceManager.GetString("MessageCannotCloseApiCallInProgress");
+        public static string MessageCannotDeleteRunningSession => ResourceManager.GetString("MessageCannotDeleteRunningSession");
         public static string MessageCannotFindWhatMask => ResourceManager.GetString("MessageCannotFindWhatMask");
         public static string MessageDataExtractionSetNameAlreadyExists => ResourceManager.GetString("MessageDataExtractionSetNameAlreadyExists");
         public static string MessageEmptyColumnNameNotAllowed => ResourceManager.GetString("MessageEmptyColumnNameNotAllowed");
@@ -277,16 +284,23 @@ namespace BrameVel.WinFormGui.Resources
         public static string PickColumns => ResourceManager.GetString("PickColumns");
         public static string ProfessionalEdition => ResourceManager.GetString("ProfessionalEdition");
         public static string ProfessionalEditionTrial => ResourceManager.GetString("ProfessionalEditionTrial");
+        public static string ProjectIsOpen => ResourceManager.GetString("ProjectIsOpen");
+        public static string ProTrialExpiredForm_ContinueWithCommunity => ResourceManager.GetString("ProTrialExpiredForm_ContinueWithCommunity");
+        public static string ProTrialExpiredForm_GetProfessional => ResourceManager.GetString("ProTrialExpiredForm_GetProfessional");
         public static string ProTrialExpiredForm_ProTrialExpired => ResourceManager.GetString("ProTrialExpiredForm_ProTrialExpired");
         public static string ProTrialExpiredForm_ProTrialExpiredHeading => ResourceManager.GetString("ProTrialExpiredForm_ProTrialExpiredHeading");
         public static string ProTrialExpiredForm_SubscriptionExpired => ResourceManager.GetString("ProTrialExpiredForm_SubscriptionExpired");
         public static string ProTrialExpiredForm_SubscriptionExpiredHeading => ResourceManager.GetString("ProTrialExpiredForm_SubscriptionExpiredHeading");
+        public static string ProTrialExpiredForm_Title => ResourceManager.GetString("ProTrialExpiredForm_Title");
+        public static string ProTrialRefusedMask => ResourceManager.GetString("ProTrialRefusedMask");
         public static string ReadSuggestionsEmptyResultSet => ResourceManager.GetString("ReadSuggestionsEmptyResultSet");
         public static string ReadSuggestionsSelectCriteria => ResourceManager.GetString("ReadSuggestionsSelectCriteria");
         public static string Restore => ResourceManager.GetString("Restore");
         public static string SaveImageAs => ResourceManager.GetString("SaveImageAs");
         public static string StartProjectMessageConfirmClosure => ResourceManager.GetString("StartProjectMessageConfirmClosure");
         public static string StartProjectMyFirstProject => ResourceManager.GetString("StartProjectMyFirstProject");
+        public static string StartProjectNameExists => ResourceManager.GetString("StartProjectNameExists");
+        public static string StartProjectNameInvalid => ResourceManager.GetString("StartProjectNameInvalid");
         public static string StatusCounters_2xx => ResourceManager.GetString("StatusCounters_2xx");
         public static string StatusCounters_3xx => ResourceManager.GetString("StatusCounters_3xx");
         public static string StatusCounters_4xx => ResourceManager.GetString("StatusCounters_4xx");

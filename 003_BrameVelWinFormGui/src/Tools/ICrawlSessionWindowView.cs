@@ -7,7 +7,7 @@ namespace BrameVel.WinFormGui.Tools
 	/// <summary>
 	/// Crawl session pane with session fields and crawl events.
 	/// </summary>
-	public interface ICrawlSessionWindowView
+	public interface ICrawlSessionWindowView : Forms.IView
 	{
 		bool CrawlOptionsLinkVisible { get; set; }
 		bool CrawlOptionsVisible { get; set; }

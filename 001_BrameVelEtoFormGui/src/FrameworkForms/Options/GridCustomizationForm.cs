@@ -213,7 +213,7 @@ namespace BrameVel.EtoFormGui.FrameworkForms.Options
 					(
 						this.btnRestoreDefault = new Button{Height = 36, Enabled = false},
 						expand: true, 
-						verticalAlignment: VerticalAlignment.Top
+						alignment: VerticalAlignment.Top
 					),
 				},
 			};

@@ -107,7 +107,7 @@ namespace BrameVel.EtoFormGui.FrameworkForms.Options
 
         public FennodexColor ColorComboSelectedColor
         {
-            get => FennodexColorHelper.ToFennodexColor1(this.colorCombo.Value);
+            get => EtoFormGui.Helpers.FennodexColorHelper.ToFennodexColor1(this.colorCombo.Value);
             // Values are passed to Color.FromArgb in R, G, B, A order, matching the getter's
             // conversion through FennodexColorHelper.
             set => this.colorCombo.Value = Color.FromArgb(value.R, value.G, value.B, value.A);

@@ -3,7 +3,6 @@ using System.ComponentModel;
 using System.Text;
 using Eto.Forms;
 using Eto.Drawing;
-using BrameVel.Core;
 using BrameVel.EtoFormGui.Controls;
 using BrameVel.EtoFormGui.FrameworkForms;
 using BrameVel.WinFormGui.FrameworkForms;

@@ -5,7 +5,7 @@ namespace BrameVel.WinFormGui.FrameworkForms.Options
 	/// <summary>
 	/// List of customized grids; the empty label is shown when the list has no entries.
 	/// </summary>
-	public interface IGridCustomizationFormView
+	public interface IGridCustomizationFormView : IOptionsForm
 	{
 		bool LabelEmptyGridsVisible { get; set; }
 

@@ -3,7 +3,7 @@ namespace BrameVel.WinFormGui.FrameworkForms.Options
 	/// <summary>
 	/// Extension list accessed by index, from zero to CountExtensionDescriptors minus one.
 	/// </summary>
-	public interface IIgnoreExtensionsFormView
+	public interface IIgnoreExtensionsFormView : IOptionsForm
 	{
 		void AddExtensionDescriptor(IgnoreExtensionsFormController.ExtensionDescriptor extension);
 		int CountExtensionDescriptors();

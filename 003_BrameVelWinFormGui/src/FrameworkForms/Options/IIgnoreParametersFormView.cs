@@ -4,7 +4,7 @@ namespace BrameVel.WinFormGui.FrameworkForms.Options
 	/// Three separate parameter lists: URL tags, session IDs and user parameters, each indexed from
 	/// zero.
 	/// </summary>
-	public interface IIgnoreParametersFormView
+	public interface IIgnoreParametersFormView : IOptionsForm
 	{
 		void AddUrlTag(IgnoreParametersFormController.UrlParameterDescriptor urlTag);
 		int CountUrlTags();

@@ -3,7 +3,7 @@ namespace BrameVel.WinFormGui.FrameworkForms.Options
 	/// <summary>
 	/// Trackbar setting shown as both a number and a text description.
 	/// </summary>
-	public interface IInterractiveCrawlViewFormView
+	public interface IInterractiveCrawlViewFormView : IOptionsForm
 	{
 		int TrackBarMinimum { set; }
 		int TrackBarValue { get; set; }

@@ -3,7 +3,7 @@ namespace BrameVel.WinFormGui.FrameworkForms.Options
 	/// <summary>
 	/// Projects folder and export options; the three export radios are alternatives.
 	/// </summary>
-	public interface IProjectsFormView
+	public interface IProjectsFormView : IOptionsForm
 	{
 		string ProjectsFolderPathText { get; set; }
 		bool RadioCustomLocationChecked { get; set; }

@@ -3,7 +3,7 @@ namespace BrameVel.WinFormGui.FrameworkForms.Options
 	/// <summary>
 	/// Proxy mode radios are alternatives; the custom panel only matters with the custom option.
 	/// </summary>
-	public interface IProxySettingsOptionsFormView
+	public interface IProxySettingsOptionsFormView : IOptionsForm
 	{
 		bool RadioUseSystemProxyChecked { get; set; }
 		bool RadioUseNoProxyChecked { get; set; }

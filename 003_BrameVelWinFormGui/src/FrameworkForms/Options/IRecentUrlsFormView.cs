@@ -3,7 +3,7 @@ namespace BrameVel.WinFormGui.FrameworkForms.Options
 	/// <summary>
 	/// Length limits and selection state for the recent URL list.
 	/// </summary>
-	public interface IRecentUrlsFormView
+	public interface IRecentUrlsFormView : IOptionsForm
 	{
 		decimal NudListLengthMinimum { get; set; }
 		decimal NudListLengthMaximum { set; }

@@ -5,7 +5,7 @@ namespace BrameVel.WinFormGui.FrameworkForms.Options
 	/// <summary>
 	/// Miniature width bounds and colour for screenshots.
 	/// </summary>
-	public interface IScreenshotOptionsFormView
+	public interface IScreenshotOptionsFormView : IOptionsForm
 	{
 		decimal NudMaxMiniatureWidthMinimum { get; set; }
 		decimal NudMaxMiniatureWidthMaximum { set; }

@@ -3,7 +3,7 @@ namespace BrameVel.WinFormGui.FrameworkForms.Options
 	/// <summary>
 	/// Single opt-in switch for telemetry collection.
 	/// </summary>
-	public interface ITelemetryFormView
+	public interface ITelemetryFormView : IOptionsForm
 	{
 		bool CheckbCollectTelemetryDataChecked { get; set; }
 	}

@@ -4,7 +4,7 @@ namespace BrameVel.WinFormGui.FrameworkForms.Options
 	/// HTML suggestion thresholds; only minimums are bounded here, so the numeric boxes enforce no
 	/// maximum through this interface.
 	/// </summary>
-	public interface IThresholdsHtmlSuggFormView
+	public interface IThresholdsHtmlSuggFormView : IOptionsForm
 	{
 		decimal NudMaxTitleLenghtMinimum { set; }
 		decimal NudMinTitleLenghtMinimum { set; }

@@ -3,7 +3,7 @@ namespace BrameVel.WinFormGui.FrameworkForms.Options
 	/// <summary>
 	/// Performance suggestion limits, one numeric box per check.
 	/// </summary>
-	public interface IThresholdsPerfSuggFormView
+	public interface IThresholdsPerfSuggFormView : IOptionsForm
 	{
 		decimal NudMaxPageSizeValue { get; set; }
 		decimal NudMaxDownloadTimeValue { get; set; }

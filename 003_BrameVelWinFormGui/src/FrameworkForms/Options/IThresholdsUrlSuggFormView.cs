@@ -3,7 +3,7 @@ namespace BrameVel.WinFormGui.FrameworkForms.Options
 	/// <summary>
 	/// URL suggestion thresholds with a settable minimum for each box.
 	/// </summary>
-	public interface IThresholdsUrlSuggFormView
+	public interface IThresholdsUrlSuggFormView : IOptionsForm
 	{
 		decimal NudMaxUrlLenghtMinimum { set; }
 		decimal NudMaximumUrlDepthMinimum { set; }
