@@ -134,6 +134,30 @@ namespace Eto.Headless
                     timer = null;
                     return null;
 
+                // Fonts: a font made by the program keeps what it was made with
+                case "Create" when Interface == typeof(Eto.Drawing.Font.IHandler):
+                    foreach (var parameter in method.GetParameters())
+                        values[char.ToUpperInvariant(parameter.Name[0]) + parameter.Name.Substring(1)] = args[parameter.Position];
+                    return null;
+                case "get_Size" when Interface == typeof(Eto.Drawing.Font.IHandler):
+                    return Get<float?>("Size") ?? 9f;
+                case var _ when method.ReturnType == typeof(Eto.Drawing.Font) && !(name.StartsWith("get_", StringComparison.Ordinal) && values.ContainsKey(name.Substring(4))):
+                    return new Eto.Drawing.Font(Eto.Drawing.SystemFont.Default, args.OfType<float?>().FirstOrDefault());
+
+                // Rich text: the buffer keeps the text loaded into it, in its format
+                case "get_Buffer" when Widget is RichTextArea:
+                    if (!values.ContainsKey("Buffer"))
+                        values["Buffer"] = Create(typeof(ITextBuffer));
+                    return values["Buffer"];
+                case "Load" when Interface == typeof(ITextBuffer):
+                    values["Content"] = new System.IO.StreamReader((System.IO.Stream)args[0]).ReadToEnd();
+                    return null;
+                case "Save" when Interface == typeof(ITextBuffer):
+                    var writer = new System.IO.StreamWriter((System.IO.Stream)args[0]);
+                    writer.Write(Get<string>("Content") ?? "");
+                    writer.Flush();
+                    return null;
+
                 // Grid selection
                 case "SelectRow":
                     SetSelectedRows(SelectedRows.Concat(new[] { (int)args[0] }));
