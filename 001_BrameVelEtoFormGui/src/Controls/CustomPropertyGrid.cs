@@ -87,7 +87,7 @@ namespace BrameVel.EtoFormGui.Controls
         private void Translate()
         {
             //translate
-            var Resources = new System.ComponentModel.ComponentResourceManager(typeof(WinFormGui.Controls.CustomFiltersEditor));
+            var Resources = new System.ComponentModel.ComponentResourceManager(typeof(CustomPropertyGrid));
             tree.Columns[0].HeaderText = Resources.GetString("lblProperty.Text");
             tree.Columns[1].HeaderText = Resources.GetString("lblValue.Text");
         }

@@ -42,6 +42,34 @@ namespace BrameVel.EtoFormGui.Controls
         public Eto.Drawing.Color SelectedColor { get; set; }
 
         /// <summary>
+        /// The image and text button fills the header, the maximize and close buttons follow it.
+        /// A click selects the tab, a double click or the maximize button maximizes it, the close
+        /// button closes it and a right click asks for the tab's menu.
+        /// </summary>
+        public CustomTabHeader()
+        {
+            syncCtx = System.Threading.SynchronizationContext.Current;
+
+            btnImageText = new CustomImageLinkButton { IsLink = false, Padding = 2, Spacing = 4 };
+            btnMaximize = new CustomImageLinkButton { IsLink = false };
+            btnClose = new CustomImageLinkButton { IsLink = false };
+
+            btnImageText.Click += btnImageText_Click;
+            btnImageText.DoubleClick += btnImageText_DoubleClick;
+            btnMaximize.Click += btnImageText_DoubleClick;
+            btnClose.Click += btnClose_Click;
+            btnImageText.MouseDown += CustomTabHeader_MouseDown;
+            MouseDown += CustomTabHeader_MouseDown;
+
+            Content = new StackLayout
+            {
+                Orientation = Orientation.Horizontal,
+                VerticalContentAlignment = VerticalAlignment.Center,
+                Items = { new StackLayoutItem(btnImageText, true), btnMaximize, btnClose }
+            };
+        }
+
+        /// <summary>
         /// Does nothing until both dimensions are non-zero, so it must be called again after Size
         /// is set.
         /// </summary>

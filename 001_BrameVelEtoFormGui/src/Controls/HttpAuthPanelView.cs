@@ -267,7 +267,7 @@ namespace BrameVel.EtoFormGui.Controls
                 return;
             }
 
-            var editionMediator = IocContainer.GetEditionMediator();
+            var editionMediator = WinFormGui.IocContainer.GetEditionMediator();
             // When the edition mediator reports that HTTP authentication is unavailable, the mode
             // is forced to None. The passed object is changed as well, not just the panel.
             if (!editionMediator.CanUseHTTPAuth)

@@ -50,7 +50,7 @@ namespace BrameVel.EtoFormGui.Controls
 
             // Column headers and other resource strings are looked up against the WinForms
             // SuggestionGrid type, not this class.
-            var resourceType = typeof (BrameVel.WinFormGui.Controls.SuggestionGrid);
+            var resourceType = typeof (SuggestionGrid);
 
             grid.AddPickColumn<CrawledPageCounter>(colUriLeftPart = new GridColumnEx<CrawledPageCounter>
                 {
@@ -404,7 +404,7 @@ namespace BrameVel.EtoFormGui.Controls
 
         void Instance_LanguageChanged(object sender, EventArgs e)
         {
-            var res = new ComponentResourceManager(typeof(BrameVel.WinFormGui.Controls.SuggestionGrid));
+            var res = new ComponentResourceManager(typeof(SuggestionGrid));
             tsLblCriteria.Text = res.GetString("tsLblCriteria.Text");
 
             // The menu item and its command get the same text, so the label is the same whichever

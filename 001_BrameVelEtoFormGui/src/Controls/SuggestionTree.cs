@@ -253,7 +253,7 @@ public class SuggestionTree : PixelLayout, ISuggestionTreeView, WinFormGui.Forms
 
     void Instance_LanguageChanged(object sender, EventArgs e)
     {
-        var resourceManager = new ComponentResourceManager(typeof(WinFormGui.Controls.SuggestionTree));
+        var resourceManager = new ComponentResourceManager(typeof(SuggestionTree));
         tsLblAffectedPages.Text = resourceManager.GetString("tsLblAffectedPages.Text");
         tsLblCriteria.Text = resourceManager.GetString("tsLblCriteria.Text");
         tsLblItemsText.Text = resourceManager.GetString("tsLblItemsText.Text");

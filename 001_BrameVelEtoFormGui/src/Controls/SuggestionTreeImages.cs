@@ -389,6 +389,16 @@ namespace BrameVel.EtoFormGui.Controls
 			cb.Text = text;
 		}
 
+		private void miShowInCode_Click(object sender, EventArgs e)
+		{
+			controller.OnShowInSomewhere(controller.OnShowInCode);
+		}
+
+		private void miShowInDOM_Click(object sender, EventArgs e)
+		{
+			controller.OnShowInSomewhere(controller.OnShowInDom);
+		}
+
 		private void miCopyPageURL_Click(object sender, EventArgs e)
 		{
 			controller.CopyPageURL();
@@ -475,7 +485,7 @@ namespace BrameVel.EtoFormGui.Controls
 
 		private void Instance_LanguageChanged(object sender, EventArgs e)
 		{
-			ComponentResourceManager resources = new ComponentResourceManager(typeof(BrameVel.WinFormGui.Controls.SuggestionTreeImages));
+			ComponentResourceManager resources = new ComponentResourceManager(typeof(SuggestionTreeImages));
 			this.tsLblGroups.Text=resources.GetString("tsLblGroups.Text");
 			this.tsLblItemsFound.Text=resources.GetString("tsLblItemsFound.Text");
 			this.treeColName.HeaderText=resources.GetString("treeColName.Header");

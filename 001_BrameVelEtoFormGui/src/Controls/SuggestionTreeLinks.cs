@@ -343,6 +343,16 @@ namespace BrameVel.EtoFormGui.Controls
         }
         
 
+        private void miShowInCode_Click(object sender, EventArgs e)
+        {
+            controller.OnShowInSomewhere(controller.OnShowInCode);
+        }
+
+        private void miShowInDOM_Click(object sender, EventArgs e)
+        {
+            controller.OnShowInSomewhere(controller.OnShowInDom);
+        }
+
         private void miCopySourceURL_Click(object sender, EventArgs e)
         {
             controller.CopySourceURL();
@@ -479,7 +489,7 @@ namespace BrameVel.EtoFormGui.Controls
         {
             // All strings are reloaded from the resource set of the named type. Missing keys give
             // null text.
-            ComponentResourceManager resources = new ComponentResourceManager(typeof(BrameVel.WinFormGui.Controls.SuggestionTreeLinks));
+            ComponentResourceManager resources = new ComponentResourceManager(typeof(SuggestionTreeLinks));
             tsLblGroups.Text = resources.GetString("tsLblGroups.Text");
             tsLblLinksFound.Text = resources.GetString("tsLblLinksFound.Text");
             treeColName.HeaderText = resources.GetString("treeColName.Header");

@@ -89,7 +89,7 @@ namespace BrameVel.EtoFormGui.Controls
             this.grid.Columns.Add(
                 colLineNr = new GridColumn
                 {
-                    DataCell = new TextBoxCell { Binding = Binding.Property<GridItem, int>(r => r.LineNr + 0) },
+                    DataCell = new TextBoxCell { Binding = Binding.Property<GridItem, int>(r => r.LineNr + 0).Convert(s => s.ToString(), null) },
                     Sortable = false,
                     Editable = false,
                 }

@@ -5,7 +5,6 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Resources;
 using System.Text;
-using BrameVel.Core.Crawling;
 using BrameVel.EtoFormGui.Controls;
 using BrameVel.EtoFormGui.Helpers;
 using BrameVel.EtoFormGui.ObjectModel;

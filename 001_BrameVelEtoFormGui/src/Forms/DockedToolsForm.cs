@@ -20,6 +20,7 @@ using BrameVel.WinFormGui.Forms.Readability;
 using Eto.Forms;
 using Eto.Drawing;
 using BrameVel.WinFormGui.Tools;
+using PageWrapper = BrameVel.BL.IntSuggestions.PageWrapper;
 
 namespace BrameVel.EtoFormGui.Forms
 {

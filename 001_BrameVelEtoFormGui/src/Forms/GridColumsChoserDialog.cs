@@ -35,7 +35,7 @@ namespace BrameVel.EtoFormGui.Forms
             this.colGrid = colGrid;
             this.Icon = Eto.Drawing.Icon.FromResource("BrameVel.EtoFormGui.Images.TableHS.ico");
 
-            ResourceManager resources = new ResourceManager(typeof(BrameVel.WinFormGui.Forms.GridColumsChoserDialog));
+            ResourceManager resources = new ResourceManager(typeof(GridColumsChoserDialog));
             this.Title = resources.GetString("$this.Text");
 
            
@@ -130,18 +130,7 @@ namespace BrameVel.EtoFormGui.Forms
 
             if(cellAt.Column == colVisible)
             {
-                var newValue = !colGrid.Columns[cellAt.RowIndex].Visible;
-                colGrid.Columns[cellAt.RowIndex].Visible = newValue;
-                // On WPF the model and the row are updated by hand so the checkbox shows the new
-                // value.
-                if (Platform.IsWpf)
-                {
-                    model[cellAt.RowIndex].Visible = newValue;
-                    dataGrid.ReloadData(cellAt.RowIndex);
-                }
-
-                controller.FireColumnVisibilityChanged();
-
+                ToggleColumn(cellAt.RowIndex);
             }
 
            
@@ -198,6 +187,25 @@ namespace BrameVel.EtoFormGui.Forms
             DialogResult = Eto.Forms.DialogResult.Ok;
 
             Close();
+        }
+
+        /// <summary>
+        /// Shows the grid's column of the row if hidden, hides it if shown: what a click on the
+        /// row's visibility cell does.
+        /// </summary>
+        public void ToggleColumn(int row)
+        {
+            var newValue = !colGrid.Columns[row].Visible;
+            colGrid.Columns[row].Visible = newValue;
+            // On WPF the model and the row are updated by hand so the checkbox shows the new
+            // value.
+            if (Platform.IsWpf)
+            {
+                model[row].Visible = newValue;
+                dataGrid.ReloadData(row);
+            }
+
+            controller.FireColumnVisibilityChanged();
         }
 
         /// <summary>

@@ -27,6 +27,7 @@ using GridCellMouseEventArgs = Eto.Forms.GridCellMouseEventArgs;
 using Point = Eto.Drawing.Point;
 using Resources = BrameVel.WinFormGui.Resources.Strings;
 using SessionHeadDescriptorController = BrameVel.WinFormGui.Controls.SessionHeadDescriptorController;
+using IocContainer = BrameVel.WinFormGui.IocContainer;
 
 namespace BrameVel.EtoFormGui.Forms
 {

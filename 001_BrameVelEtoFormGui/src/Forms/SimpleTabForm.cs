@@ -1,5 +1,4 @@
 using System;
-using System.ComponentModel;
 using System.Resources;
 using Eto.Drawing;
 using Eto.Forms;

@@ -15,7 +15,7 @@ namespace BrameVel.EtoFormGui.Forms
     {
     }
 
-    public class TabFormView : Panel, ITabFormView
+    public class TabFormView : Panel, ITabFormView, ITabFormRef
     {
         private TabFormController controller;
 
@@ -23,7 +23,7 @@ namespace BrameVel.EtoFormGui.Forms
         private SplitProgress splitProgress;
         private PixelLayout pl;
 
-        protected Control backgroundLayout;
+        protected dynamic backgroundLayout;
 
         public TabFormView()
         {

@@ -47,7 +47,7 @@ namespace BrameVel.EtoFormGui.Forms
                     Sortable = false,
                     Width = 30
                 },
-                typeof(WinFormGui.Forms.ViewRobotsTxtForm),
+                typeof(ViewRobotsTxtForm),
                 true, false, true, x => x.StatusCode,
                 typeof(bool), true, TextAlignment.Center);
 
@@ -65,7 +65,7 @@ namespace BrameVel.EtoFormGui.Forms
                     Sortable = false,
                     Width = 127
                 },
-                typeof(WinFormGui.Forms.ViewRobotsTxtForm),
+                typeof(ViewRobotsTxtForm),
                 true, false, true, x => x.UriLeftPart,
                 typeof(string), true, null);
             #endregion
@@ -198,7 +198,7 @@ namespace BrameVel.EtoFormGui.Forms
         {
             // Strings come from the resources of the WinFormGui form type, the same type passed
             // when the grid columns are added, so both forms share one set of resource keys.
-            var resources = new ComponentResourceManager(typeof(WinFormGui.Forms.ViewRobotsTxtForm));
+            var resources = new ComponentResourceManager(typeof(ViewRobotsTxtForm));
 
             this.lblFetchDate.Text = resources.GetString("lblFetchDate.Text");
             this.lblAuthorityName.Text = resources.GetString("lblAuthorityName.Text");

@@ -255,7 +255,7 @@ namespace BrameVel.EtoFormGui.Forms
 
             // Passed to every column as the type to look up column resources. ViewTabularForm is
             // also the type used for resource strings in Instance_LanguageChanged.
-            var type = typeof(ViewTabularForm);
+            var type = typeof(ViewTabularFormView);
 
             #region Initialize Column
 
@@ -287,7 +287,7 @@ namespace BrameVel.EtoFormGui.Forms
             //colStatusCodeInt
             dataGrid.AddPickColumn<CrawledPage>(new GridColumnEx<CrawledPage> { Name = "colStatusCodeInt", DataCell = new TextBoxCell { Binding = Binding.Property<CrawledPage, int?>(r => r.StatusCodeInt).Convert(s => s.HasValue ? s.ToString() : string.Empty, null), TextAlignment = TextAlignment.Center }, Editable = false, AutoSize = false, Sortable = true, Width = 60 }, type: type, select: x => x.StatusCodeInt, isMandatory: true, useInJoinString: false, pickable: true, defaultAlignment: TextAlignment.Center, importType: typeof(int?));
             //colStatusCode
-            dataGrid.AddPickColumn<CrawledPage>(colStatusCode = new GridColumnEx<CrawledPage> { Name = "colStatusCode", DataCell = new TextBoxCell { Binding = Binding.Property<CrawledPage, string>(r => r.StatusCode >= 0 ? StatusCodeGuiHelper.GetStatusCodeText(r.StatusCode) : string.Empty), TextAlignment = TextAlignment.Center }, Editable = false, AutoSize = false, Sortable = true, Width = 100 }, type: type, select: x => x.StatusCodeText, isMandatory: true, useInJoinString: false, pickable: true, defaultAlignment: TextAlignment.Center, importType: typeof(string));
+            dataGrid.AddPickColumn<CrawledPage>(colStatusCode = new GridColumnEx<CrawledPage> { Name = "colStatusCode", DataCell = new TextBoxCell { Binding = Binding.Property<CrawledPage, string>(r => r.StatusCode >= 0 ? StatusCodeGuiHelper.GetStatusCodeText(r.StatusCode) : string.Empty), TextAlignment = TextAlignment.Center }, Editable = false, AutoSize = false, Sortable = true, Width = 100 }, type: type, select: x => x.StatusCode >= 0 ? StatusCodeGuiHelper.GetStatusCodeText(x.StatusCode) : string.Empty, isMandatory: true, useInJoinString: false, pickable: true, defaultAlignment: TextAlignment.Center, importType: typeof(string));
             //colCrawlStatus
             dataGrid.AddPickColumn<CrawledPage>(new GridColumnEx<CrawledPage> { Name = "colCrawlStatus", DataCell = new TextBoxCell { Binding = Binding.Property<CrawledPage, string>(r => r.CrawlStatus??string.Empty), TextAlignment = TextAlignment.Center }, Editable = false, AutoSize = false, Sortable = true, Width = 100 }, type: type, select: x => x.CrawlStatus, isMandatory: true, useInJoinString: true, pickable: true, defaultAlignment: TextAlignment.Center, importType: typeof(string));
             //colTitle
@@ -457,7 +457,7 @@ namespace BrameVel.EtoFormGui.Forms
         void Instance_LanguageChanged(object sender, EventArgs e)
         {
 
-            ComponentResourceManager resources = new ComponentResourceManager(typeof(ViewTabularForm));
+            ComponentResourceManager resources = new ComponentResourceManager(typeof(ViewTabularFormView));
             btnFind.Text = resources.GetString("btnFind.Text");
 
             tsBtnShowHideColumns.ToolTip = resources.GetString("tsBtnShowHideColumns.Text");

@@ -336,7 +336,7 @@ namespace BrameVel.EtoFormGui.Helpers
         /// </summary>
         static Dictionary<WinFormGui.Helpers.IssueType, Bitmap> statusBmpDic = new Dictionary<WinFormGui.Helpers.IssueType, Bitmap>();
 
-        internal static Bitmap GetBitmap(CrawledPage page)
+        internal static Bitmap GetBitmap(this CrawledPage page)
         {
             var issueType = StatusCodeGuiHelper.GetIssueType(page);
             return GetBitmap(issueType);

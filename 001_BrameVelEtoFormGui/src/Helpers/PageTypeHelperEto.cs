@@ -30,7 +30,7 @@ namespace BrameVel.EtoFormGui.Helpers
         /// <summary>
         /// Any page type not listed, including values added later, gets the blank image.
         /// </summary>
-        internal static Image GetBitmap(EnumPageType pageType)
+        internal static Image GetBitmap(this EnumPageType pageType)
         {
             switch (pageType)
             {

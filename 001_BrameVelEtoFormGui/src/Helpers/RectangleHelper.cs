@@ -24,7 +24,7 @@ namespace BrameVel.EtoFormGui.Helpers
         /// </summary>
         /// <param name="fitIfSmaller">se true l'immagine sarà sempre trasformata per stare nello schermo, altrimenti solo se è più grande
         /// Quindi se true la risoluzione non sarà piu identica a quella dell'immagine.</param>
-        public static RectangleF GetDisplayRectangle(RectangleF imageRect, RectangleF canvasRect, bool fitIfSmaller)
+        public static RectangleF GetDisplayRectangle(RectangleF imageRect, RectangleF canvasRect, bool fitIfSmaller = false)
         {
             //caso in cui l'immagine è piccola e va mantenuta a risoluzione originale
             if (!fitIfSmaller && imageRect.Width <= canvasRect.Width && imageRect.Height <= canvasRect.Height)

@@ -471,12 +471,12 @@ namespace BrameVel.EtoFormGui.Tools
 						Items =
 						{
 							new StackLayoutItem(tsLabelHeadingsFound = new Label(), false),
-							tsTextBoxHeadingsFound = new TextBox {
+							(tsTextBoxHeadingsFound = new TextBox {
 								ReadOnly = true,
 								Width = 49,
 								BackgroundColor = SystemColors.Control,
 								TextAlignment = TextAlignment.Center
-							},
+							}),
 							new StackLayoutItem(new ImageView {
 							                    	Image = bmpToolbarSeparator,
 								                    Width = 11,

@@ -3,7 +3,6 @@ using System.ComponentModel;
 using Eto.Forms;
 using Eto.Drawing;
 using BrameVel.EtoFormGui.Controls;
-using BrameVel.EtoFormGui.Controls.Grids;
 using BrameVel.EtoFormGui.Controls.SearchPanelStuff;
 using BrameVel.EtoFormGui.Forms;
 using BrameVel.WinFormGui.Tools;

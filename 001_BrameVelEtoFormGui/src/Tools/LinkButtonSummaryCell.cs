@@ -50,7 +50,7 @@ namespace BrameVel.EtoFormGui.Tools
             {
                 HorizontalContentAlignment = horizontalContentAlignment,
                 Padding = new Padding(5, 0, 0, 0),
-                Items = { layoutItem = new StackLayoutItem(link, true), new StackLayoutItem(dummy, false) }
+                Items = { (layoutItem = new StackLayoutItem(link, true)), new StackLayoutItem(dummy, false) }
             };
 
 					dummy.TextBinding.BindDataContext<T>((T m) => Func != null && Func(m) != null ? Func(m) : string.Empty);

@@ -6,7 +6,6 @@ using System.Linq;
 using System.Text;
 using BrameVel.Spider.DB.Entities;
 using System.IO;
-using BrameVel.Core;
 using System.Globalization;
 
 using BrameVel.BL.RobotsTxtStuff;
@@ -71,7 +70,7 @@ namespace BrameVel.EtoFormGui.Tools
 
             this.dataGrid.AddPickColumn<CrawledPage>(
 
-                this.colIcon = new GridColumnEx<CrawledPage>() { Name = "colIcon", DataCell = new ImageViewCell() { Binding = Eto.Forms.Binding.Property((CrawledPage r) => StatusCodeEtoHelper.GetBitmap(r)) }, Editable = false, AutoSize = false, Sortable = false, Width = 30 },
+                this.colIcon = new GridColumnEx<CrawledPage>() { Name = "colIcon", DataCell = new ImageViewCell() { Binding = Eto.Forms.Binding.Property<CrawledPage, Eto.Drawing.Image>((CrawledPage r) => StatusCodeEtoHelper.GetBitmap(r)) }, Editable = false, AutoSize = false, Sortable = false, Width = 30 },
                 typeof(WinFormGui.Tools.NonCrawledWindow),
                 false,
                 false,

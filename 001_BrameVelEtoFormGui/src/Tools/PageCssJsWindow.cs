@@ -9,6 +9,7 @@ using BrameVel.EtoFormGui.Controls;
 using BrameVel.EtoFormGui.Controls.DataGridViewEx;
 using BrameVel.EtoFormGui.Forms;
 using BrameVel.Spider;
+using RobotsTxt = BrameVel.Spider.RobotsTxt;
 using BrameVel.WinFormGui.Forms;
 using BrameVel.WinFormGui.GuiInterfaces;
 using BrameVel.WinFormGui.Tools;
@@ -912,7 +913,7 @@ namespace BrameVel.EtoFormGui.Tools
 		/// </summary>
 		private void InitializeComponent()
 		{
-			tabControl = new CustomTabControl(null, DockPosition.Top, 18, 200, 18, 5, visible: false, lockHide: false)
+			tabControl = new CustomTabControl(null, DockPosition.Top, 18, 200, 18, 5, false, false)
 			{
 				BorderWidth = 1
 			};

@@ -4,14 +4,12 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Net;
-using System.Windows.Input;
 using BrameVel.BL.Descriptors;
 using BrameVel.BL.RobotsTxtStuff;
 using BrameVel.EtoFormGui.Controls;
 using BrameVel.EtoFormGui.Controls.DataGridViewEx;
 using BrameVel.EtoFormGui.Forms;
 using BrameVel.EtoFormGui.Helpers;
-using BrameVel.Misc;
 using BrameVel.Spider.RobotsTxt;
 using BrameVel.WinFormGui.Tools;
 

@@ -997,7 +997,7 @@ namespace BrameVel.EtoFormGui.Tools
         /// </summary>
         public void SortableBind(List<LinkDescriptor> list)
         {
-            dataGrid.SortableBind<LinkDescriptor>(list, argumentMap: null);
+            dataGrid.SortableBind<LinkDescriptor>(list, null);
         }
 
         public bool IsButtonSelectedInternal()

@@ -70,8 +70,8 @@ namespace BrameVel.EtoFormGui.Tools
             cmdShowInCode.Executed += miShowInCode_Click;
             cmdShowInDom.Executed += miShowInDom_Click;
            
-            dataGrid.AddPickColumn(this.colIcon = new GridColumnEx<ValidationDescriptor> { Name = "colIcon", DataCell = new ImageViewCell { Binding = Eto.Forms.Binding.Property<ValidationDescriptor, Image>(r => GetIssueBitmap(r.Severity)) }, Editable = false, AutoSize = false, Sortable = true, Width = 30 }, typeof(BrameVel.WinFormGui.Controls.ValidationPanel), false, false, true, (x => x.Severity), typeof(HttpStatusCode), true);
-            dataGrid.AddPickColumn(this.colSeverity = new GridColumnEx<ValidationDescriptor> { Name = "colSeverity", DataCell = new TextBoxCell { Binding = Eto.Forms.Binding.Property((ValidationDescriptor r) => controller.GetIssueString(r.Severity)) }, Editable = false, AutoSize = false, Sortable = true, Width = 100 }, typeof(BrameVel.WinFormGui.Controls.ValidationPanel), true, false, true, (x => x.Severity), typeof(string), true);
+            dataGrid.AddPickColumn<ValidationDescriptor>(this.colIcon = new GridColumnEx<ValidationDescriptor> { Name = "colIcon", DataCell = new ImageViewCell { Binding = Eto.Forms.Binding.Property<ValidationDescriptor, Image>(r => GetIssueBitmap(r.Severity)) }, Editable = false, AutoSize = false, Sortable = true, Width = 30 }, typeof(ValidationPanel), false, false, true, (x => x.Severity), typeof(HttpStatusCode), true);
+            dataGrid.AddPickColumn<ValidationDescriptor>(this.colSeverity = new GridColumnEx<ValidationDescriptor> { Name = "colSeverity", DataCell = new TextBoxCell { Binding = Eto.Forms.Binding.Property((ValidationDescriptor r) => controller.GetIssueString(r.Severity)) }, Editable = false, AutoSize = false, Sortable = true, Width = 100 }, typeof(ValidationPanel), true, false, true, (x => x.Severity), typeof(string), true);
 
             var linkButton = new LinkButtonCustomCell<ValidationDescriptor> { Func = m => m.FirstOccurrenceLineNumber };
             // On WPF the link cell raises its own Click, so it is wired directly; on Mac the same
@@ -80,15 +80,15 @@ namespace BrameVel.EtoFormGui.Tools
                 linkButton.Click += (sender, e) => linkButton_Click(this, EventArgs.Empty);
             // The pick column formats line numbers through CheckResult, so a value of -1 (no known
             // location) shows as an empty cell rather than "-1".
-            dataGrid.AddPickColumn(this.colFirstOccurrenceLineNumber = new GridColumnEx<ValidationDescriptor> { Name = "colFirstOccurrenceLineNumber", DataCell = linkButton, Editable = false, AutoSize = false, Sortable = false, Width = 60 }, typeof(BrameVel.WinFormGui.Controls.ValidationPanel), true, true, true, (x => CheckResult(x.FirstOccurrenceLineNumber)), typeof(string), true);
+            dataGrid.AddPickColumn<ValidationDescriptor>(this.colFirstOccurrenceLineNumber = new GridColumnEx<ValidationDescriptor> { Name = "colFirstOccurrenceLineNumber", DataCell = linkButton, Editable = false, AutoSize = false, Sortable = false, Width = 60 }, typeof(ValidationPanel), true, true, true, (x => CheckResult(x.FirstOccurrenceLineNumber)), typeof(string), true);
 
             var linkButtonPos = new LinkButtonCustomCell<ValidationDescriptor> { Func = m => m.FirstOccurrenceLinePosition };
             if (Platform.IsWpf)
                 linkButtonPos.Click += (sender, e) => linkButton_Click(this, EventArgs.Empty);
-            dataGrid.AddPickColumn(this.colFirstOccurrenceLinePosition = new GridColumnEx<ValidationDescriptor> { Name = "colFirstOccurrenceLinePosition", DataCell = linkButtonPos, Editable = false, AutoSize = false, Sortable = false, Width = 60 }, typeof(BrameVel.WinFormGui.Controls.ValidationPanel), true, true, true, (x => CheckResult(x.FirstOccurrenceLinePosition)), typeof(string), true);
+            dataGrid.AddPickColumn<ValidationDescriptor>(this.colFirstOccurrenceLinePosition = new GridColumnEx<ValidationDescriptor> { Name = "colFirstOccurrenceLinePosition", DataCell = linkButtonPos, Editable = false, AutoSize = false, Sortable = false, Width = 60 }, typeof(ValidationPanel), true, true, true, (x => CheckResult(x.FirstOccurrenceLinePosition)), typeof(string), true);
 
-            dataGrid.AddPickColumn(this.colCount = new GridColumnEx<ValidationDescriptor> { Name = "colCount", DataCell = new TextBoxCell { Binding = Eto.Forms.Binding.Property((ValidationDescriptor r) => CheckResult(r.Count)), TextAlignment = TextAlignment.Center }, Editable = false, AutoSize = false, Sortable = true, Width = 60 }, typeof(BrameVel.WinFormGui.Controls.ValidationPanel), true, true, true, (x => CheckResult(x.Count)), typeof(string), true, TextAlignment.Center);
-            dataGrid.AddPickColumn(this.colMessage = new GridColumnEx<ValidationDescriptor> { Name = "colMessage", DataCell = new TextBoxCell { Binding = Eto.Forms.Binding.Property((ValidationDescriptor r) => r.Message ?? string.Empty) }, Editable = false, AutoSize = false, Sortable = true, Width = 400 }, typeof(BrameVel.WinFormGui.Controls.ValidationPanel), true, false, true, (x => x.Message), typeof(string), true);
+            dataGrid.AddPickColumn<ValidationDescriptor>(this.colCount = new GridColumnEx<ValidationDescriptor> { Name = "colCount", DataCell = new TextBoxCell { Binding = Eto.Forms.Binding.Property((ValidationDescriptor r) => CheckResult(r.Count)), TextAlignment = TextAlignment.Center }, Editable = false, AutoSize = false, Sortable = true, Width = 60 }, typeof(ValidationPanel), true, true, true, (x => CheckResult(x.Count)), typeof(string), true, TextAlignment.Center);
+            dataGrid.AddPickColumn<ValidationDescriptor>(this.colMessage = new GridColumnEx<ValidationDescriptor> { Name = "colMessage", DataCell = new TextBoxCell { Binding = Eto.Forms.Binding.Property((ValidationDescriptor r) => r.Message ?? string.Empty) }, Editable = false, AutoSize = false, Sortable = true, Width = 400 }, typeof(ValidationPanel), true, false, true, (x => x.Message), typeof(string), true);
 
             // These columns are always kept in the grid's column set and cannot be removed through
             // the column picker.
@@ -263,7 +263,7 @@ namespace BrameVel.EtoFormGui.Tools
         {
             // Texts come from the resources of the WinForms panel type so both front ends share
             // one set of strings.
-            ComponentResourceManager resources = new ComponentResourceManager(typeof(BrameVel.WinFormGui.Controls.ValidationPanel));
+            ComponentResourceManager resources = new ComponentResourceManager(typeof(ValidationPanel));
 
             tsBtnErrors.Text = resources.GetString("tsBtnErrors.Text");
             tsBtnWarnings.Text = resources.GetString("tsBtnWarnings.Text");

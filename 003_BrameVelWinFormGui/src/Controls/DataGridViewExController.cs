@@ -1153,7 +1153,7 @@ namespace BrameVel.WinFormGui.Controls
 // ReSharper disable once RedundantNameQualifier
         public Forms.IView View 
         {
-            get { return view; }
+            get { return view as Forms.IView; }
         }
     }
 }

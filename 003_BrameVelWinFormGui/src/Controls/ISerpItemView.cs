@@ -5,7 +5,7 @@ namespace BrameVel.WinFormGui.Controls
     /// <summary>
     /// Preview of one search engine result entry.
     /// </summary>
-    public interface ISerpItemView
+    public interface ISerpItemView : Forms.IView
     {
         void SetContent(String title, String description, String pagePath);
 

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using BrameVel.BL;
 using BrameVel.Spider.DB.Entities;
-using BrameVel.WinFormGui.Controls.ValidationPanel;
 
 namespace BrameVel.WinFormGui.Controls {
     /// <summary>

@@ -111,16 +111,24 @@ namespace BrameVel.WinFormGui.Controls
                 view.ShowErrorMessageBox(Strings.MessageTitleWarning, string.Format(Strings.ProjectIsOpen, project.Name));
                 return;
             }
-            if (operation == ProjectOperation.Rename)
+            switch (operation)
             {
-                renamed = project;
-                oldName = project.Name;
-                view.StartEditCell(rowIndex, view.GetNameColumnIndex());
-            }
-            else if (operation == ProjectOperation.Open ? LoadProject(project)
-                : view.AskDeletionConfirmation(Strings.MessageTitleWarning, string.Format(Strings.ConfirmProjectDeletion, project.Name)) && projects.Remove(project))
-            {
-                LoadProjectsGroup();
+                case ProjectOperation.Rename:
+                    renamed = project;
+                    oldName = project.Name;
+                    view.StartEditCell(rowIndex, view.GetNameColumnIndex());
+                    break;
+                case ProjectOperation.Open:
+                    if (LoadProject(project))
+                        LoadProjectsGroup();
+                    break;
+                case ProjectOperation.Delete:
+                    if (view.AskDeletionConfirmation(Strings.MessageTitleWarning, string.Format(Strings.ConfirmProjectDeletion, project.Name)))
+                    {
+                        projects.Remove(project);
+                        LoadProjectsGroup();
+                    }
+                    break;
             }
         }
 

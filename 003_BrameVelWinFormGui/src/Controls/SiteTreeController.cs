@@ -7,7 +7,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Web;
 using BrameVel.Spider.DB.Entities;
-using BrameVel.Subscription.ObjectModel.Crawler;
 using BrameVel.Spider.DB;
 using BrameVel.WinFormGui.Controls;
 using BrameVel.WinFormGui.ObjectModel;
@@ -17,8 +16,6 @@ using BrameVel.BL;
 using BrameVel.Spider.Folder;
 using BrameVel.WinFormGui.FrameworkForms;
 using BrameVel.Spider.Links;
-using BrameVel.WinFormGui.ImportExport;
-using BrameVel.WinFormGui.Controls.Rankings;
 using BrameVel.BL.SearchStuff;
 using BrameVel.BL.Links;
 using BrameVel.BL.Filters;
@@ -42,7 +39,8 @@ namespace BrameVel.WinFormGui.Controls
             FindPagesLinkingToURL,
             FindAllLinksToURL,
             FindAllLinksToFolder,
-            FindReferrerLink
+            FindReferrerLink,
+            GoToReferrerUrl = GoToReferrer, FindPagesLinkingToUrl = FindPagesLinkingToURL, FindAllLinksToUrl = FindAllLinksToURL, FindReferrerLinkToTargetUrl = FindReferrerLink
         }
 
         private ISiteTreeView view;

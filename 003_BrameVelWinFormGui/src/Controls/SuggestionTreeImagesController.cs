@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Globalization;
-using Aga.Controls.Tree;
 using BrameVel.BL.Descriptors;
 using BrameVel.Spider;
 using BrameVel.Spider.DB.Entities;
@@ -338,7 +337,7 @@ namespace BrameVel.WinFormGui.Controls
         #region - IController -
         public Forms.IView View
         {
-            get { return view; }
+            get { return (Forms.IView)view; }
         }
         #endregion
     }

@@ -8,8 +8,6 @@ using System.Threading;
 using System.Timers;
 using System.Globalization;
 using BrameVel.Spider.Links;
-using Aga.Controls.Tree;
-using Aga.Controls.Tree.NodeControls;
 using BrameVel.BL;
 using BrameVel.WinFormGui.Helpers;
 using BrameVel.Spider.Events;

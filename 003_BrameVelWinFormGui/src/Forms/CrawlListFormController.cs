@@ -7,7 +7,6 @@ using System.Windows.Forms;
 using BrameVel.BL.CSV;
 using BrameVel.BL.UrlImport;
 using BrameVel.Spider;
-using BrameVel.WinFormGui.BaseClasses;
 using BrameVel.WinFormGui.EditionMediators;
 using BrameVel.WinFormGui.Helpers;
 using BrameVel.WinFormGui.ObjectModel;

@@ -7,7 +7,7 @@ namespace BrameVel.WinFormGui.Forms
     /// View of the crawl-running dialog; the pause, resume and stop buttons are enabled one by one
     /// as the crawl state changes.
     /// </summary>
-    public interface ISiteFetcherDialogView 
+    public interface ISiteFetcherDialogView : IView, GuiInterfaces.ICloseView
     {
         void SetEnableButtonPause(bool value);
         void SetEnableButtonResume(bool value);

@@ -8,7 +8,7 @@ namespace BrameVel.WinFormGui.Forms
     /// <summary>
     /// Robots.txt viewer: grid rows map to IRobotsTxt entries through GetItemAt.
     /// </summary>
-    public interface IViewRobotsTxtFormView
+    public interface IViewRobotsTxtFormView : ITabFormView, IView, GuiInterfaces.ICloseView
     {
         void BindData(List<IRobotsTxt> botList);
         IRobotsTxt GetItemAt(int rowIndex);

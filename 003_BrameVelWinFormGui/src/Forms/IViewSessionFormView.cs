@@ -5,7 +5,7 @@ namespace BrameVel.WinFormGui.Forms
     /// <summary>
     /// Gives the session form's child views to its controller.
     /// </summary>
-    public interface IViewSessionFormView
+    public interface IViewSessionFormView : ITabFormView, IView, GuiInterfaces.ICloseView
     {
         ISessionHeadDescriptorView GetSessionHeadDescriptorView();
 

@@ -58,7 +58,7 @@ namespace BrameVel.WinFormGui.Forms
     /// <summary>
     /// View for the tabular page list, with sitemap export and the find dialog.
     /// </summary>
-    public interface IViewTabularFormView
+    public interface IViewTabularFormView : ITabFormView, IView, GuiInterfaces.ICloseView
     {
         ISessionHeadDescriptorView GetSessionHeadDescriptorView();
 

@@ -1,6 +1,5 @@
 using SynchronizationContextTrait = BrameVel.EtoFormGui.SafeEtoGui;
 using System;
-using BrameVel.Core;
 using BrameVel.Spider;
 using System.Windows.Forms;
 using System.Globalization;

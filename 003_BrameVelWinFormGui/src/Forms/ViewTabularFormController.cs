@@ -5,18 +5,15 @@ using BrameVel.Spider.DB.Entities;
 using BrameVel.Spider;
 using BrameVel.WinFormGui.GuiInterfaces;
 using BrameVel.WinFormGui.Controls;
-using BrameVel.Spider.Framework;
 using BrameVel.BL;
 using BrameVel.Spider.Folder;
 using log4net;
 using BrameVel.WinFormGui.ObjectModel;
 using BrameVel.WinFormGui.Helpers;
 using System.IO;
-using System.Data;
+using BrameVel.Spider.DB;
 using BrameVel.Spider.Events;
 using BrameVel.WinFormGui.FrameworkForms;
-using BrameVel.Spider.Html.Asp;
-using BrameVel.Spider.Html;
 using BrameVel.BL.XmlSitemaps;
 using BrameVel.BL.Filters;
 using BrameVel.BL.SearchStuff;
@@ -555,11 +552,11 @@ namespace BrameVel.WinFormGui.Forms
 
     public void DoFind()
     {
-      ICollection<CrawledPage> list;
-      SearchPageCriteria spc;
+      ICollection<CrawledPage> list = null;
+      SearchPageCriteria spc = null;
 
       // A null list means the find dialog was cancelled, so nothing is raised.
-      this.view.GetFindPageDialogOutputs(this.pagesList, out list, out spc);
+      this.view.GetFindPageDialogOutputs(this.pagesList, ref list, ref spc);
       if (list == null)
       {
         return;

@@ -10,7 +10,7 @@ namespace BrameVel.WinFormGui.Helpers
 			// page#b give the same key.
 			return uri.GetLeftPart(UriPartial.Authority) + uri.PathAndQuery;
 		}
-		public static Uri GetUriFromAddressString(string address)
+		public static Uri GetUriFromAddressString(this string address)
 		{
 			if (address != null)
 				address = address.Trim();

@@ -57,7 +57,7 @@ namespace BrameVel.WinFormGui.Persistence
         /// usual session-ID parameters and URL tags.
         /// </summary>
         public List<string> UserExtensions { get; set; } = new List<string>();
-        public List<string> UserParameters { get; set; } = new List<string>();
+        public string[] UserParameters { get; set; } = new string[0];
         [XmlIgnore]
         public string[] SessionIDs { get { return sessionIDs; } }
         [XmlIgnore]

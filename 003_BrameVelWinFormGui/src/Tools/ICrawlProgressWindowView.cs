@@ -5,7 +5,7 @@ namespace BrameVel.WinFormGui.Tools
 	/// <summary>
 	/// Shows crawl options and progress.
 	/// </summary>
-	public interface ICrawlProgressWindowView
+	public interface ICrawlProgressWindowView : Forms.IView, GuiInterfaces.ICloseView
 	{
 		void FillCrawlOptions(CrawlingSession crawlSession);
 		/// <summary>

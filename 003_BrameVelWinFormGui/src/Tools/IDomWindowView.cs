@@ -7,7 +7,7 @@ namespace BrameVel.WinFormGui.Tools
 	/// <summary>
 	/// DOM tree built from an XPathNavigator.
 	/// </summary>
-	public interface IDomWindowView
+	public interface IDomWindowView : Forms.IView, GuiInterfaces.ICloseView
 	{
 		bool IsSomethingDisposed();
 		bool IsToolVisible();

@@ -7,7 +7,7 @@ namespace BrameVel.WinFormGui.Tools
 	/// <summary>
 	/// Shows search results and copies text.
 	/// </summary>
-	public interface IFindResultWindowView
+	public interface IFindResultWindowView : Forms.IView, GuiInterfaces.ICloseView
 	{
 		void SetResults(ICollection<CrawledPage> resultList, SearchPageCriteria searchCriteria);
 		CrawledPage GetCurrentRowItem();

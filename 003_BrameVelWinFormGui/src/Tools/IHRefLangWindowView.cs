@@ -6,7 +6,7 @@ namespace BrameVel.WinFormGui.Tools
 	/// <summary>
 	/// Hreflang grid filtered by issue type.
 	/// </summary>
-	public interface IHRefLangWindowView
+	public interface IHRefLangWindowView : Forms.IView, GuiInterfaces.ICloseView
 	{
 		/// <summary>
 		/// Checked before updating so a closed pane is not touched.

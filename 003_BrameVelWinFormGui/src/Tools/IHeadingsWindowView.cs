@@ -6,7 +6,7 @@ namespace BrameVel.WinFormGui.Tools
 	/// <summary>
 	/// Headings grid for the current page.
 	/// </summary>
-	public interface IHeadingsWindowView
+	public interface IHeadingsWindowView : Forms.IView, GuiInterfaces.ICloseView
 	{
 		void SortableBind(List<HeadingDescriptor> list);
 

@@ -6,7 +6,7 @@ namespace BrameVel.WinFormGui.Tools
 	/// <summary>
 	/// Histogram with mean, median and count.
 	/// </summary>
-	public interface IHistogramWindowView
+	public interface IHistogramWindowView : Forms.IView, GuiInterfaces.ICloseView
 	{
 		bool IsToolVisible();
 		void DisplayGraph(HistoBucketCollection<CrawledPage> histoBucketCollection);

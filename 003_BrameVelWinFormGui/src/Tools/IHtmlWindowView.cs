@@ -3,7 +3,7 @@ namespace BrameVel.WinFormGui.Tools
 	/// <summary>
 	/// Shows a resource as highlighted text or as an image.
 	/// </summary>
-	public interface IHtmlWindowView
+	public interface IHtmlWindowView : Forms.IView, GuiInterfaces.ICloseView
 	{
 		bool IsSomethingDisposed();
 		bool IsToolVisible();

@@ -6,7 +6,7 @@ namespace BrameVel.WinFormGui.Tools
 	/// <summary>
 	/// HTTP issue list with error and warning filters.
 	/// </summary>
-	public interface IHttpIssuesWindowView
+	public interface IHttpIssuesWindowView : Forms.IView, GuiInterfaces.ICloseView
 	{
 		void SortableBind(List<CrawledPage> list);
 		CrawledPage GetSelectedPage();

@@ -6,7 +6,7 @@ namespace BrameVel.WinFormGui.Tools
 	/// <summary>
 	/// Language directive list for the current page.
 	/// </summary>
-	public interface ILangDirectivesWindowView
+	public interface ILangDirectivesWindowView : Forms.IView, GuiInterfaces.ICloseView
 	{
 		bool IsSomethingDisposed();
 		bool IsToolVisible();

@@ -6,7 +6,7 @@ namespace BrameVel.WinFormGui.Tools
     /// <summary>
     /// List of non-crawled pages.
     /// </summary>
-    public interface INonCrawledWindowView
+    public interface INonCrawledWindowView : Forms.IView, GuiInterfaces.ICloseView
     {
         void AddItem(CrawledPage crawledPage);
         void DisplayTotItemsFound(int cnt);

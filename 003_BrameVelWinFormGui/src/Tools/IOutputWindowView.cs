@@ -5,7 +5,7 @@ namespace BrameVel.WinFormGui.Tools
 	/// <summary>
 	/// Output pane text.
 	/// </summary>
-	public interface IOutputWindowView
+	public interface IOutputWindowView : Forms.IView, GuiInterfaces.ICloseView
 	{
 		/// <summary>
 		/// topLines sets how many lines are kept.

@@ -7,7 +7,7 @@ namespace BrameVel.WinFormGui.Tools
 	/// <summary>
 	/// Script and style lists with their source positions.
 	/// </summary>
-	public interface IPageCssJsWindowView
+	public interface IPageCssJsWindowView : Forms.IView, GuiInterfaces.ICloseView
 	{
 		bool IsToolVisible();
 		void SortableBindScripts(List<ScriptDescriptor> list);

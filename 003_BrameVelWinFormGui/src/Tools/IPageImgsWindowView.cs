@@ -6,7 +6,7 @@ namespace BrameVel.WinFormGui.Tools
 	/// <summary>
 	/// Image list for the current page.
 	/// </summary>
-	public interface IPageImgsWindowView
+	public interface IPageImgsWindowView : Forms.IView, GuiInterfaces.ICloseView
 	{
 		void SortableBind(List<ImgDescriptor> list);
 		bool IsSomethingDisposed();

@@ -6,7 +6,7 @@ namespace BrameVel.WinFormGui.Tools
 	/// <summary>
 	/// Link list with internal and external filters.
 	/// </summary>
-	public interface IPageLinksWindow
+	public interface IPageLinksWindow : Forms.IView, GuiInterfaces.ICloseView
 	{
 		void SortableBind(List<LinkDescriptor> list);
 		/// <summary>

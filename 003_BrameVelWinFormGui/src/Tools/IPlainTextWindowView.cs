@@ -3,7 +3,7 @@ namespace BrameVel.WinFormGui.Tools
 	/// <summary>
 	/// Plain text with letter, word and sentence counts.
 	/// </summary>
-	public interface IPlainTextWindowView
+	public interface IPlainTextWindowView : Forms.IView, GuiInterfaces.ICloseView
 	{
 		bool IsSomethingDisposed();
 		bool IsToolVisible();

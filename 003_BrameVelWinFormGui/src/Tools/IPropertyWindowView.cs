@@ -7,7 +7,7 @@ namespace BrameVel.WinFormGui.Tools
     /// <summary>
     /// Property pane showing either a folder or a crawled page.
     /// </summary>
-    public interface IPropertyWindowView
+    public interface IPropertyWindowView : Forms.IView, GuiInterfaces.ICloseView
     {
         bool Visible { get; }
 

@@ -4,7 +4,7 @@ namespace BrameVel.WinFormGui.Tools {
     /// <summary>
     /// View contract for the window showing one search-result preview.
     /// </summary>
-    public interface ISingleSerpPreviewWindowView {
+    public interface ISingleSerpPreviewWindowView : Forms.IView, GuiInterfaces.ICloseView {
         bool IsSomethingDisposed();
         ISerpItemView GetSerpItemView();
     }

@@ -9,7 +9,7 @@ namespace BrameVel.WinFormGui.Tools {
 	/// View contract for the validation results window; each jump event carries a CodeCoord for the
 	/// chosen result.
 	/// </summary>
-	public interface IValidationWindowView {
+	public interface IValidationWindowView : Forms.IView, GuiInterfaces.ICloseView {
 		bool IsSomethingDisposed();
 		bool IsToolVisible();
 		void SetValidationPanelContent(PageHolder pageHolder);

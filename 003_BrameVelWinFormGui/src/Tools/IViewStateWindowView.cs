@@ -3,7 +3,7 @@ namespace BrameVel.WinFormGui.Tools
     /// <summary>
     /// View contract for the page state inspector; models, types and values are passed as object.
     /// </summary>
-    public interface IViewStateWindowView
+    public interface IViewStateWindowView : Forms.IView, GuiInterfaces.ICloseView
     {
 		void BindModel(object model);
 

@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
-using System.Windows.Input;
 using Eto.Drawing;
 using Eto.Forms;
 using GridColumn = Eto.Forms.GridColumn;
@@ -208,6 +207,35 @@ namespace BrameVel.EtoFormGui.Controls.DataGridViewEx
 			{
 				return this.grid.SelectedRow;
 			}
+		}
+
+		public DataGridViewExView()
+		{
+			this.grid = new GridView();
+			this.colTransformer = new Dictionary<GridColumn, IColumnInfo>();
+			this.pickColumns = new List<PickColumnMenuItem>();
+			this.UnboundExportableColumns = new List<IUnboundColumnData>();
+			this.ShowPickColumns = true;
+			this.pbSize = new Size(300, 24);
+			this.InitializeComponent();
+			this.CreateContextMenuItems();
+			this.grid.MouseMove += this.grid_MouseMove;
+			this.grid.MouseDown += this.Grid_MouseDown;
+			this.grid.MouseUp += this.Grid_MouseUp;
+			this.grid.ColumnHeaderClick += this.DataGridViewExView_ColumnHeaderClick;
+			this.prgBarWait.Stopped += this.prgBarWait_Stopped;
+			TheApp.Instance.EditionChanged += this.Instance_EditionChanged;
+			TheApp.Instance.LanguageChanged += this.Instance_LanguageChanged;
+			this.Instance_EditionChanged(this, EventArgs.Empty);
+			this.Instance_LanguageChanged(this, EventArgs.Empty);
+			this.controller = new DataGridViewExController(this);
+		}
+
+		protected override void Dispose(bool disposing)
+		{
+			TheApp.Instance.EditionChanged -= this.Instance_EditionChanged;
+			TheApp.Instance.LanguageChanged -= this.Instance_LanguageChanged;
+			base.Dispose(disposing);
 		}
 
 		Dictionary<GridColumn, IColumnInfo> colTransformer;
@@ -646,11 +674,11 @@ namespace BrameVel.EtoFormGui.Controls.DataGridViewEx
 		/// first T added, and later calls reuse it.
 		/// </summary>
 		public void AddPickColumn<T>(GridColumnEx column, Type resourceClass, bool hasHeader, bool hasTooltip,
-			bool selected, Func<T, object> exportFunc, Type colType, 
-			bool bounded, TextAlignment? align = null)
+			bool selected, Func<T, object> exportFunc, Type colType = null, 
+			bool bounded = true, TextAlignment? align = null)
 		{
 			this.grid.Columns.Add(column);
-			this.colTransformer[column] = new ColumnInfo<T>(colType, exportFunc, bounded, align, selected, 
+			this.colTransformer[column] = new ColumnInfo<T>(colType ?? typeof(string), exportFunc, bounded, align, selected, 
 				selected);
 			column.Visible = selected;
 

@@ -70,7 +70,7 @@ namespace BrameVel.WinFormGui.FrameworkForms.Options
             appState.UserParameters = Enumerable.Range(0, view.CountSessionIDs()).Select(view.GetSessionID)
                 .Concat(Enumerable.Range(0, view.CountUrlTags()).Select(view.GetUrlTag))
                 .Concat(Enumerable.Range(0, view.CountUserParameters()).Select(view.GetUserParameter))
-                .Where(p => p.IsUserParameter).Select(p => p.Name).ToList();
+                .Where(p => p.IsUserParameter).Select(p => p.Name).ToArray();
         }
     }
 }

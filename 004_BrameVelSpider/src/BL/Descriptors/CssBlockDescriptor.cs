@@ -1,3 +1,4 @@
+using System;
 using BrameVel.Spider;
 
 namespace BrameVel.BL.Descriptors
@@ -24,6 +25,11 @@ namespace BrameVel.BL.Descriptors
         public override string TagName
         {
             get { return Inline ? "style" : "link"; }
+        }
+
+        public Uri Url
+        {
+            get { return Resolve(Href); }
         }
 
         public string AbsoluteUrl

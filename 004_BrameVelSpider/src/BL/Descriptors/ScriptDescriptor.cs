@@ -1,3 +1,4 @@
+using System;
 using BrameVel.Spider;
 
 namespace BrameVel.BL.Descriptors
@@ -28,6 +29,11 @@ namespace BrameVel.BL.Descriptors
         public string Href
         {
             get { return Src; }
+        }
+
+        public Uri Url
+        {
+            get { return Resolve(Src); }
         }
 
         public string AbsoluteUrl

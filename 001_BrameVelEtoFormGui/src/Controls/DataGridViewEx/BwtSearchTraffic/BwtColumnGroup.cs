@@ -131,7 +131,7 @@ namespace BrameVel.EtoFormGui.Controls.DataGridViewEx.BwtSearchTraffic
             // displayed and exported values come from one lookup.
             grid.ColTransformer[column] = new ColumnInfo<T>(type, valuePicker, true, TextAlignment.Right, true, true);
             column.Visible = true;
-            PickColumnMenuItem menuItem = new PickColumnMenuItemUnbound(column, headerTextFunc, menu: null, hasSortingIndicatorSet: true, hasHeaderFilter: false, initiallySelected: true);
+            PickColumnMenuItem menuItem = new PickColumnMenuItemUnbound(column, headerTextFunc, null, true, false, true);
             grid.PickColumns.Add(menuItem);
 
             Comparison<T> comparisonAsc = (a, b) => GetComparerValue(bwtRowPicker, a, b);

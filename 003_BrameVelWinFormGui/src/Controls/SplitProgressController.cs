@@ -1,0 +1,92 @@
+namespace BrameVel.WinFormGui.Controls
+{
+    /// <summary>
+    /// Drives a split progress view: the percentage, maximum and caption of its bar, and hiding it.
+    /// Without a view it only keeps the maximum and the percentage.
+    /// </summary>
+    public class SplitProgressController
+    {
+        public enum ProgressStyle
+        {
+            Blocks,
+            Continuous,
+            Marquee,
+            Normal
+        }
+
+        private readonly ISplitProgressView view;
+        private int maximum = 100;
+        private double percentage;
+
+        public SplitProgressController(ISplitProgressView view)
+        {
+            this.view = view;
+        }
+
+        private TextProgressBarController Bar
+        {
+            get { return view == null ? null : view.GetTextProgerssBarView().Controller; }
+        }
+
+        public double Percentage
+        {
+            get { return view == null ? percentage : view.Percentage; }
+            set
+            {
+                percentage = value;
+                if (view != null)
+                    view.Percentage = value;
+            }
+        }
+
+        public string ActionText
+        {
+            set
+            {
+                if (view != null)
+                    Bar.ActionText = value;
+            }
+        }
+
+        public bool ShowDecimalValues
+        {
+            set
+            {
+                if (view != null)
+                    Bar.ShowDecimalValues = value;
+            }
+        }
+
+        /// <summary>
+        /// True without a view, so that nothing tries to update one.
+        /// </summary>
+        public bool IsFormDisposed
+        {
+            get { return view == null || view.IsFormDisposed; }
+        }
+
+        public int GetMaximum()
+        {
+            return view == null ? maximum : Bar.GetMaximum();
+        }
+
+        public void SetMaximum(int total)
+        {
+            maximum = total;
+            if (view != null)
+                view.SetMaximum(total);
+        }
+
+        public void SetValue(int current)
+        {
+            if (view != null)
+                view.SetValue(current);
+        }
+
+        public void Hide()
+        {
+            if (view != null)
+                view.Hide();
+        }
+    }
+}
