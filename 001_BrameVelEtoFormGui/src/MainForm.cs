@@ -31,6 +31,13 @@ using BrameVel.EtoFormGui.Helpers;
 using BrameVel.EtoFormGui.ObjectModel;
 using BrameVel.EtoFormGui.Tools;
 using BrameVel.EtoFormGui.Controls.DataGridViewEx;
+using AboutBox = BrameVel.EtoFormGui.FrameworkForms.AboutBox;
+using ActivationCodeForm = BrameVel.EtoFormGui.FrameworkForms.ActivationCodeForm;
+using CheckForUpdatesForm = BrameVel.EtoFormGui.FrameworkForms.CheckForUpdatesForm;
+using GiveFeedbackForm = BrameVel.EtoFormGui.FrameworkForms.GiveFeedbackForm;
+using OptionsDialog = BrameVel.EtoFormGui.FrameworkForms.OptionsDialog;
+using ProTrialRegistrationForm = BrameVel.EtoFormGui.FrameworkForms.ProTrialRegistrationForm;
+using RedirectionOnFennodexComNoticeForm = BrameVel.EtoFormGui.FrameworkForms.RedirectionOnFennodexComNoticeForm;
 
 namespace BrameVel.EtoFormGui
 {
