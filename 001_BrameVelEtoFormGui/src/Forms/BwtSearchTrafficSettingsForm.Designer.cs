@@ -1,7 +1,7 @@
 using Eto.Drawing;
 using Eto.Forms;
 using BrameVel.WinFormGui.Forms;
-using BrameVel.BL.BWT.SearchTrafficCriteria;
+using static BrameVel.BL.BWT.SearchTrafficCriteria;
 using BrameVel.WinFormGui.Controls;
 using BrameVel.EtoFormGui.Controls;
 using BrameVel.EtoFormGui.Helpers;

@@ -4,7 +4,7 @@ using System.ComponentModel;
 using System.Data;
 using Eto.Forms;
 using BrameVel.WinFormGui.Forms;
-using BrameVel.BL.BWT.SearchTrafficCriteria;
+using static BrameVel.BL.BWT.SearchTrafficCriteria;
 using Eto.Drawing;
 using BrameVel.WinFormGui.Resources;
 using BrameVel.EtoFormGui.Helpers;
@@ -34,7 +34,7 @@ namespace BrameVel.EtoFormGui.Forms
 
             // Loaded before InitializeComponent because the designer code puts this bitmap on the
             // reload button as it builds it.
-            bmpReloadSites = Bitmap.FromResource("BrameVel.EtoFormGui.Images.16_RefreshArrow_Gray.png", null);
+            bmpReloadSites = Bitmap.FromResource("BrameVel.EtoFormGui.Images.16_RefreshArrow_Gray.png");
 
             InitializeComponent();
 

@@ -6,7 +6,7 @@ using BrameVel.BL.GWT;
 using BrameVel.EtoFormGui.Helpers;
 using Eto.Forms;
 using GridColumn = Eto.Forms.GridColumn;
-using BrameVel.BL.GWT.SearchAnalyticsCriteria;
+using static BrameVel.BL.GWT.SearchAnalyticsCriteria;
 using Eto.Drawing;
 using BrameVel.EtoFormGui.Controls.DataGridViewEx;
 using BrameVel.WinFormGui.ObjectModel;
@@ -661,7 +661,7 @@ namespace BrameVel.EtoFormGui.Tools
                         Spacing = 5,
                         Items =
                         {
-                            lblProperty = new Label(),
+                            (lblProperty = new Label()),
                             new StackLayout
                             {
                                 Orientation = Orientation.Horizontal,
@@ -688,7 +688,7 @@ namespace BrameVel.EtoFormGui.Tools
                         Spacing = 5,
                         Items =
                         {
-                            lblDateRange = new Label(),
+                            (lblDateRange = new Label()),
                             new StackLayoutItem(cmbDateRange = new ComboBox { Width = 200 }, HorizontalAlignment.Left, false)
                         }
                     },
@@ -737,7 +737,7 @@ namespace BrameVel.EtoFormGui.Tools
                         Spacing = 5,
                         Items =
                         {
-                            lblQuery = new Label(),
+                            (lblQuery = new Label()),
                             new StackLayoutItem (new Scrollable {
                                 Content = grid = new GridView()
                             }, true)

@@ -1,6 +1,6 @@
 namespace BrameVel.WinFormGui.Forms
 {
-    public interface IGwtOAuthFormView
+    public interface IGwtOAuthFormView : IView
     {
         string DocumentTitle { get; }
         void Stop();

@@ -360,6 +360,7 @@ namespace BrameVel.WinFormGui.Resources
         public static string ValidationMessageHttpAuthUserNameMissing => ResourceManager.GetString("ValidationMessageHttpAuthUserNameMissing");
         public static string ValidationMessageInvalidUrl => ResourceManager.GetString("ValidationMessageInvalidUrl");
         public static string ValidationMessageRequiredField => ResourceManager.GetString("ValidationMessageRequiredField");
+        public static string ValidationMessageStartDateAfterEndDate => ResourceManager.GetString("ValidationMessageStartDateAfterEndDate");
         public static string ViewStateViewerTruncatedContent => ResourceManager.GetString("ViewStateViewerTruncatedContent");
         public static string XOutOfYItemsMask => ResourceManager.GetString("XOutOfYItemsMask");
         public static string Yes => ResourceManager.GetString("Yes");

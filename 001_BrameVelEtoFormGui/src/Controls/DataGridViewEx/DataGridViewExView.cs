@@ -25,6 +25,8 @@ using BrameVel.WinFormGui.Forms;
 using BrameVel.WinFormGui.Helpers;
 using BrameVel.WinFormGui.ObjectModel;
 using BrameVel.WinFormGui.Resources;
+using BwtSearchTrafficSettingsForm = BrameVel.EtoFormGui.Forms.BwtSearchTrafficSettingsForm;
+using GwtOAuthForm = BrameVel.EtoFormGui.Forms.GwtOAuthForm;
 
 namespace BrameVel.EtoFormGui.Controls.DataGridViewEx
 {

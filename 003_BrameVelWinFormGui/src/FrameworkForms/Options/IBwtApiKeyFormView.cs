@@ -3,7 +3,7 @@ namespace BrameVel.WinFormGui.FrameworkForms.Options
 	/// <summary>
 	/// Settings page holding the Bing API key.
 	/// </summary>
-	public interface IBwtApiKeyFormView
+	public interface IBwtApiKeyFormView : IOptionsForm
 	{
 		string BingApiKeyText { get; set; }
 		void SetTxtBingApiKeyAsActiveControl();
