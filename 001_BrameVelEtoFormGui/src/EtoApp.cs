@@ -31,9 +31,9 @@ namespace BrameVel.EtoFormGui
 
         private delegate void ShowMessageBoxSafelyDelegate(Func<DialogResult> msgMethod);
 
-        public void ShowMessageBox(Func<DialogResult> msgMethod)
+        public DialogResult ShowMessageBox(Func<DialogResult> msgMethod)
         {
-            msgMethod();
+            return msgMethod();
         }
 
         public void ShowGridColumnsPicker(DataGridViewExView grid)

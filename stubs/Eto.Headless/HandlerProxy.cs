@@ -139,6 +139,8 @@ namespace Eto.Headless
                     foreach (var parameter in method.GetParameters())
                         values[char.ToUpperInvariant(parameter.Name[0]) + parameter.Name.Substring(1)] = args[parameter.Position];
                     return null;
+                case "get_FamilyName" when Interface == typeof(Eto.Drawing.Font.IHandler):
+                    return Get<Eto.Drawing.FontFamily>("Family")?.Name ?? "Sans";
                 case "get_Size" when Interface == typeof(Eto.Drawing.Font.IHandler):
                     return Get<float?>("Size") ?? 9f;
                 case var _ when method.ReturnType == typeof(Eto.Drawing.Font) && !(name.StartsWith("get_", StringComparison.Ordinal) && values.ContainsKey(name.Substring(4))):
@@ -180,6 +182,8 @@ namespace Eto.Headless
                 var property = name.Substring(4);
                 if (values.TryGetValue(property, out var value))
                     return value;
+                if (method.ReturnType == typeof(string) && property == "Text")
+                    return "";
                 if (method.ReturnType == typeof(bool) && (property == "Enabled" || (property == "Visible" && !(Widget is Window))))
                     return true;
                 return DefaultOf(method.ReturnType);
