@@ -60,7 +60,7 @@ namespace BrameVel.EtoFormGui.Helpers
             }
         }
 
-        public static SizeF MeasureString2(this Font font, string text, bool useCache = false)
+        public static SizeF MeasureString2(this Font font, string text, bool useCache = false, bool widthPrecision = false)
         {
             lock (lockString)
             {
@@ -72,8 +72,8 @@ namespace BrameVel.EtoFormGui.Helpers
 
                 SizeF size;
                 // Caching is opt-in for each call; measures taken with useCache false are not
-                // stored.
-                if (useCache && CheckCache(font, text, out size))
+                // stored. widthPrecision asks for a fresh measure, never one cached by the other overload.
+                if (useCache && !widthPrecision && CheckCache(font, text, out size))
                 {
                     return size;
                 }
@@ -94,7 +94,7 @@ namespace BrameVel.EtoFormGui.Helpers
         /// Shares its cache with the Font overload, so a size measured one way may be returned for
         /// the other.
         /// </summary>
-        public static SizeF MeasureString2(this Graphics graphics, Font font, string text, bool useCache = false)
+        public static SizeF MeasureString2(this Graphics graphics, Font font, string text, bool useCache = false, bool widthPrecision = false)
         {
             lock (lockString)
             {
@@ -104,7 +104,7 @@ namespace BrameVel.EtoFormGui.Helpers
                 }
 
                 SizeF size;
-                if (useCache && CheckCache(font, text, out size))
+                if (useCache && !widthPrecision && CheckCache(font, text, out size))
                 {
                     return size;
                 }
