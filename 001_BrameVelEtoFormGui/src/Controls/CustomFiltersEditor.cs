@@ -400,13 +400,12 @@ namespace BrameVel.EtoFormGui.Controls
         }
 
         /// <summary>
-        /// Adds to the grid collection and to the filter's ExpressionList, so the two stay in step.
-        /// Both calls need a bound, non-null filter.
+        /// Adds to the grid collection, which holds the filter's ExpressionList, so the two stay in
+        /// step. It needs a bound, non-null filter.
         /// </summary>
         public void ExpressionRowBindingSourceAdd(ExpressionRow exprRow)
         {
             this.expressionRowBindingSource.Add(exprRow);
-            this.controller.customFilter.ExpressionList.Add(exprRow);
         }
         /// <summary>
         /// Removes from both lists so they stay in step with each other.

@@ -35,7 +35,7 @@ namespace BrameVel.EtoFormGui.Controls
         private int firstVisibleTab;
         private StackLayout slBorder;
 
-        public CustomTabControl(CollapsibleTabControl collapsibleTabControl, DockPosition tabPosition, int minHeaderTabWidth = 18, int maxHeaderTabWidth = 200, int headerHeight = 18, int tabHeaderSpacing = 5, bool showTabSelector = false, bool showCloseSelectedTabButton = false)
+        public CustomTabControl(CollapsibleTabControl collapsibleTabControl = null, DockPosition tabPosition = DockPosition.Top, int minHeaderTabWidth = 18, int maxHeaderTabWidth = 200, int headerHeight = 18, int tabHeaderSpacing = 5, bool showTabSelector = false, bool showCloseSelectedTabButton = false)
         {
             this.collapsibleTabControl = collapsibleTabControl;
 

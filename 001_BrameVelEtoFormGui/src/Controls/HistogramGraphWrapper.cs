@@ -2,7 +2,6 @@ using Eto.Drawing;
 using Eto.Forms;
 using System;
 using System.IO;
-using System.Windows.Input;
 using BrameVel.BL.Histogram;
 using BrameVel.EtoFormGui.Helpers;
 using BrameVel.WinFormGui.Controls;

@@ -281,7 +281,7 @@ namespace BrameVel.EtoFormGui.Controls
             controller.ExportToCsv();
         }
 
-        public void SetMandatoryColumns(SuggestionGridController.Column[] columns)
+        public void SetMandatoryColumns(params SuggestionGridController.Column[] columns)
         {
             // Null or empty input returns early and keeps the previously set mandatory columns.
             if(columns == null || columns.Length == 0) return;

@@ -178,7 +178,7 @@ namespace BrameVel.EtoFormGui.Controls {
             controller.ExportToCsv();
         }
 
-        public void SetMandatoryColumns(SuggestionGridPController.ColumnP[] columns) {
+        public void SetMandatoryColumns(params SuggestionGridPController.ColumnP[] columns) {
 
             // A null or empty array leaves the current mandatory columns unchanged.
             if (columns == null || columns.Length == 0)

@@ -1,5 +1,4 @@
 using System;
-using System.Windows.Input;
 using Eto.Drawing;
 using BrameVel.WinFormGui.Controls;
 using System.ComponentModel;
@@ -489,6 +488,16 @@ namespace BrameVel.EtoFormGui.Forms
         void miBrowseUrl_Click(object sender, EventArgs e)
         {
             controller.BrowseUrl(this.NativeHandle);
+        }
+
+        void miShowInCode_Click(object sender, EventArgs e)
+        {
+            OnShowInSomewhere(controller.OnShowInCode);
+        }
+
+        void miShowInDOM_Click(object sender, EventArgs e)
+        {
+            OnShowInSomewhere(controller.OnShowInDom);
         }
 
         void OnShowInSomewhere(DataExtractionFormController.OnShowInDelegate onShowInDelegate)
@@ -1187,7 +1196,7 @@ namespace BrameVel.EtoFormGui.Forms
                 Items =
                 {
                     // Main button bar.
-                    mainToolStrip = new StackLayout
+                    (mainToolStrip = new StackLayout
                     {
                         Orientation = Orientation.Horizontal,
                         VerticalContentAlignment = VerticalAlignment.Center,
@@ -1278,7 +1287,7 @@ namespace BrameVel.EtoFormGui.Forms
                                     Height = 18
                                 }, false),
                         },
-                    }, new StackLayout
+                    }), new StackLayout
                     {
                         Items =
                             {
@@ -1295,7 +1304,7 @@ namespace BrameVel.EtoFormGui.Forms
                     },
                     
                     // Splitter with Main (Grid) and Right (expressions edition control) panel.
-                    pnlControls = new StackLayout
+                    (pnlControls = new StackLayout
                     {
                         Orientation = Orientation.Horizontal,
                         Spacing=11,
@@ -1374,7 +1383,7 @@ namespace BrameVel.EtoFormGui.Forms
                                     }
                                 }, false)
                             }
-                    },
+                    }),
 
                     new StackLayoutItem(plGrid, true)
                 }

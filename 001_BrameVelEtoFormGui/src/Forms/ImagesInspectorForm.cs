@@ -1,6 +1,6 @@
 using System;
 using System.Collections.Generic;
-using System.Windows.Input;
+using System.Linq;
 using Eto.Drawing;
 using Eto.Forms;
 using BrameVel.BL;
@@ -18,7 +18,6 @@ using BrameVel.Spider.Events;
 using BrameVel.WinFormGui.Controls;
 using BrameVel.WinFormGui.Controls.DataGridViewExStuff;
 using BrameVel.WinFormGui.Forms;
-using BrameVel.WinFormGui.Forms.Controls;
 using BrameVel.WinFormGui.Helpers;
 using BrameVel.WinFormGui.ObjectModel;
 
@@ -1508,7 +1507,7 @@ namespace BrameVel.EtoFormGui.Forms
 
             if (grid.DataStore != null)
             {
-                for (int i = 0, l = grid.DataStore.Count; i < l; ++i)
+                for (int i = 0, l = grid.DataStore.Count(); i < l; ++i)
                 {
                     grid.ReloadData(i);
                 }
@@ -1516,7 +1515,7 @@ namespace BrameVel.EtoFormGui.Forms
 
             if (gridImgUrls.DataStore != null)
             {
-                for (int i = 0, l = gridImgUrls.DataStore.Count; i < l; ++i)
+                for (int i = 0, l = gridImgUrls.DataStore.Count(); i < l; ++i)
                 {
                     gridImgUrls.ReloadData(i);
                 }

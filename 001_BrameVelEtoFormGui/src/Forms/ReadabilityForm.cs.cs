@@ -14,6 +14,7 @@ namespace BrameVel.EtoFormGui.Forms
   using Eto.Forms;
   using Helpers;
   using ObjectModel;
+  using Spider.DB.Entities;
   using WinFormGui.Controls;
   using WinFormGui.Controls.DataGridViewExStuff;
   using WinFormGui.Forms;
@@ -1133,10 +1134,10 @@ namespace BrameVel.EtoFormGui.Forms
                     Spacing = 3,
                     Items =
                     {
-                      this.chkSkipNoIndex = new CheckBox { Checked = true },
-                      this.chkSkipNonCanonical = new CheckBox { Checked = true },
-                      this.chkSkipEmptyElements = new CheckBox { Checked = true },
-                      this.chkColorize = new CheckBox { Checked = true },
+                      (this.chkSkipNoIndex = new CheckBox { Checked = true }),
+                      (this.chkSkipNonCanonical = new CheckBox { Checked = true }),
+                      (this.chkSkipEmptyElements = new CheckBox { Checked = true }),
+                      (this.chkColorize = new CheckBox { Checked = true }),
                     }
                   },
                   new StackLayout
@@ -1150,8 +1151,8 @@ namespace BrameVel.EtoFormGui.Forms
                         Spacing = 1,
                         Items =
                         {
-                          this.chkSkipLessWordsThan = new CheckBox(),
-                          this.nudSkipLessWordsThan = new Controls.NumericPicker
+                          (this.chkSkipLessWordsThan = new CheckBox()),
+                          (this.nudSkipLessWordsThan = new Controls.NumericPicker
                           {
                             Enabled = false,
                             DecimalPlaces = 0,
@@ -1159,7 +1160,7 @@ namespace BrameVel.EtoFormGui.Forms
                             Maximum = 30,
                             Minimum = 1,
                             Value = 30
-                          }
+                          })
                         }
                       },
                       new StackLayout
@@ -1167,8 +1168,8 @@ namespace BrameVel.EtoFormGui.Forms
                         Spacing = 1,
                         Items =
                         {
-                          this.chkSkipLessSentencesThan = new CheckBox(),
-                          this.nudSkipLessSentencesThan = new Controls.NumericPicker
+                          (this.chkSkipLessSentencesThan = new CheckBox()),
+                          (this.nudSkipLessSentencesThan = new Controls.NumericPicker
                           {
                             Enabled = false,
                             DecimalPlaces = 0,
@@ -1176,7 +1177,7 @@ namespace BrameVel.EtoFormGui.Forms
                             Maximum = 100,
                             Minimum = 1,
                             Value = 100
-                          }
+                          })
                         }
                       },
                     }

@@ -15,7 +15,7 @@ namespace BrameVel.EtoFormGui.Forms
     {
     }
 
-    public class TabFormView : Panel, ITabFormView, ITabFormRef
+    public class TabFormView : Panel, ITabFormView, ITabFormRef, IView
     {
         private TabFormController controller;
 

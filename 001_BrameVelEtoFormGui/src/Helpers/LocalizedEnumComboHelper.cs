@@ -39,7 +39,7 @@ namespace BrameVel.EtoFormGui.Helpers
 
         public static void SetDataSource<T>(DropDown comboBox)
         {
-            SetDataSource(comboBox, Enum.GetValues(typeof(T)).Cast<T>().ToArray());
+            SetDataSource(comboBox, Enum.GetValues(typeof(T)).Cast<T>().Distinct().ToArray());
         }
 
         /// <summary>

@@ -66,7 +66,7 @@ namespace BrameVel.EtoFormGui.Helpers
             }
         }
 
-        public Eto.Drawing.Bitmap Bitmap { get { return bmp; } }
+        public Eto.Drawing.Image Bitmap { get { return bmp; } }
 
 
         private static Bitmap CreatePieImage(int diameter, float val1, float val2, Brush brush)

@@ -4,6 +4,8 @@ namespace BrameVel.WinFormGui.Controls {
     /// </summary>
     public enum LegendPositionEnum {
         Top = 0,
-        Bottom = 1
+        Bottom = 1,
+        Left = 2,
+        Right = 3
     }
 }

@@ -11,7 +11,6 @@ using BrameVel.BL;
 using BrameVel.BL.DataExtraction;
 using BrameVel.BL.Utils;
 using BrameVel.Spider;
-using BrameVel.Spider.Helpers;
 using BrameVel.Spider.DB.Entities;
 using BrameVel.Spider.Exceptions;
 using BrameVel.Spider.Folder;
@@ -1002,7 +1001,7 @@ namespace BrameVel.WinFormGui.Forms
         /// </summary>
         public class ExpressionNameChooser
         {
-            public string CalculateANewName(IEnumerable<Expression> expressions)
+            public string CalculateANewName(IEnumerable expressions)
             {
                 int i = 0;
                 string candidate = null;
@@ -1011,7 +1010,7 @@ namespace BrameVel.WinFormGui.Forms
                 do
                 {
                     candidate = WinFormGui.Resources.Strings.ExpressionTag + " " + ++i;
-                    mustContinue = expressions.Where(cf => string.Compare(cf.Name, candidate,
+                    mustContinue = expressions.Cast<Expression>().Where(cf => string.Compare(cf.Name, candidate,
                           StringComparison.InvariantCulture) == 0).Count() > 0;
                 }
                 while (mustContinue);

@@ -11,6 +11,12 @@ namespace BrameVel.WinFormGui.Forms {
         CustomVars = 5,
         UrchinCode = 6,
         NoGaAndNoGtm = 7,
-        BothGaAndGtm = 8
+        BothGaAndGtm = 8,
+        MissingGACode = MissingCode,
+        RepeatedGACode = RepeatedCode,
+        MultipleGACode = MultipleCode,
+        HavingSynchScript = SynchScript,
+        WithGACustomVars = CustomVars,
+        HavingUrchinCode = UrchinCode
     }
 }

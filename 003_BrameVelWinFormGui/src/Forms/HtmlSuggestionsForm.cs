@@ -34,7 +34,25 @@ namespace BrameVel.WinFormGui.Forms
         MissingFirstH1,
         MultipleH1,
         FirstH1Dupes,
-        FirstH1DupesCan
+        FirstH1DupesCan,
+        None = Unknown,
+        TitleTag = MissingTitle,
+        DescriptionTag = MissingDescr,
+        DuplicateTitleTags = TitleDupes,
+        DuplicateTitleCan = TitleDupesCan,
+        ShortTitleTags = ShortTitles,
+        LongTitleTags = LongTitles,
+        NonInformativeTitleTags = NonInfoTitles,
+        DuplicateDescriptionTags = DescrDupes,
+        DuplicateDescriptionCan = DescrDupesCan,
+        ShortDescriptionTags = ShortDescrs,
+        LongDescriptionTags = LongDescrs,
+        WideTitleTags = TruncatedTitles,
+        TitleTooManyWords = TooManyWords,
+        TruncatedDescriptionTags = TruncatedDescrs,
+        Missing1stH1 = MissingFirstH1,
+        DuplicatedFirstH1Tag = FirstH1Dupes,
+        DuplicatedFirstH1Can = FirstH1DupesCan
     }
 
     /// <summary>

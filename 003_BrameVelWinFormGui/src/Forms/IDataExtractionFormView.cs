@@ -11,7 +11,7 @@ namespace BrameVel.WinFormGui.Forms
 	/// Data-extraction form: edits named expressions, groups them into sets and shows the extracted
 	/// rows.
 	/// </summary>
-	public interface IDataExtractionFormView
+	public interface IDataExtractionFormView : ITabFormView, IView, GuiInterfaces.ICloseView
 	{
 		void SetGwtPreferredSiteProperty(string baseUri);
 		bool NewButtonEnabled { set; }

@@ -7,7 +7,7 @@ namespace BrameVel.WinFormGui.Forms
 	/// <summary>
 	/// Custom-filter editor: keeps a list of filters and binds the selected one to the form.
 	/// </summary>
-	public interface IFilterCustomFormView
+	public interface IFilterCustomFormView : ITabFormView, IView, GuiInterfaces.ICloseView
 	{
 		void RemoveFilter(CustomFilter filter);
 		void AddFilter(CustomFilter filter);

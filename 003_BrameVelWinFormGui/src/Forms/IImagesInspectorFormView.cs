@@ -12,7 +12,7 @@ namespace BrameVel.WinFormGui.Forms
 	/// Images inspector: a list of images, grouped trees and pie charts by domain, protocol, status
 	/// code and alt or title presence.
 	/// </summary>
-	public interface IImagesInspectorFormView
+	public interface IImagesInspectorFormView : ITabFormView, IView, GuiInterfaces.ICloseView
 	{
 		bool Aborted { get; }
 		void BindList(List<ImgDescriptor> list, ExportContext exportContext);

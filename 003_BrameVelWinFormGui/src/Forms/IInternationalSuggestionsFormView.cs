@@ -8,7 +8,7 @@ namespace BrameVel.WinFormGui.Forms
 	/// <summary>
 	/// hreflang and international suggestion report; each Get returns the grid for one category.
 	/// </summary>
-	public interface IInternationalSuggestionsFormView
+	public interface IInternationalSuggestionsFormView : ITabFormView, IView, GuiInterfaces.ICloseView
 	{
 		bool Aborted { get; }
 		ITabPageAdapter GetTabWrapper(InterSuggEnum suggEnum);

@@ -12,7 +12,7 @@ namespace BrameVel.WinFormGui.Forms
 	/// Links inspector: finds links that match a URL and groups them by domain, host, anchor and
 	/// type.
 	/// </summary>
-	public interface ILinksInspectorFormView
+	public interface ILinksInspectorFormView : ITabFormView, IView, GuiInterfaces.ICloseView
 	{
 		EnumMatchType GetSelectedMatchType();
 		LinkDescriptor GetSelectedItem();

@@ -11,7 +11,7 @@ namespace BrameVel.WinFormGui.Forms
     /// View for the readability report; the controller reads the XPath, path filter and skip
     /// options here.
     /// </summary>
-    public interface IReadabilityFormView
+    public interface IReadabilityFormView : ITabFormView, IView, GuiInterfaces.ICloseView
     {
         IDataGridViewExView GetDataGridViewExView();
 

@@ -11,7 +11,7 @@ namespace BrameVel.WinFormGui.Forms
     /// View for the URL-suggestions tab; each getter returns the controller of one report, and the
     /// three duplicate reports use tree controllers.
     /// </summary>
-    public interface IUrlSuggestionsFormView
+    public interface IUrlSuggestionsFormView : ITabFormView, IView, GuiInterfaces.ICloseView
     {
         bool Aborted { get; }
 

@@ -32,6 +32,7 @@ namespace BrameVel.WinFormGui.Forms
             HRefLangToNoReturnTag,
 
             XDefaultToCachableRedirect,
-            NonMatchingLanguageDirectives
+            NonMatchingLanguageDirectives,
+            None = Unknown
     }
 }

@@ -12,13 +12,13 @@ namespace BrameVel.WinFormGui.Forms
     using BrameVel.WinFormGui.GuiInterfaces;
     using BrameVel.Spider.DB.Entities;
     using BrameVel.WinFormGui.Controls;
-    using Aga.Controls.Tree;
     using BrameVel.WinFormGui.Helpers;
     using BrameVel.WinFormGui.ObjectModel;
     using BrameVel.BL.Histogram;
     using System.Windows.Forms;
     using BrameVel.BL;
     using BrameVel.WinFormGui.FrameworkForms;
+    using IocContainer = BrameVel.WinFormGui.IocContainer;
     #endregion
 
     public class InternationalSuggestionsFormController : TabFormController,

@@ -29,7 +29,11 @@ namespace BrameVel.WinFormGui.Forms
             LinksByRootDomain,
             LinksByHostName,
             LinksByAnchorText,
-            LinksByLinkType
+            LinksByLinkType,
+            RootDomain = LinksByRootDomain,
+            HostName = LinksByHostName,
+            AnchorText = LinksByAnchorText,
+            LinkType = LinksByLinkType
         }
 
         #endregion

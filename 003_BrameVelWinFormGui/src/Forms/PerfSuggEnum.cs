@@ -20,6 +20,20 @@ namespace BrameVel.WinFormGui.Forms
         DuplicateScripts,
         StylesMoreThan,
         BlockingStyles,
-        DuplicateStyles
+        DuplicateStyles,
+        NoSuggestion = Unknown,
+        TotalPageSize = PagesBiggerThan,
+        PageLoadTime = FetchTimeGreaterThan,
+        ResponseTime = TTFBGreaterThan,
+        MetaCharSet = MetaCharset,
+        HtmlImages = UniqueImgsNr,
+        DOMDepthTooHigh = DomDepth,
+        TooManyDOMElements = DomElements,
+        TooManyExternalScripts = ScriptsMoreThan,
+        RenderBlockingScripts = BlockingScripts,
+        DuplicateExternalScripts = DuplicateScripts,
+        TooManyExternalStyles = StylesMoreThan,
+        RenderBlockingStyles = BlockingStyles,
+        MultipleExternalStyleSheets = DuplicateStyles
     }
 }

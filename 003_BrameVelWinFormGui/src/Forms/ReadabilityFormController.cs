@@ -12,7 +12,6 @@ using System.Windows.Forms;
 using BrameVel.BL.Utils;
 using BrameVel.Spider;
 using BrameVel.Spider.DB.Entities;
-using BrameVel.Spider.Helpers;
 using BrameVel.Spider.Exceptions;
 using BrameVel.WinFormGui.Controls.DataGridViewExStuff;
 using BrameVel.WinFormGui.Forms.Readability;

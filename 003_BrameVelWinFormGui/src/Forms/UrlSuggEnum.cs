@@ -32,6 +32,20 @@ namespace BrameVel.WinFormGui.Forms
         CanonicalDuplicated,
         CanonicalDuplicatedCI,
         UrlsDuplicatedCI,
-        TooManyTokens
+        TooManyTokens,
+        Nothing = Unknown,
+        CanonicalizedToHttpMixed = CanonicalizedToHttpIssueUrls,
+        CanonicalAndNoIndexPages = CanonicalAndNoIndex,
+        UrlEncodedPath = EncodedPath,
+        UrlEncodedFileName = EncodedFileName,
+        UrlUpperCaseFileName = UpperCaseFileName,
+        QueryStringTooManyValues = QsTooManyParams,
+        CanonicalizedPageWithoutCanonical = CanonicalMissing,
+        CanonicalPathNotMatchingPageUrl = CanonicalNotMatchingPath,
+        CanonicalPathNotMatchingPageUrlByCasingOnly = CanonicalNotMatchingPathCasingOnly,
+        DuplicateCanonicals = CanonicalDuplicated,
+        DuplicateCanonicalsCI = CanonicalDuplicatedCI,
+        DuplicatedUrlsCI = UrlsDuplicatedCI,
+        UrlTooManyTokens = TooManyTokens
     }
 }

@@ -164,6 +164,8 @@ namespace BrameVel.EtoFormGui.Controls.DataGridViewEx
         {
        
             // Unlike GetHeaderText there is no check for a null resource class here.
+            if (resourceClass == null)
+                return null;
             ComponentResourceManager resourceManager =
                 new ComponentResourceManager(resourceClass);
             var lookupString = $"{resourceName}.ToolTipText";

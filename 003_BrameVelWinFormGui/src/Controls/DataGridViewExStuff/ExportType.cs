@@ -5,6 +5,7 @@ namespace BrameVel.WinFormGui.Controls.DataGridViewExStuff
     /// </summary>
     public enum ExportType {
         Excel = 0,
-        Csv = 1
+        Csv = 1,
+        Image = 2
     }
 }

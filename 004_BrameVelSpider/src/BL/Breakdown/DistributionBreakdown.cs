@@ -33,6 +33,14 @@ namespace BrameVel.BL.Breakdown
         public List<AggregatedItem<K, T>> TopItems { get; private set; }
 
         /// <summary>
+        /// The items of every key, by key.
+        /// </summary>
+        public Dictionary<K, List<T>> RawDictionary
+        {
+            get { return AllItems.ToDictionary(a => a.Key, a => a.Items); }
+        }
+
+        /// <summary>
         /// The items of one key (or, IsOthers, of the keys left out of the top), and their share
         /// of all the items as a 0..1 fraction.
         /// </summary>

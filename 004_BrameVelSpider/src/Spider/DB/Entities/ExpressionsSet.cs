@@ -20,5 +20,13 @@ namespace BrameVel.Spider.DB.Entities
         public string Name { get; set; }
 
         public List<Expression> Expressions { get; set; }
+
+        /// <summary>
+        /// How many expressions (columns of the results) the set has.
+        /// </summary>
+        public int ColumnsNr
+        {
+            get { return Expressions.Count; }
+        }
     }
 }
