@@ -8,6 +8,7 @@ namespace BrameVel.WinFormGui.Helpers
 		MainMenu,
 		StartPage,
 		AboutBox,
-		CheckForUpdates
+		CheckForUpdates,
+		ShowWebPageFromMenu = MainMenu
 	}
 }

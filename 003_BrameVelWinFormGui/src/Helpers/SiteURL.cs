@@ -28,6 +28,9 @@ namespace BrameVel.WinFormGui.Helpers
 				case SiteURL.SitePage.Purchase:
 					text2 = "/PurchaseWiz/GetLicence";
 					break;
+				case SiteURL.SitePage.Support:
+					text2 = "/Support";
+					break;
 				default:
 					// A new SitePage member must get a case here, or asking for its URL throws.
 					throw new NotImplementedException();
@@ -53,7 +56,9 @@ namespace BrameVel.WinFormGui.Helpers
 		{
 			HomePage,
 			GettingStarted,
-			Purchase
+			Purchase,
+			Support,
+			Main = HomePage
 		}
 	}
 }
