@@ -1,5 +1,3 @@
-using System.Linq;
-using BrameVel.WinFormGui.ObjectModel;
 using BrameVel.WinFormGui.Persistence;
 
 namespace BrameVel.WinFormGui.FrameworkForms.Options
@@ -7,42 +5,16 @@ namespace BrameVel.WinFormGui.FrameworkForms.Options
     /// <summary>
     /// The limits of the performance suggestions, one per measure.
     /// </summary>
-    public class ThresholdsPerfSuggFormController
+    public class ThresholdsPerfSuggFormController : ThresholdsFormController
     {
         private readonly IThresholdsPerfSuggFormView view;
-        /// <summary>
-        /// The values shown when the page loaded; null until then.
-        /// </summary>
-        private decimal[] shown;
 
         public ThresholdsPerfSuggFormController(IThresholdsPerfSuggFormView view)
         {
             this.view = view;
         }
 
-        public bool IsDirty
-        {
-            get { return shown != null && !Values().SequenceEqual(shown); }
-        }
-
-        /// <summary>
-        /// Shows the saved limits the first time the page loads; later loads keep the edits.
-        /// </summary>
-        public void OnLoad()
-        {
-            if (shown == null)
-            {
-                Show(TheApp.Instance.AppState);
-                shown = Values();
-            }
-        }
-
-        public void RestoreDefaults()
-        {
-            Show(new AppState());
-        }
-
-        public void UpdateState(AppState appState)
+        public override void UpdateState(AppState appState)
         {
             appState.PerfCriteriaPageSizeLimit = (int)view.NudMaxPageSizeValue;
             appState.PerfCriteriaFetchTimeLimit = (int)view.NudMaxDownloadTimeValue;
@@ -60,7 +32,7 @@ namespace BrameVel.WinFormGui.FrameworkForms.Options
             appState.PerfCriteriaDuplicateStylesLimit = (int)view.NudDuplicateStylesLimitValue;
         }
 
-        private void Show(AppState appState)
+        protected override void Show(AppState appState)
         {
             view.NudMaxPageSizeValue = appState.PerfCriteriaPageSizeLimit;
             view.NudMaxDownloadTimeValue = appState.PerfCriteriaFetchTimeLimit;
@@ -78,7 +50,7 @@ namespace BrameVel.WinFormGui.FrameworkForms.Options
             view.NudDuplicateStylesLimitValue = appState.PerfCriteriaDuplicateStylesLimit;
         }
 
-        private decimal[] Values()
+        protected override decimal[] Values()
         {
             return new[] { view.NudMaxPageSizeValue, view.NudMaxDownloadTimeValue, view.NudMaxTtfbValue, view.NudMaxViewStateSizeValue,
                 view.NudImgNrLimitValue, view.NudNestedTablesLimitValue, view.NudDomDepthLimitValue, view.NudDomElementLimitValue,

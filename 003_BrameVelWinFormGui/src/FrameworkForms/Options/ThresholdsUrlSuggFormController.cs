@@ -1,5 +1,3 @@
-using System.Linq;
-using BrameVel.WinFormGui.ObjectModel;
 using BrameVel.WinFormGui.Persistence;
 
 namespace BrameVel.WinFormGui.FrameworkForms.Options
@@ -7,42 +5,16 @@ namespace BrameVel.WinFormGui.FrameworkForms.Options
     /// <summary>
     /// The limits of the URL suggestions: URL length, depth, words and query string parameters.
     /// </summary>
-    public class ThresholdsUrlSuggFormController
+    public class ThresholdsUrlSuggFormController : ThresholdsFormController
     {
         private readonly IThresholdsUrlSuggFormView view;
-        /// <summary>
-        /// The values shown when the page loaded; null until then.
-        /// </summary>
-        private decimal[] shown;
 
         public ThresholdsUrlSuggFormController(IThresholdsUrlSuggFormView view)
         {
             this.view = view;
         }
 
-        public bool IsDirty
-        {
-            get { return shown != null && !Values().SequenceEqual(shown); }
-        }
-
-        /// <summary>
-        /// Shows the saved limits the first time the page loads; later loads keep the edits.
-        /// </summary>
-        public void OnLoad()
-        {
-            if (shown == null)
-            {
-                Show(TheApp.Instance.AppState);
-                shown = Values();
-            }
-        }
-
-        public void RestoreDefaults()
-        {
-            Show(new AppState());
-        }
-
-        public void UpdateState(AppState appState)
+        public override void UpdateState(AppState appState)
         {
             appState.UrlCriteriaUrlTooLongLimit = (int)view.NudMaxUrlLenghtValue;
             appState.UrlCriteriaUrlTooDeepLimit = (int)view.NudMaximumUrlDepthValue;
@@ -50,7 +22,7 @@ namespace BrameVel.WinFormGui.FrameworkForms.Options
             appState.UrlCriteriaUrlTooManyTokensLimit = (int)view.NudMaximumUrlTokensValue;
         }
 
-        private void Show(AppState appState)
+        protected override void Show(AppState appState)
         {
             view.NudMaxUrlLenghtValue = appState.UrlCriteriaUrlTooLongLimit;
             view.NudMaximumUrlDepthValue = appState.UrlCriteriaUrlTooDeepLimit;
@@ -58,7 +30,7 @@ namespace BrameVel.WinFormGui.FrameworkForms.Options
             view.NudMaximumUrlTokensValue = appState.UrlCriteriaUrlTooManyTokensLimit;
         }
 
-        private decimal[] Values()
+        protected override decimal[] Values()
         {
             return new[] { view.NudMaxUrlLenghtValue, view.NudMaximumUrlDepthValue, view.NudMaxQsParamsNumberValue, view.NudMaximumUrlTokensValue };
         }
