@@ -3,12 +3,14 @@
 // is in its own file).
 namespace BrameVel.WinFormGui.Forms
 {
+    internal class AdministeredSitesForm { }
     internal class GwtOAuthForm { }
     internal class BwtSearchTrafficSettingsForm { }
 }
 
 namespace BrameVel.WinFormGui.Controls
 {
+    internal class AdministeredSitesGridView { }
     internal class GwtAccountSwitcher { }
     internal class GwtSearchAnalyticsSettingsPanel { }
     internal class MozCredentialsPanel { }

@@ -75,6 +75,11 @@ namespace BrameVel.WinFormGui.Persistence
 
         public List<Grid> Grids { get; set; }
 
+        /// <summary>
+        /// The token of this user's site verification file, made on first use.
+        /// </summary>
+        public string SiteVerificationToken { get; set; }
+
         [XmlIgnore]
         public IList<AdministeredSite> AdministeredSites { get; set; }
         /// <summary>

@@ -29,6 +29,9 @@ namespace BrameVel.WinFormGui.Resources
         public static string AddGSearchAnalyticsData => ResourceManager.GetString("AddGSearchAnalyticsData");
         public static string AddMozscapeData => ResourceManager.GetString("AddMozscapeData");
         public static string AddReferrer => ResourceManager.GetString("AddReferrer");
+        public static string AdministeredSitesNoneVerified => ResourceManager.GetString("AdministeredSitesNoneVerified");
+        public static string AdministeredSitesVerificationFileMismatch => ResourceManager.GetString("AdministeredSitesVerificationFileMismatch");
+        public static string AdministeredSitesVerifiedMask => ResourceManager.GetString("AdministeredSitesVerifiedMask");
         public static string AdministeredSitesOAuthExplanationMask => ResourceManager.GetString("AdministeredSitesOAuthExplanationMask");
         public static string BreakDownCanonical => ResourceManager.GetString("BreakDownCanonical");
         public static string BreakDownNoIndex => ResourceManager.GetString("BreakDownNoIndex");

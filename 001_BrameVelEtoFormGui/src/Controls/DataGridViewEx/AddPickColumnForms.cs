@@ -56,4 +56,40 @@ namespace BrameVel.EtoFormGui.Controls.DataGridViewEx
             grid.AddPickColumn(column, resourceClass, bmp, cmd, cmr, func, type, sortable, align);
         }
     }
+
+    /// <summary>
+    /// The form of the start page's sessions grid.
+    /// </summary>
+    public static class AddPickColumnStartPageForm
+    {
+        public static void AddPickColumn<T>(this DataGridViewExView grid, GridColumnEx column, Type resourceClass, bool isMandatory,
+            bool isEditable, bool isSortable, Func<T, object> getValue, Type destType, bool canSearch, TextAlignment? cellAlignment = null)
+        {
+            grid.AddPickColumn(column, resourceClass, isMandatory, isEditable, isSortable, getValue, destType, canSearch, cellAlignment);
+        }
+    }
+
+    /// <summary>
+    /// The form of the recent projects grid.
+    /// </summary>
+    public static class AddPickColumnRecentProjectsForm
+    {
+        public static void AddPickColumn<T>(this DataGridViewExView grid, GridColumnEx column, Type resourceClass, bool r,
+            bool o, bool ch, Func<T, object> getValue, Type dataType)
+        {
+            grid.AddPickColumn(column, resourceClass, r, o, ch, getValue, dataType);
+        }
+    }
+
+    /// <summary>
+    /// The form of the session picker, whose row type comes from its typed column.
+    /// </summary>
+    public static class AddPickColumnTypedForm
+    {
+        public static void AddPickColumn<T>(this DataGridViewExView grid, GridColumnEx<T> column, Type resourceClass, bool hasHeader,
+            bool hasTooltip, bool selected, Func<T, object> exportFunc, Type colType = null, bool bounded = true, TextAlignment? align = null)
+        {
+            grid.AddPickColumn<T>(column, resourceClass, hasHeader, hasTooltip, selected, exportFunc, colType, bounded, align);
+        }
+    }
 }

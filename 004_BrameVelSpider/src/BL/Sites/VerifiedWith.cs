@@ -5,6 +5,8 @@ namespace BrameVel.BL.Sites
     /// </summary>
     public enum VerifiedWith
     {
-        GoogleAccount
+        GoogleAccount,
+        BingApiKey,
+        VerificationFile
     }
 }
