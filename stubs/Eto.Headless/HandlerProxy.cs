@@ -141,6 +141,11 @@ namespace Eto.Headless
                     return null;
                 case "get_FamilyName" when Interface == typeof(Eto.Drawing.Font.IHandler):
                     return Get<Eto.Drawing.FontFamily>("Family")?.Name ?? "Sans";
+                case "get_Family" when Interface == typeof(Eto.Drawing.Font.IHandler):
+                    return Get<Eto.Drawing.FontFamily>("Family") ?? new Eto.Drawing.FontFamily(Eto.Drawing.FontFamilies.SansFamilyName);
+                case "Create" when Interface == typeof(Eto.Drawing.FontFamily.IHandler):
+                    values["Name"] = args[0];
+                    return null;
                 case "get_Size" when Interface == typeof(Eto.Drawing.Font.IHandler):
                     return Get<float?>("Size") ?? 9f;
                 case var _ when method.ReturnType == typeof(Eto.Drawing.Font) && !(name.StartsWith("get_", StringComparison.Ordinal) && values.ContainsKey(name.Substring(4))):
@@ -229,6 +234,12 @@ namespace Eto.Headless
 
             if (!Windows.Contains(window))
                 Windows.Add(window);
+            // A platform completes the load once the window is on screen.
+            if (!values.ContainsKey("LoadCompleted"))
+            {
+                values["LoadCompleted"] = true;
+                Raise(window, "OnLoadComplete", EventArgs.Empty);
+            }
             Raise(window, "OnShown", EventArgs.Empty);
         }
 

@@ -128,13 +128,19 @@ namespace Eto.Headless
         static IEnumerable<Control> Controls(Control control)
         {
             yield return control;
+            foreach (var child in Children(control))
+                foreach (var c in Controls(child))
+                    yield return c;
+        }
+
+        static IEnumerable<Control> Children(Control control)
+        {
             IEnumerable<Control> children = null;
-            if (control is Container container)
+            if (control is StackLayout stack && stack.Items.Count == 0 && stack.Content != null)
+                children = new[] { stack.Content }; // a stack filled through its Content
+            else if (control is Container container)
                 children = container.Controls;
-            foreach (var child in children ?? Enumerable.Empty<Control>())
-                if (child != null)
-                    foreach (var c in Controls(child))
-                        yield return c;
+            return (children ?? Enumerable.Empty<Control>()).Where(c => c != null);
         }
 
         static IEnumerable<MenuItem> MenuItems(IEnumerable<MenuItem> items)
@@ -163,7 +169,7 @@ namespace Eto.Headless
             var window = Active;
             if (window == null)
                 return false;
-            var control = Controls(window).FirstOrDefault(c => c.Visible && Clean(TextOf(c)) == text && !(c is TextControl && !(c is Button)));
+            var control = Controls(window).FirstOrDefault(c => c.Visible && Clean(TextOf(c)) == text && !(c is TextControl && !(c is Button || c is CheckBox || c is RadioButton)));
             if (control is Button button)
             {
                 button.PerformClick();
@@ -315,10 +321,8 @@ namespace Eto.Headless
             else if (control is GridView grid && grid.DataStore != null)
                 foreach (var item in grid.DataStore)
                     writer.WriteLine("{0}  | {1}", indent, string.Join(" | ", Cells(grid, item)));
-            if (control is Container container)
-                foreach (var child in container.Controls)
-                    if (child != null)
-                        Write(writer, child, depth + 1);
+            foreach (var child in Children(control))
+                Write(writer, child, depth + 1);
         }
 
         static void WriteTree(TextWriter writer, TreeGridView tree, IDataStore<ITreeGridItem> store, string indent)

@@ -41,7 +41,7 @@ namespace BrameVel.WinFormGui.FrameworkForms
         }
 
         /// <summary>
-        /// Blocks until the application exits. Another running copy holds the lock file in the
+        /// Blocks until the application exits; the splash gets its presenter first. Another running copy holds the lock file in the
         /// user's application-data folder; then this throws CantStartSingleInstanceException.
         /// </summary>
         public void Run(string[] args)
@@ -59,6 +59,8 @@ namespace BrameVel.WinFormGui.FrameworkForms
             }
             using (lockFile)
             {
+                SplashController.ShowSplashScreen(SplashView);
+                SplashController.Instance.Splash_Load(false);
                 Eto.Forms.Application.Instance.Run(SplashView as Eto.Forms.Form);
             }
         }
