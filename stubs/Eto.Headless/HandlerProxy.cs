@@ -151,6 +151,10 @@ namespace Eto.Headless
                 case var _ when method.ReturnType == typeof(Eto.Drawing.Font) && !(name.StartsWith("get_", StringComparison.Ordinal) && values.ContainsKey(name.Substring(4))):
                     return new Eto.Drawing.Font(Eto.Drawing.SystemFont.Default, args.OfType<float?>().FirstOrDefault());
 
+                case "Append" when Widget is TextArea:
+                    values["Text"] = (Get<string>("Text") ?? "") + args[0];
+                    return null;
+
                 // Rich text: the buffer keeps the text loaded into it, in its format
                 case "get_Buffer" when Widget is RichTextArea:
                     if (!values.ContainsKey("Buffer"))

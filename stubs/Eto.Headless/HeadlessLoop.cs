@@ -58,7 +58,10 @@ namespace Eto.Headless
                     catch (Exception ex) { error = ex; }
                     finally { done.Set(); }
                 });
-                done.Wait();
+                // Once the application has quit, nothing runs invoked work any more.
+                while (!done.Wait(50))
+                    if (quitting)
+                        return;
             }
             if (error != null)
                 throw new System.Reflection.TargetInvocationException(error);

@@ -1,6 +1,6 @@
 // Part of the Eto stand-in platform: how a person drives the program here. The file named by the
 // environment variable ETO_HEADLESS_SCRIPT is run a line at a time whenever the UI is idle:
-//   click <text>        click a button, link, check box, menu item or other clickable control
+//   click <text>        click a menu bar item, else a button, link, check box or other clickable control
 //   type <n|#id> <text> type into the n-th text box (1-based) of the active window, or the one with that ID
 //   pick <text>         select an item of a list or drop-down, a grid row or a tree node
 //   answer <button>     the answer of the next message box (Ok, Cancel, Yes, No)
@@ -169,6 +169,13 @@ namespace Eto.Headless
             var window = Active;
             if (window == null)
                 return false;
+            // The window's menu bar first, then its controls, context menus and tool bar.
+            var menuItem = MenuItems(window.Menu?.Items).FirstOrDefault(m => Clean(m.Text) == text);
+            if (menuItem != null)
+            {
+                menuItem.PerformClick();
+                return true;
+            }
             var control = Controls(window).FirstOrDefault(c => c.Visible && Clean(TextOf(c)) == text && !(c is TextControl && !(c is Button || c is CheckBox || c is RadioButton)));
             if (control is Button button)
             {

@@ -80,7 +80,7 @@ namespace BrameVel.EtoFormGui.Controls
         {
             // Column titles are borrowed from the CustomFiltersEditor resources; columns 0 and 1
             // must exist, and they are added in the constructor.
-            ComponentResourceManager resourceMgr = new ComponentResourceManager(typeof(CustomFiltersEditor));
+            ComponentResourceManager resourceMgr = new ComponentResourceManager(typeof(WinFormGui.Controls.CustomFiltersEditor));
 
             dgvCrawlOptions.Columns[0].HeaderText = resourceMgr.GetString("lblProperty.Text");
             dgvCrawlOptions.Columns[1].HeaderText = resourceMgr.GetString("lblValue.Text");
