@@ -134,6 +134,13 @@ namespace Eto.Headless
                     timer = null;
                     return null;
 
+                // Bitmaps keep their size: a PNG's from its header, a new one's as asked
+                case "Create" when Interface == typeof(Eto.Drawing.Bitmap.IHandler):
+                    values["Size"] = args[0] is int width ? new Eto.Drawing.Size(width, (int)args[1])
+                        : args[0] is Eto.Drawing.Image ? new Eto.Drawing.Size((int)args[1], (int)args[2])
+                        : PngSize(args[0] as System.IO.Stream ?? System.IO.File.OpenRead((string)args[0]));
+                    return null;
+
                 // Fonts: a font made by the program keeps what it was made with
                 case "Create" when Interface == typeof(Eto.Drawing.Font.IHandler):
                     foreach (var parameter in method.GetParameters())
@@ -230,6 +237,16 @@ namespace Eto.Headless
 
         /// <summary>The windows open now, oldest first; the last one is the active window.</summary>
         public static readonly List<Window> Windows = new List<Window>();
+
+        static Eto.Drawing.Size PngSize(System.IO.Stream stream)
+        {
+            var header = new byte[24];
+            using (stream)
+                if (stream.Read(header, 0, 24) < 24 || header[1] != 'P' || header[2] != 'N' || header[3] != 'G')
+                    return new Eto.Drawing.Size(16, 16);
+            int Read(int at) => header[at] << 24 | header[at + 1] << 16 | header[at + 2] << 8 | header[at + 3];
+            return new Eto.Drawing.Size(Read(16), Read(20));
+        }
 
         void Open(Window window)
         {

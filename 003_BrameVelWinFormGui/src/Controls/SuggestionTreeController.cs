@@ -1,6 +1,8 @@
+using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
+using BrameVel.BL;
 using BrameVel.Spider.DB.Entities;
 using BrameVel.WinFormGui.Forms;
 
@@ -20,6 +22,14 @@ namespace BrameVel.WinFormGui.Controls
         {
             this.view = view;
         }
+
+        /// <summary>
+        /// The pixel width and the lines a group's text takes, for the columns that show them;
+        /// without them those columns stay empty.
+        /// </summary>
+        public Func<string, int> WidthComputer { get; set; }
+
+        public Func<string, int> LinesComputer { get; set; }
 
         public override IView View
         {
@@ -58,11 +68,15 @@ namespace BrameVel.WinFormGui.Controls
             built = true;
             view.SetWaitCursor();
             view.SafeTreeSuspend();
-            view.CreateModelBuilder().Start(dic, GetPages().Count, new SuggTreeBuildOptions
+            ISuggestionTreeModelBuilder builder = view.CreateModelBuilder();
+            builder.WordCounter = HtmlSuggestions.CalculateWordsCount;
+            builder.WidthComputer = WidthComputer;
+            builder.LinesComputer = LinesComputer;
+            builder.Start(dic, GetPages().Count, new SuggTreeBuildOptions
             {
                 ShowTopItemWords = view.ShowTopItemWords,
-                ShowTopItemWidth = view.ShowTopItemWidth,
-                ShowTopItemLines = view.ShowTopItemLines
+                ShowTopItemWidth = view.ShowTopItemWidth && WidthComputer != null,
+                ShowTopItemLines = view.ShowTopItemLines && LinesComputer != null
             });
             view.SafeTreeBind();
             view.SafeTreeResume();

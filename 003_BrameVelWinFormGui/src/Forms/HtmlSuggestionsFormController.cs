@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using System.Collections.Generic;
 using System.Globalization;
 using BrameVel.BL;
@@ -178,6 +179,11 @@ namespace BrameVel.WinFormGui.Forms
             { SuggTree = view.GetSuggTreeFirstH1Dupes(), DupValueName = "H1" });
             Reports.Add(new RepDescr<HtmlSuggEnum>(HtmlSuggEnum.FirstH1DupesCan, gw, EnumAlertLevel.Medium, null, htmlSugg.FirstH1DupesCan)
             { SuggTree = view.GetSuggTreeFirstH1DupesCan(), DupValueName = "H1" });
+            foreach (var report in Reports.Where(r => r.SuggTree != null))
+            {
+                report.SuggTree.WidthComputer = view.GetPixelsWidth;
+                report.SuggTree.LinesComputer = view.GetDescrFittingLines;
+            }
         }
 
         public void Abort()

@@ -1,9 +1,11 @@
 namespace BrameVel.BL
 {
     /// <summary>
-    /// Counts the items a long job has done out of a known total and says when the progress is
-    /// worth reporting: Evaluate gives the progress each time the whole percentage moves by at
-    /// least the step (1 unless given), and at the end; otherwise null.
+    /// Counts the items a long job goes through out of a known total and says when the progress
+    /// is worth reporting. Evaluate is called as each item starts (done: how many it stands for)
+    /// and once after the last: it gives the progress of the items before this call each time the
+    /// whole percentage moves by at least the step (1 unless given), and the closing value once
+    /// all are done; otherwise null.
     /// </summary>
     public class ProgressiveLauncher
     {
@@ -25,14 +27,19 @@ namespace BrameVel.BL
 
         public ProgressionEventArgs Evaluate(int done)
         {
+            int before = current;
             current += done;
-            int percent = total <= 0 ? 100 : (int)(100L * current / total);
-            if (percent - lastPercent < step && current < total)
+            if (before > total || before == total && lastPercent == 100)
+            {
+                return null;
+            }
+            int percent = total <= 0 ? 100 : (int)(100L * before / total);
+            if (percent - lastPercent < step && before < total)
             {
                 return null;
             }
             lastPercent = percent;
-            return new ProgressionEventArgs(current, total);
+            return new ProgressionEventArgs(before, total);
         }
     }
 }
