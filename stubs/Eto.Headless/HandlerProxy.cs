@@ -178,7 +178,7 @@ namespace Eto.Headless
 
                 // Grid selection
                 case "SelectRow":
-                    SetSelectedRows(SelectedRows.Concat(new[] { (int)args[0] }));
+                    SetSelectedRows(Get<bool>("AllowMultipleSelection") ? SelectedRows.Concat(new[] { (int)args[0] }) : new[] { (int)args[0] });
                     return null;
                 case "UnselectRow":
                     SetSelectedRows(SelectedRows.Where(r => r != (int)args[0]));
@@ -188,6 +188,9 @@ namespace Eto.Headless
                     return null;
                 case "get_SelectedRows":
                     return SelectedRows;
+                case "get_SelectedItems" when Widget is GridView:
+                    var rows = Get<IEnumerable<object>>("DataStore")?.ToList() ?? new List<object>();
+                    return SelectedRows.Where(r => r >= 0 && r < rows.Count).Select(r => rows[r]).ToList();
                 case "set_SelectedRows":
                     SetSelectedRows((IEnumerable<int>)args[0] ?? new int[0]);
                     return null;

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Threading;
@@ -141,7 +142,7 @@ namespace BrameVel.Tests
         public void SessionRenamedAndDeletedInTheManagerChangeTheProjectFile()
         {
             if (TheApp.Instance.CommonUIHelper == null)
-                TheApp.Instance.CommonUIHelper = new BrameVel.EtoFormGui.Helpers.CommonUIHelper();
+                TheApp.Instance.CommonUIHelper = BrameVel.EtoFormGui.Helpers.CommonUIHelper.Instance;
             var db = TheApp.Instance.TheDbBuilder;
             Assert.True(db.Init("sites", false));
             var first = new CrawlingSession { SessionName = "first", BaseUri = "http://a.example/" };
@@ -150,6 +151,9 @@ namespace BrameVel.Tests
             db.StoreItem(new StorableItem(second, StorableItem.StoreOp.INSERT));
             TheApp.Instance.Sessions.Init();
 
+            // The manager lists the sessions loaded from the project, not the objects stored.
+            first = ((IEnumerable<CrawlingSession>)TheApp.Instance.Sessions).Single(s => s.SessionName == "first");
+            second = ((IEnumerable<CrawlingSession>)TheApp.Instance.Sessions).Single(s => s.SessionName == "second");
             var view = new ManageSessionsFormView();
             var manager = (ManageSessionsFormController)view.Controller;
             view.CrawlSession = first;
