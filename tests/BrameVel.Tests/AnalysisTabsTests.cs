@@ -200,6 +200,19 @@ namespace BrameVel.Tests
         }
 
         [Fact]
+        public void ImagesInspectorListsTheImageWithThePageUsingIt()
+        {
+            var gallery = Page("/gallery");
+            gallery.Images.Add(new ImgDescriptor { Src = "/logo.png", SourcePage = gallery });
+            var form = new ImagesInspectorForm();
+            Open(form, session);
+
+            var image = form.GetDataGridViewExView().GetRows<ImgDescriptor>().Single();
+            Assert.Equal("http://ex.com/logo.png", image.AbsoluteUrl);
+            Assert.Same(gallery, image.SourcePage);
+        }
+
+        [Fact]
         public void SitemapWrittenHoldsTheCheckedPages()
         {
             Page("/");
