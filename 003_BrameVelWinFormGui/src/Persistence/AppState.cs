@@ -98,7 +98,11 @@ namespace BrameVel.WinFormGui.Persistence
             {
                 using (var stream = File.OpenRead(FilePath))
                 {
-                    return (AppState)new XmlSerializer(typeof(AppState)).Deserialize(stream);
+                    var state = (AppState)new XmlSerializer(typeof(AppState)).Deserialize(stream);
+                    // The projects are kept where the user chose on the Options page.
+                    if (state.ProjectsFolder != null)
+                        Spider.DB.Entities.DBBuilder.ProjectsPath = state.ProjectsFolder;
+                    return state;
                 }
             }
             catch (Exception)
