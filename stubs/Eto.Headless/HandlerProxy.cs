@@ -115,6 +115,10 @@ namespace Eto.Headless
                         HeadlessLoop.Quit();
                     return null;
 
+                case "Show" when Widget is ContextMenu menu:
+                    OpenMenu = menu;
+                    return null;
+
                 // Message boxes and common dialogs
                 case "ShowDialog" when Interface == typeof(MessageBox.IHandler):
                     return ShowMessageBox();
@@ -240,6 +244,9 @@ namespace Eto.Headless
 
         /// <summary>The windows open now, oldest first; the last one is the active window.</summary>
         public static readonly List<Window> Windows = new List<Window>();
+
+        /// <summary>The context menu shown last, whose items the script can click.</summary>
+        public static ContextMenu OpenMenu;
 
         static Eto.Drawing.Size PngSize(System.IO.Stream stream)
         {

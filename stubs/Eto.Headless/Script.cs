@@ -1,6 +1,7 @@
 // Part of the Eto stand-in platform: how a person drives the program here. The file named by the
 // environment variable ETO_HEADLESS_SCRIPT is run a line at a time whenever the UI is idle:
-//   click <text>        click a menu bar item, else a button, link, check box or other clickable control
+//   click <text>        click a menu bar item, else a button, link, check box or other clickable control,
+//                       else an item of the context menu shown last
 //   type <n|#id> <text> type into the n-th text box (1-based) of the active window, or the one with that ID
 //   pick <text>         select an item of a list or drop-down, a grid row or a tree node
 //   answer <button>     the answer of the next message box (Ok, Cancel, Yes, No)
@@ -194,7 +195,7 @@ namespace Eto.Headless
             }
             if (control != null && (HandlerProxy.Raise(control, "PerformClick", null) || HandlerProxy.Raise(control, "OnClick", EventArgs.Empty)))
                 return true;
-            var menus = MenuItems((window as Window)?.Menu?.Items).Concat(Controls(window).Where(c => c.ContextMenu != null).SelectMany(c => MenuItems(c.ContextMenu.Items)));
+            var menus = MenuItems(HandlerProxy.OpenMenu?.Items).Concat(MenuItems((window as Window)?.Menu?.Items)).Concat(Controls(window).Where(c => c.ContextMenu != null).SelectMany(c => MenuItems(c.ContextMenu.Items)));
             if (window.ToolBar != null)
                 menus = menus.Concat(window.ToolBar.Items.Select(t => (object)t).OfType<MenuItem>());
             var item = menus.FirstOrDefault(m => Clean(m.Text) == text);
