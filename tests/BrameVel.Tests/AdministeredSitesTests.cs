@@ -3,7 +3,6 @@ using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Net;
-using System.Net.Sockets;
 using System.Text;
 using System.Threading;
 using BrameVel.BL.Sites;
@@ -24,7 +23,7 @@ namespace BrameVel.Tests
     public class AdministeredSitesTests : IDisposable
     {
         private readonly string folder = Path.Combine(Path.GetTempPath(), "bv-adm-" + Guid.NewGuid().ToString("N"));
-        private readonly HttpListener site = new HttpListener();
+        private readonly LocalSite site;
         private string served = string.Empty;
 
         public AdministeredSitesTests()
@@ -37,39 +36,18 @@ namespace BrameVel.Tests
             TheApp.Instance.CommonUIHelper = BrameVel.EtoFormGui.Helpers.CommonUIHelper.Instance;
             TheApp.Instance.AppState.AdministeredSites = null;
             TheApp.Instance.AdministeredSites.Init();
+            site = new LocalSite(context =>
+            {
+                byte[] body = Encoding.UTF8.GetBytes(served);
+                context.Response.OutputStream.Write(body, 0, body.Length);
+                context.Response.Close();
+            });
         }
 
         public void Dispose()
         {
-            site.Close();
+            site.Dispose();
             Directory.Delete(folder, true);
-        }
-
-        private string Serve()
-        {
-            var free = new TcpListener(IPAddress.Loopback, 0);
-            free.Start();
-            int port = ((IPEndPoint)free.LocalEndpoint).Port;
-            free.Stop();
-            string root = "http://127.0.0.1:" + port + "/";
-            site.Prefixes.Add(root);
-            site.Start();
-            new Thread(() =>
-            {
-                while (site.IsListening)
-                {
-                    try
-                    {
-                        var context = site.GetContext();
-                        byte[] body = Encoding.UTF8.GetBytes(served);
-                        context.Response.OutputStream.Write(body, 0, body.Length);
-                        context.Response.Close();
-                    }
-                    catch (HttpListenerException) { }
-                    catch (ObjectDisposedException) { }
-                }
-            }) { IsBackground = true }.Start();
-            return root;
         }
 
         private static void Check(Dialog form)
@@ -88,7 +66,7 @@ namespace BrameVel.Tests
         [Fact]
         public void SiteServingTheSavedVerificationFileIsVerifiedAndAnotherFileIsNot()
         {
-            string root = Serve();
+            string root = site.Root + "/";
             var form = new AdministeredSitesForm();
             form.Children.OfType<RadioButton>().Single(r => r.Text == "Verification file").Checked = true;
             form.Children.OfType<GroupBox>().Single(g => g.Text.StartsWith("Address of the verification file")).Children.OfType<TextBox>().Single().Text = root + "verify.txt";

@@ -1,7 +1,6 @@
 using System;
 using System.IO;
 using System.Net;
-using System.Net.Sockets;
 using System.ServiceModel;
 using AppService;
 using BrameVel.WinFormGui.AppServiceReference;
@@ -26,10 +25,7 @@ namespace BrameVel.Tests
             File.WriteAllText(Path.Combine(dir, "releases.xml"), "<releases>" +
                 "<release productCode='BrameVel' version='2.1.0.0' timestamp='2024-03-01T00:00:00' downloadPage='http://127.0.0.1/dl' />" +
                 "<release productCode='BrameVel' version='2.0.0.0' timestamp='2024-01-01T00:00:00' downloadPage='http://127.0.0.1/dl' /></releases>");
-            var free = new TcpListener(IPAddress.Loopback, 0);
-            free.Start();
-            int port = ((IPEndPoint)free.LocalEndpoint).Port;
-            free.Stop();
+            int port = LocalSite.FreePort();
             standIn = new AppServiceStandIn(port, Path.Combine(dir, "releases.xml"), Path.Combine(dir, "AppService.log"));
             standIn.Start();
             client = new AppServiceSoapClient(new BasicHttpBinding(), new EndpointAddress("http://127.0.0.1:" + port + "/AppService.asmx"));

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Net;
-using System.Net.Sockets;
 using System.Text;
 using System.Threading;
 using BrameVel.BL.UrlImport;
@@ -30,7 +29,7 @@ namespace BrameVel.Tests
     public class CrawlViewsTests : IDisposable
     {
         private readonly string folder = Path.Combine(Path.GetTempPath(), "bv-crawlviews-" + Guid.NewGuid().ToString("N"));
-        private readonly HttpListener listener = new HttpListener();
+        private readonly LocalSite site;
         private readonly string root;
 
         public CrawlViewsTests()
@@ -44,18 +43,13 @@ namespace BrameVel.Tests
             TheApp.Instance.CommonUIHelper = CommonUIHelper.Instance;
             Assert.True(TheApp.Instance.TheDbBuilder.Init("crawls", false));
             TheApp.Instance.Sessions.Init();
-            var free = new TcpListener(IPAddress.Loopback, 0);
-            free.Start();
-            root = "http://127.0.0.1:" + ((IPEndPoint)free.LocalEndpoint).Port;
-            free.Stop();
-            listener.Prefixes.Add(root + "/");
-            listener.Start();
-            new Thread(Serve) { IsBackground = true }.Start();
+            site = new LocalSite(Answer);
+            root = site.Root;
         }
 
         public void Dispose()
         {
-            listener.Close();
+            site.Dispose();
             Directory.Delete(folder, true);
         }
 
@@ -264,50 +258,38 @@ namespace BrameVel.Tests
             }
         }
 
-        private void Serve()
+        private void Answer(HttpListenerContext context)
         {
-            while (listener.IsListening)
+            string path = context.Request.Url.AbsolutePath;
+            string body;
+            if (path == "/robots.txt")
             {
-                HttpListenerContext context;
-                try
-                {
-                    context = listener.GetContext();
-                }
-                catch (Exception)
-                {
-                    return;
-                }
-                string path = context.Request.Url.AbsolutePath;
-                string body;
-                if (path == "/robots.txt")
-                {
-                    body = "User-agent: *\nDisallow:\n";
-                }
-                else if (path == "/sitemap.xml")
-                {
-                    body = "<urlset xmlns=\"http://www.sitemaps.org/schemas/sitemap/0.9\"><url><loc>" + root + "/a.html</loc></url><url><loc>" + root + "/b.html</loc></url></urlset>";
-                }
-                else if (path.StartsWith("/slow/", StringComparison.Ordinal))
-                {
-                    // An endless chain of slow pages, for a crawl to stop while it runs.
-                    Thread.Sleep(200);
-                    body = "<html><body><a href=\"" + (int.Parse(path.Substring(6)) + 1) + "\">next</a></body></html>";
-                }
-                else
-                {
-                    var links = new Dictionary<string, string> { { "/", "a.html b.html" }, { "/a.html", "c.html" } };
-                    string linked;
-                    links.TryGetValue(path, out linked);
-                    body = "<html><head><title>" + path + "</title></head><body>"
-                        + string.Concat((linked ?? string.Empty).Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries).Select(l => "<a href=\"" + l + "\">" + l + "</a>"))
-                        + "</body></html>";
-                }
-                byte[] bytes = Encoding.UTF8.GetBytes(body);
-                context.Response.ContentType = path == "/robots.txt" ? "text/plain" : "text/html; charset=utf-8";
-                context.Response.ContentLength64 = bytes.Length;
-                context.Response.OutputStream.Write(bytes, 0, bytes.Length);
-                context.Response.Close();
+                body = "User-agent: *\nDisallow:\n";
             }
+            else if (path == "/sitemap.xml")
+            {
+                body = "<urlset xmlns=\"http://www.sitemaps.org/schemas/sitemap/0.9\"><url><loc>" + root + "/a.html</loc></url><url><loc>" + root + "/b.html</loc></url></urlset>";
+            }
+            else if (path.StartsWith("/slow/", StringComparison.Ordinal))
+            {
+                // An endless chain of slow pages, for a crawl to stop while it runs.
+                Thread.Sleep(200);
+                body = "<html><body><a href=\"" + (int.Parse(path.Substring(6)) + 1) + "\">next</a></body></html>";
+            }
+            else
+            {
+                var links = new Dictionary<string, string> { { "/", "a.html b.html" }, { "/a.html", "c.html" } };
+                string linked;
+                links.TryGetValue(path, out linked);
+                body = "<html><head><title>" + path + "</title></head><body>"
+                    + string.Concat((linked ?? string.Empty).Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries).Select(l => "<a href=\"" + l + "\">" + l + "</a>"))
+                    + "</body></html>";
+            }
+            byte[] bytes = Encoding.UTF8.GetBytes(body);
+            context.Response.ContentType = path == "/robots.txt" ? "text/plain" : "text/html; charset=utf-8";
+            context.Response.ContentLength64 = bytes.Length;
+            context.Response.OutputStream.Write(bytes, 0, bytes.Length);
+            context.Response.Close();
         }
     }
 }

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Net;
-using System.Net.Sockets;
 using System.Text;
 using System.Threading;
 using BrameVel.Spider;
@@ -39,25 +38,20 @@ namespace BrameVel.Tests
         };
 
         private readonly string folder = Path.Combine(Path.GetTempPath(), "bv-crawler-" + Guid.NewGuid().ToString("N"));
-        private readonly HttpListener listener = new HttpListener();
+        private readonly LocalSite site;
         private readonly List<string> requested = new List<string>();
         private readonly string root;
 
         public CrawlerTests()
         {
             DBBuilder.ProjectsPath = folder;
-            var free = new TcpListener(IPAddress.Loopback, 0);
-            free.Start();
-            root = "http://127.0.0.1:" + ((IPEndPoint)free.LocalEndpoint).Port;
-            free.Stop();
-            listener.Prefixes.Add(root + "/");
-            listener.Start();
-            new Thread(Serve) { IsBackground = true }.Start();
+            site = new LocalSite(Answer);
+            root = site.Root;
         }
 
         public void Dispose()
         {
-            listener.Close();
+            site.Dispose();
             if (Directory.Exists(folder))
             {
                 Directory.Delete(folder, true);
@@ -159,40 +153,28 @@ namespace BrameVel.Tests
             return crawler.CrawlingSession;
         }
 
-        private void Serve()
+        private void Answer(HttpListenerContext context)
         {
-            while (listener.IsListening)
+            string path = context.Request.Url.AbsolutePath;
+            lock (requested)
             {
-                HttpListenerContext context;
-                try
-                {
-                    context = listener.GetContext();
-                }
-                catch (Exception e) when (e is HttpListenerException || e is ObjectDisposedException || e is InvalidOperationException)
-                {
-                    return;
-                }
-                string path = context.Request.Url.AbsolutePath;
-                lock (requested)
-                {
-                    requested.Add(path);
-                }
-                string[] page;
-                if (!pages.TryGetValue(path, out page))
-                {
-                    page = new[] { "404", "text/plain", "not here" };
-                }
-                var response = context.Response;
-                response.StatusCode = int.Parse(page[0]);
-                response.ContentType = page[1];
-                if (page[0] == "301")
-                {
-                    response.RedirectLocation = page[2];
-                }
-                byte[] body = Encoding.UTF8.GetBytes(page[2].Replace("{root}", root));
-                response.OutputStream.Write(body, 0, body.Length);
-                response.Close();
+                requested.Add(path);
             }
+            string[] page;
+            if (!pages.TryGetValue(path, out page))
+            {
+                page = new[] { "404", "text/plain", "not here" };
+            }
+            var response = context.Response;
+            response.StatusCode = int.Parse(page[0]);
+            response.ContentType = page[1];
+            if (page[0] == "301")
+            {
+                response.RedirectLocation = page[2];
+            }
+            byte[] body = Encoding.UTF8.GetBytes(page[2].Replace("{root}", root));
+            response.OutputStream.Write(body, 0, body.Length);
+            response.Close();
         }
     }
 }

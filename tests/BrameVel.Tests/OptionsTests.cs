@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Net;
-using System.Net.Sockets;
 using System.Text;
 using System.Threading;
 using BrameVel.EtoFormGui.CultureSettings;
@@ -84,9 +83,19 @@ namespace BrameVel.Tests
             TheApp.Instance.AppState.Save();
 
             var requested = new List<string>();
-            using (var site = new HttpListener())
+            using (var site = new LocalSite(context =>
             {
-                string root = Serve(site, requested);
+                lock (requested)
+                {
+                    requested.Add(context.Request.Url.AbsolutePath);
+                }
+                byte[] body = Encoding.UTF8.GetBytes("<html><body><a href=\"a.html\">a</a><a href=\"doc.pdf\">doc</a><a href=\"file.zip\">zip</a></body></html>");
+                context.Response.ContentType = "text/html";
+                context.Response.OutputStream.Write(body, 0, body.Length);
+                context.Response.Close();
+            }))
+            {
+                string root = site.Root + "/";
                 var crawler = new SiteCrawler { ExtensionsToSkip = AppState.Load().UserExtensions.ToArray() };
                 crawler.CrawlSite(CrawlingSessionParameters.CreateGeneric(new Uri(root)));
             }
@@ -118,41 +127,6 @@ namespace BrameVel.Tests
         private static void Load(Control page)
         {
             HandlerProxy.Raise(page, "OnLoad", EventArgs.Empty);
-        }
-
-        /// <summary>
-        /// A page linking to an HTML page, a PDF and a ZIP file, on 127.0.0.1.
-        /// </summary>
-        private static string Serve(HttpListener site, List<string> requested)
-        {
-            var free = new TcpListener(IPAddress.Loopback, 0);
-            free.Start();
-            string root = "http://127.0.0.1:" + ((IPEndPoint)free.LocalEndpoint).Port + "/";
-            free.Stop();
-            site.Prefixes.Add(root);
-            site.Start();
-            new Thread(() =>
-            {
-                try
-                {
-                    while (true)
-                    {
-                        HttpListenerContext context = site.GetContext();
-                        lock (requested)
-                        {
-                            requested.Add(context.Request.Url.AbsolutePath);
-                        }
-                        byte[] body = Encoding.UTF8.GetBytes("<html><body><a href=\"a.html\">a</a><a href=\"doc.pdf\">doc</a><a href=\"file.zip\">zip</a></body></html>");
-                        context.Response.ContentType = "text/html";
-                        context.Response.OutputStream.Write(body, 0, body.Length);
-                        context.Response.Close();
-                    }
-                }
-                catch (Exception e) when (e is HttpListenerException || e is ObjectDisposedException || e is InvalidOperationException)
-                {
-                }
-            }) { IsBackground = true }.Start();
-            return root;
         }
 
         /// <summary>

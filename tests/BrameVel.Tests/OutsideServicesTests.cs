@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Net;
-using System.Net.Sockets;
 using System.Threading;
 using BingApi;
 using BrameVel.BL.BWT;
@@ -20,15 +19,6 @@ namespace BrameVel.Tests
     /// </summary>
     public class OutsideServicesTests
     {
-        private static int FreePort()
-        {
-            var free = new TcpListener(IPAddress.Loopback, 0);
-            free.Start();
-            int port = ((IPEndPoint)free.LocalEndpoint).Port;
-            free.Stop();
-            return port;
-        }
-
         private static HttpStatusCode StatusOf(Exception exc)
         {
             return ((HttpWebResponse)((WebException)exc).Response).StatusCode;
@@ -37,7 +27,7 @@ namespace BrameVel.Tests
         [Fact]
         public void WrongMozKeyIsRefusedAndMarksTheCredentialsInvalid()
         {
-            int port = FreePort();
+            int port = LocalSite.FreePort();
             using (var moz = new MozApiStandIn(port, "member-1", "right-secret"))
             {
                 moz.Start();
@@ -60,7 +50,7 @@ namespace BrameVel.Tests
         [Fact]
         public void WrongBingKeyIsRefusedAndTheRightOneGetsTheSiteTraffic()
         {
-            int port = FreePort();
+            int port = LocalSite.FreePort();
             using (var bing = new BingApiStandIn(port, "right-key", "http://site.test/"))
             {
                 bing.Start();
@@ -80,7 +70,7 @@ namespace BrameVel.Tests
         [Fact]
         public void SearchAnalyticsQueryForTwoUrlsFillsTheirRows()
         {
-            int port = FreePort();
+            int port = LocalSite.FreePort();
             using (var google = new GoogleApiStandIn(port, "http://site.test/"))
             {
                 google.Start();

@@ -1,7 +1,6 @@
 using System;
 using System.IO;
 using System.Net;
-using System.Net.Sockets;
 using System.Threading;
 using AppService;
 using BrameVel.WinFormGui;
@@ -27,10 +26,7 @@ namespace BrameVel.Tests
         public ServiceDialogsTests()
         {
             IocContainer.Bootstrap();
-            var free = new TcpListener(IPAddress.Loopback, 0);
-            free.Start();
-            int port = ((IPEndPoint)free.LocalEndpoint).Port;
-            free.Stop();
+            int port = LocalSite.FreePort();
             standIn = new AppServiceStandIn(port, releases, releases + ".log");
             standIn.Start();
             AppServiceSoapClient.ServiceUrl = "http://127.0.0.1:" + port + "/AppService.asmx";
