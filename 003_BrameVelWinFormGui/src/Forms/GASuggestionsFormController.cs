@@ -17,51 +17,16 @@ namespace BrameVel.WinFormGui.Forms
     /// session's HTML pages off the UI thread and binds one report per issue, and the codes found,
     /// to the view.
     /// </summary>
-    public class GASuggestionsFormController : TabFormController, ICloseController, IPageNodeSelector,
+    public class GASuggestionsFormController : SuggestionsTabController<GASuggEnum>, ICloseController, IPageNodeSelector,
         ICrawlSessionViewer, IPageSingleSerpPreviewFeeder, IPagePropertiesFeeder, IPageDomFeeder, IPageHtmlFeeder, IExportable
     {
         private IGASuggestionsFormView view;
-        private CrawlingSession crawlSession;
         private GASuggestions gaSugg;
-        private int totItems;
-        private int totHttpRequests;
 
         public GASuggestionsFormController(IGASuggestionsFormView view)
             : base(view)
         {
             this.view = view;
-        }
-
-        public List<RepDescr<GASuggEnum>> Reports { get; } = new List<RepDescr<GASuggEnum>>();
-
-        public CrawlingSession CrawlSession
-        {
-            get { return crawlSession; }
-        }
-
-        /// <summary>
-        /// The tab reads a stored session; no crawl runs in it.
-        /// </summary>
-        public ISiteCrawler Crawler
-        {
-            get { return null; }
-        }
-
-        public event EventHandler<ItemEventArgs<CrawlingSession>> SessionChanged;
-
-        public event EventHandler<CrawlCountsEventArgs> CountsComputed;
-
-        public event EventHandler<CrawledPageEventArgs> PageNodeSelected;
-
-        public bool ShouldIBeActivated(object parameter)
-        {
-            return crawlSession == parameter;
-        }
-
-        public override void SetStartingData(object data)
-        {
-            crawlSession = (CrawlingSession)data;
-            base.SetStartingData(data);
         }
 
         public override void SetSpecializedLocalText()
@@ -156,37 +121,9 @@ namespace BrameVel.WinFormGui.Forms
             base.LoadUIOnDataReady();
         }
 
-        protected void OnCountsComputed(CrawlCountsEventArgs e)
+        protected override void ForgetView()
         {
-            CountsComputed?.Invoke(this, e);
-        }
-
-        public void OnPageNodeSelected(object sender, CrawledPageEventArgs e)
-        {
-            PageNodeSelected?.Invoke(sender, e);
-        }
-
-        /// <summary>
-        /// The reports have no page tree to select in.
-        /// </summary>
-        public void SelectNode(CrawledPage page)
-        {
-        }
-
-        public void SelectNode(Uri uri)
-        {
-        }
-
-        public void CloseForm()
-        {
-            ((ICloseView)view).CloseForm();
-            ((ICloseView)view).DisposeForm();
             view = null;
-            Dispose(true);
-        }
-
-        public void OnFormClosed()
-        {
         }
     }
 }

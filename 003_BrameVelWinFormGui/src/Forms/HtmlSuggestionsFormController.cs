@@ -21,53 +21,16 @@ namespace BrameVel.WinFormGui.Forms
     /// session's pages off the UI thread, with the limits of the options, and binds one report per
     /// finding to the view.
     /// </summary>
-    public class HtmlSuggestionsFormController : TabFormController, ICloseController, IHistogramSource, IPageNodeSelector,
+    public class HtmlSuggestionsFormController : SuggestionsTabController<HtmlSuggEnum>, ICloseController, IHistogramSource, IPageNodeSelector,
         ICrawlSessionViewer, IPageSingleSerpPreviewFeeder, IPagePropertiesFeeder, IPageDomFeeder, IPageHtmlFeeder, IExportable
     {
         private IHtmlSuggestionsFormView view;
-        private CrawlingSession crawlSession;
         private HtmlSuggestions htmlSugg;
-        private int totItems;
-        private int totHttpRequests;
 
         public HtmlSuggestionsFormController(IHtmlSuggestionsFormView view)
             : base(view)
         {
             this.view = view;
-        }
-
-        public List<RepDescr<HtmlSuggEnum>> Reports { get; } = new List<RepDescr<HtmlSuggEnum>>();
-
-        public CrawlingSession CrawlSession
-        {
-            get { return crawlSession; }
-        }
-
-        /// <summary>
-        /// The tab reads a stored session; no crawl runs in it.
-        /// </summary>
-        public ISiteCrawler Crawler
-        {
-            get { return null; }
-        }
-
-        public event EventHandler<ItemEventArgs<CrawlingSession>> SessionChanged;
-
-        public event EventHandler<CrawlCountsEventArgs> CountsComputed;
-
-        public event EventHandler<ItemEventArgs<HistoBucketCollection<CrawledPage>>> HistographSourceChanged;
-
-        public event EventHandler<CrawledPageEventArgs> PageNodeSelected;
-
-        public bool ShouldIBeActivated(object parameter)
-        {
-            return crawlSession == parameter;
-        }
-
-        public override void SetStartingData(object data)
-        {
-            crawlSession = (CrawlingSession)data;
-            base.SetStartingData(data);
         }
 
         public override void SetSpecializedLocalText()
@@ -234,42 +197,9 @@ namespace BrameVel.WinFormGui.Forms
             };
         }
 
-        protected void OnCountsComputed(CrawlCountsEventArgs e)
+        protected override void ForgetView()
         {
-            CountsComputed?.Invoke(this, e);
-        }
-
-        public void OnHistographSourceChanged(object sender, ItemEventArgs<HistoBucketCollection<CrawledPage>> e)
-        {
-            HistographSourceChanged?.Invoke(sender, e);
-        }
-
-        public void OnPageNodeSelected(object sender, CrawledPageEventArgs e)
-        {
-            PageNodeSelected?.Invoke(sender, e);
-        }
-
-        /// <summary>
-        /// The reports have no page tree to select in.
-        /// </summary>
-        public void SelectNode(CrawledPage page)
-        {
-        }
-
-        public void SelectNode(Uri uri)
-        {
-        }
-
-        public void CloseForm()
-        {
-            ((ICloseView)view).CloseForm();
-            ((ICloseView)view).DisposeForm();
             view = null;
-            Dispose(true);
-        }
-
-        public void OnFormClosed()
-        {
         }
     }
 }

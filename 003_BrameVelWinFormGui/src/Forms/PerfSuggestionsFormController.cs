@@ -22,43 +22,17 @@ namespace BrameVel.WinFormGui.Forms
     /// UI thread against the limits of the options and binds one report per measure to the view.
     /// The detail tabs are for the editions that can use them.
     /// </summary>
-    public class PerfSuggestionsFormController : TabFormController, ICloseController, IHistogramSource, IPageNodeSelector,
+    public class PerfSuggestionsFormController : SuggestionsTabController<PerfSuggEnum>, ICloseController, IHistogramSource, IPageNodeSelector,
         ICrawlSessionViewer, IPageSingleSerpPreviewFeeder, IPagePropertiesFeeder, IPageDomFeeder, IPageHtmlFeeder, IExportable
     {
         private IPerfSuggestionsFormView view;
-        private CrawlingSession crawlSession;
         private PerfSuggestions perfSugg;
-        private int totItems;
-        private int totHttpRequests;
 
         public PerfSuggestionsFormController(IPerfSuggestionsFormView view)
             : base(view)
         {
             this.view = view;
         }
-
-        public List<RepDescr<PerfSuggEnum>> Reports { get; } = new List<RepDescr<PerfSuggEnum>>();
-
-        public CrawlingSession CrawlSession
-        {
-            get { return crawlSession; }
-        }
-
-        /// <summary>
-        /// The tab reads a stored session; no crawl runs in it.
-        /// </summary>
-        public ISiteCrawler Crawler
-        {
-            get { return null; }
-        }
-
-        public event EventHandler<ItemEventArgs<CrawlingSession>> SessionChanged;
-
-        public event EventHandler<CrawlCountsEventArgs> CountsComputed;
-
-        public event EventHandler<ItemEventArgs<HistoBucketCollection<CrawledPage>>> HistographSourceChanged;
-
-        public event EventHandler<CrawledPageEventArgs> PageNodeSelected;
 
         public bool UserCanSeeDetailTabs
         {
@@ -76,17 +50,6 @@ namespace BrameVel.WinFormGui.Forms
                 TeaserOptions = new TeaserCommandOption { Command = CommandType.PerformanceSuggestions, ShowNotAvailableWarning = true }
             };
             view.InvokeAsync(() => TheApp.Instance.Commands.Invoke(comArgs));
-        }
-
-        public bool ShouldIBeActivated(object parameter)
-        {
-            return crawlSession == parameter;
-        }
-
-        public override void SetStartingData(object data)
-        {
-            crawlSession = (CrawlingSession)data;
-            base.SetStartingData(data);
         }
 
         protected override void PrepareData()
@@ -199,42 +162,9 @@ namespace BrameVel.WinFormGui.Forms
             base.LoadUIOnDataReady();
         }
 
-        protected void OnCountsComputed(CrawlCountsEventArgs e)
+        protected override void ForgetView()
         {
-            CountsComputed?.Invoke(this, e);
-        }
-
-        public void OnHistographSourceChanged(object sender, ItemEventArgs<HistoBucketCollection<CrawledPage>> e)
-        {
-            HistographSourceChanged?.Invoke(sender, e);
-        }
-
-        public void OnPageNodeSelected(object sender, CrawledPageEventArgs e)
-        {
-            PageNodeSelected?.Invoke(sender, e);
-        }
-
-        /// <summary>
-        /// The reports have no page tree to select in.
-        /// </summary>
-        public void SelectNode(CrawledPage page)
-        {
-        }
-
-        public void SelectNode(Uri uri)
-        {
-        }
-
-        public void CloseForm()
-        {
-            ((ICloseView)view).CloseForm();
-            ((ICloseView)view).DisposeForm();
             view = null;
-            Dispose(true);
-        }
-
-        public void OnFormClosed()
-        {
         }
     }
 }
