@@ -1,13 +1,13 @@
 // Part of the Eto stand-in platform: how a person drives the program here. The file named by the
 // environment variable ETO_HEADLESS_SCRIPT is run a line at a time whenever the UI is idle:
 //   click <text>        click a menu bar item, else a button, link, check box or other clickable control,
-//                       else an item of the context menu shown last
+//                       (or, with no text, by its tool tip), else an item of the context menu shown last
 //   type <n|#id> <text> type into the n-th text box (1-based) of the active window, or the one with that ID
 //   pick <text>         select an item of a list or drop-down, a grid row or a tree node
 //   answer <button>     the answer of the next message box (Ok, Cancel, Yes, No)
 //   file <path>         the answer of the next file or folder dialog
 //   wait <text>|idle    wait until the text shows in an open window (30 s at most), or one idle turn
-//   dump                print the open windows as indented text
+//   dump                print the open windows as indented text (a control without text shows its [tool tip])
 //   close               close the active window
 //   quit                end the program (the run also ends after the last line)
 // Lines starting with # are comments. A line that matches nothing ends the run with exit code 1.
@@ -177,7 +177,7 @@ namespace Eto.Headless
                 menuItem.PerformClick();
                 return true;
             }
-            var control = Controls(window).FirstOrDefault(c => c.Visible && Clean(TextOf(c)) == text && !(c is TextControl && !(c is Button || c is CheckBox || c is RadioButton)));
+            var control = Controls(window).FirstOrDefault(c => c.Visible && (Clean(TextOf(c)) == text || string.IsNullOrEmpty(TextOf(c)) && c.ToolTip == text) && !(c is TextControl && !(c is Button || c is CheckBox || c is RadioButton)));
             if (control is Button button)
             {
                 button.PerformClick();
@@ -195,6 +195,14 @@ namespace Eto.Headless
             }
             if (control != null && (HandlerProxy.Raise(control, "PerformClick", null) || HandlerProxy.Raise(control, "OnClick", EventArgs.Empty)))
                 return true;
+            if (control is Drawable drawable)
+            {
+                // A press and a release in the middle; a renderer would have given it a size.
+                if (drawable.Size.Width <= 0 || drawable.Size.Height <= 0)
+                    drawable.Size = new Eto.Drawing.Size(16, 16);
+                var middle = new MouseEventArgs(MouseButtons.Primary, Keys.None, new Eto.Drawing.PointF(drawable.Size.Width / 2f, drawable.Size.Height / 2f));
+                return HandlerProxy.Raise(drawable, "OnMouseDown", middle) && HandlerProxy.Raise(drawable, "OnMouseUp", middle);
+            }
             var menus = MenuItems(HandlerProxy.OpenMenu?.Items).Concat(MenuItems((window as Window)?.Menu?.Items)).Concat(Controls(window).Where(c => c.ContextMenu != null).SelectMany(c => MenuItems(c.ContextMenu.Items)));
             if (window.ToolBar != null)
                 menus = menus.Concat(window.ToolBar.Items.Select(t => (object)t).OfType<MenuItem>());
@@ -320,7 +328,7 @@ namespace Eto.Headless
         {
             var indent = new string(' ', depth * 2);
             var text = TextOf(control);
-            writer.WriteLine("{0}{1}{2}{3}", indent, control.GetType().Name, string.IsNullOrEmpty(text) ? "" : " \"" + text + "\"", control.Visible ? "" : " (hidden)");
+            writer.WriteLine("{0}{1}{2}{3}", indent, control.GetType().Name, !string.IsNullOrEmpty(text) ? " \"" + text + "\"" : string.IsNullOrEmpty(control.ToolTip) ? "" : " [" + control.ToolTip + "]", control.Visible ? "" : " (hidden)");
             if (control is ListControl list && list.DataStore != null)
                 foreach (var item in list.DataStore)
                     writer.WriteLine("{0}  - {1}", indent, list.ItemTextBinding?.GetValue(item));

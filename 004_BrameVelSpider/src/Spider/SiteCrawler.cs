@@ -109,6 +109,19 @@ namespace BrameVel.Spider
 
         public event EventHandler<ItemEventArgs<List<FetchEventArgs>>> FetchedList;
 
+        private readonly object fetchedListSync = new object();
+
+        /// <summary>
+        /// The workers' batches reach the listeners one at a time.
+        /// </summary>
+        private void OnFetchedList(List<FetchEventArgs> batch)
+        {
+            lock (fetchedListSync)
+            {
+                FetchedList?.Invoke(this, new ItemEventArgs<List<FetchEventArgs>>(batch));
+            }
+        }
+
         public event EventHandler Stopped;
 
         public event EventHandler Paused;
@@ -306,7 +319,7 @@ namespace BrameVel.Spider
             }
             if (batch.Count > 0)
             {
-                FetchedList?.Invoke(this, new ItemEventArgs<List<FetchEventArgs>>(batch));
+                OnFetchedList(batch);
             }
         }
 
@@ -390,7 +403,7 @@ namespace BrameVel.Spider
             Interlocked.Increment(ref totalRequests);
             page.PageType = EnumPageType.Xml;
             var batch = new List<FetchEventArgs> { Record(page, new QueueItem { Uri = uri }) };
-            FetchedList?.Invoke(this, new ItemEventArgs<List<FetchEventArgs>>(batch));
+            OnFetchedList(batch);
             if (!HttpFetcher.IsOKLikeResponse(page.StatusCode) || page.Content == null)
             {
                 return;
