@@ -69,6 +69,16 @@ namespace BrameVel.Tests
             crawler.CrawlingSession = new CrawlingSession { SessionName = "local", BaseUri = root + "/" };
             var parameters = CrawlingSessionParameters.CreateGeneric(new Uri(root + "/"));
             parameters.MaximumNumberOfUrls = 6;
+            parameters.MaxThreads = 4;
+            // The crawl tab adds each batch to one list: the workers' batches must come one at a time.
+            int inside = 0, overlaps = 0;
+            crawler.FetchedList += (s, e) =>
+            {
+                if (Interlocked.Increment(ref inside) > 1)
+                    Interlocked.Increment(ref overlaps);
+                Thread.Sleep(20);
+                Interlocked.Decrement(ref inside);
+            };
             crawler.CrawlSite(parameters);
 
             // Breadth-first: /, then its links (/old's target queued after them), then a.html's.
@@ -92,6 +102,7 @@ namespace BrameVel.Tests
             Assert.DoesNotContain("/e.html", requested);
             Assert.Equal(6, crawler.FetchedItemsConsumingLimit);
             Assert.Equal(7, crawler.TotalHttpRequests);
+            Assert.Equal(0, overlaps);
         }
 
         [Fact]
