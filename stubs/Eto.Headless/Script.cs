@@ -177,7 +177,9 @@ namespace Eto.Headless
                 menuItem.PerformClick();
                 return true;
             }
-            var control = Controls(window).FirstOrDefault(c => c.Visible && (Clean(TextOf(c)) == text || string.IsNullOrEmpty(TextOf(c)) && c.ToolTip == text) && !(c is TextControl && !(c is Button || c is CheckBox || c is RadioButton)));
+            var matches = Controls(window).Where(c => c.Visible && (Clean(TextOf(c)) == text || string.IsNullOrEmpty(TextOf(c)) && c.ToolTip == text) && !(c is TextControl && !(c is Button || c is CheckBox || c is RadioButton || c is LinkButton))).ToList();
+            // A button before a group box or page of the same text.
+            var control = matches.FirstOrDefault(c => c is Button || c is CheckBox || c is RadioButton || c is LinkButton || c is Drawable) ?? matches.FirstOrDefault();
             if (control is Button button)
             {
                 button.PerformClick();
