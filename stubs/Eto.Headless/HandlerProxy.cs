@@ -115,6 +115,12 @@ namespace Eto.Headless
                         HeadlessLoop.Quit();
                     return null;
 
+                // A web view follows the address's redirects, as a browser would, and reports each step
+                case "set_Url" when Widget is WebView webView:
+                    values["Url"] = args[0];
+                    HeadlessLoop.Post(() => Navigate(webView, (Uri)args[0]));
+                    return null;
+
                 case "Show" when Widget is ContextMenu menu:
                     OpenMenu = menu;
                     return null;
@@ -247,6 +253,31 @@ namespace Eto.Headless
 
         /// <summary>The context menu shown last, whose items the script can click.</summary>
         public static ContextMenu OpenMenu;
+
+        static void Navigate(WebView webView, Uri uri)
+        {
+            for (int hops = 0; uri != null && hops < 10; hops++)
+            {
+                Raise(webView, "OnDocumentLoading", new WebViewLoadingEventArgs(uri, true));
+                Uri next = null;
+                try
+                {
+                    var request = (System.Net.HttpWebRequest)System.Net.WebRequest.Create(uri);
+                    request.AllowAutoRedirect = false;
+                    using (var response = (System.Net.HttpWebResponse)request.GetResponse())
+                        if ((int)response.StatusCode / 100 == 3 && response.Headers["Location"] != null)
+                            next = new Uri(uri, response.Headers["Location"]);
+                }
+                catch (System.Net.WebException)
+                {
+                }
+                if (next == null)
+                    break;
+                uri = next;
+            }
+            Raise(webView, "OnNavigated", new WebViewLoadedEventArgs(uri));
+            Raise(webView, "OnDocumentLoaded", new WebViewLoadedEventArgs(uri));
+        }
 
         static Eto.Drawing.Size PngSize(System.IO.Stream stream)
         {

@@ -119,16 +119,18 @@ namespace BrameVel.WinFormGui.Controls
         /// <summary>
         /// Shows the properties and selects the one used last, else the preferred one.
         /// </summary>
+        private readonly List<string> listed = new List<string>();
+
         public void OnGSitesLoaded(List<GSite> gSites)
         {
             view.EnableControl = true;
             string wanted = latest != null ? latest.SiteUrl : PreferredSiteProperty;
-            int start = view.ComboPropertyItemsCount;
-            List<UrlDescr> urls = gSites.Select(s => new UrlDescr { Url = new Uri(s.SiteUrl), Text = s.SiteUrl }).ToList();
+            // The view adds to what it lists, so a property listed already is not handed on again.
+            List<UrlDescr> urls = gSites.Where(s => !listed.Contains(s.SiteUrl)).Select(s => new UrlDescr { Url = new Uri(s.SiteUrl), Text = s.SiteUrl }).ToList();
+            listed.AddRange(urls.Select(u => u.Text));
             view.ComboPropertyResetText();
             view.ComboPropertyDataSource = urls;
-            int index = urls.FindIndex(u => string.Equals(u.Text, wanted, StringComparison.OrdinalIgnoreCase));
-            view.ComboPropertySelectedIndex = index == -1 ? -1 : start + index;
+            view.ComboPropertySelectedIndex = listed.FindIndex(u => string.Equals(u, wanted, StringComparison.OrdinalIgnoreCase));
         }
 
         public void OnErrorLoadingGSites(ApplicationException appExc)

@@ -6,12 +6,16 @@ namespace BrameVel.WinFormGui.Controls
     /// </summary>
     public class SplitProgressController
     {
+        /// <summary>
+        /// A bar that shows how far the work is (Blocks, also called Normal), or one that only
+        /// shows that work goes on (Continuous, also called Marquee).
+        /// </summary>
         public enum ProgressStyle
         {
             Blocks,
             Continuous,
-            Marquee,
-            Normal
+            Marquee = Continuous,
+            Normal = Blocks
         }
 
         private readonly ISplitProgressView view;
