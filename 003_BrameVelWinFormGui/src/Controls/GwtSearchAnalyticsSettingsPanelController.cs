@@ -19,6 +19,8 @@ namespace BrameVel.WinFormGui.Controls
     {
         private readonly IGwtSearchAnalyticsSettingsPanelView view;
         private SearchAnalyticsCriteria latest;
+        // The properties handed to the view so far.
+        private readonly List<string> listed = new List<string>();
 
         /// <summary>
         /// A property of the combo: its address and the text shown.
@@ -119,8 +121,6 @@ namespace BrameVel.WinFormGui.Controls
         /// <summary>
         /// Shows the properties and selects the one used last, else the preferred one.
         /// </summary>
-        private readonly List<string> listed = new List<string>();
-
         public void OnGSitesLoaded(List<GSite> gSites)
         {
             view.EnableControl = true;
