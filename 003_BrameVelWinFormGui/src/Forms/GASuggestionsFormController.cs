@@ -48,26 +48,10 @@ namespace BrameVel.WinFormGui.Forms
         {
             if (crawlSession != null)
             {
-                var sessionData = LoadSessionPagesFromDB(crawlSession);
-                var pages = sessionData.EditionFilteredPagesList;
-                totItems = pages.Count;
-                totHttpRequests = sessionData.TotHttpRequests;
+                var pages = LoadPages();
                 gaSugg = new GASuggestions();
                 gaSugg.PercentageChanged += Processing_PercentageChanged;
-                UseComputedProcessingEvents = true;
-                try
-                {
-                    OnDataProcessing(EventArgs.Empty);
-                    gaSugg.Compute(pages);
-                }
-                catch (Exception ex)
-                {
-                    throw new ComputeReportException(ex) { BaseUri = crawlSession.BaseUri, TotPages = totItems };
-                }
-                finally
-                {
-                    OnDataProcessed(EventArgs.Empty);
-                }
+                Compute(() => gaSugg.Compute(pages));
             }
             base.PrepareData();
         }

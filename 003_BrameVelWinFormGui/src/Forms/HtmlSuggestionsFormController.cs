@@ -52,10 +52,7 @@ namespace BrameVel.WinFormGui.Forms
         {
             if (crawlSession != null)
             {
-                var sessionData = LoadSessionPagesFromDB(crawlSession);
-                var pages = sessionData.EditionFilteredPagesList;
-                totItems = pages.Count;
-                totHttpRequests = sessionData.TotHttpRequests;
+                var pages = LoadPages();
 
                 AppState appState = TheApp.Instance.AppState;
                 htmlSugg = new HtmlSuggestions
@@ -70,20 +67,7 @@ namespace BrameVel.WinFormGui.Forms
                     DescrFittingLinesFunc = view.GetDescrFittingLines
                 };
                 htmlSugg.PercentageChanged += Processing_PercentageChanged;
-                UseComputedProcessingEvents = true;
-                try
-                {
-                    OnDataProcessing(EventArgs.Empty);
-                    htmlSugg.Compute(pages);
-                }
-                catch (Exception ex)
-                {
-                    throw new ComputeReportException(ex) { BaseUri = crawlSession.BaseUri, TotPages = totItems };
-                }
-                finally
-                {
-                    OnDataProcessed(EventArgs.Empty);
-                }
+                Compute(() => htmlSugg.Compute(pages));
             }
             base.PrepareData();
         }

@@ -56,10 +56,7 @@ namespace BrameVel.WinFormGui.Forms
         {
             if (crawlSession != null)
             {
-                var sessionData = LoadSessionPagesFromDB(crawlSession);
-                var pages = sessionData.EditionFilteredPagesList;
-                totItems = pages.Count;
-                totHttpRequests = sessionData.TotHttpRequests;
+                var pages = LoadPages();
 
                 AppState appState = TheApp.Instance.AppState;
                 perfSugg = new PerfSuggestions();
@@ -78,20 +75,7 @@ namespace BrameVel.WinFormGui.Forms
                 perfSugg.BlockingStyles.Limit = appState.PerfCriteriaBlockingStylesLimit;
                 perfSugg.DuplicateStyles.Limit = appState.PerfCriteriaDuplicateStylesLimit;
                 perfSugg.PercentageChanged += Processing_PercentageChanged;
-                UseComputedProcessingEvents = true;
-                try
-                {
-                    OnDataProcessing(EventArgs.Empty);
-                    perfSugg.Compute(pages);
-                }
-                catch (Exception ex)
-                {
-                    throw new ComputeReportException(ex) { BaseUri = crawlSession.BaseUri, TotPages = totItems };
-                }
-                finally
-                {
-                    OnDataProcessed(EventArgs.Empty);
-                }
+                Compute(() => perfSugg.Compute(pages));
             }
             base.PrepareData();
         }

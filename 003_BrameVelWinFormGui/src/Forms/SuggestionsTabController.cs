@@ -5,6 +5,7 @@ using BrameVel.BL.Histogram;
 using BrameVel.Spider;
 using BrameVel.Spider.DB.Entities;
 using BrameVel.Spider.Events;
+using BrameVel.Spider.Exceptions;
 using BrameVel.WinFormGui.GuiInterfaces;
 
 namespace BrameVel.WinFormGui.Forms
@@ -58,6 +59,38 @@ namespace BrameVel.WinFormGui.Forms
         {
             crawlSession = (CrawlingSession)data;
             base.SetStartingData(data);
+        }
+
+        /// <summary>
+        /// The session's pages the edition lets the tab see, counted with their requests.
+        /// </summary>
+        protected ICollection<CrawledPage> LoadPages()
+        {
+            var sessionData = LoadSessionPagesFromDB(crawlSession);
+            totItems = sessionData.EditionFilteredPagesList.Count;
+            totHttpRequests = sessionData.TotHttpRequests;
+            return sessionData.EditionFilteredPagesList;
+        }
+
+        /// <summary>
+        /// Runs the analysis between the processing events; a failure is reported with the session.
+        /// </summary>
+        protected void Compute(Action compute)
+        {
+            UseComputedProcessingEvents = true;
+            try
+            {
+                OnDataProcessing(EventArgs.Empty);
+                compute();
+            }
+            catch (Exception ex)
+            {
+                throw new ComputeReportException(ex) { BaseUri = crawlSession.BaseUri, TotPages = totItems };
+            }
+            finally
+            {
+                OnDataProcessed(EventArgs.Empty);
+            }
         }
 
         protected void OnCountsComputed(CrawlCountsEventArgs e)
