@@ -14,7 +14,9 @@ namespace Eto.Headless
     public class HandlerProxy : DispatchProxy
     {
         static readonly MethodInfo createMethod = typeof(DispatchProxy).GetMethod(nameof(DispatchProxy.Create));
-        readonly Dictionary<string, object> values = new Dictionary<string, object>();
+        Dictionary<string, object> values = new Dictionary<string, object>();
+        // One clipboard, whichever Clipboard object the program makes.
+        static readonly Dictionary<string, object> clipboard = new Dictionary<string, object>();
         System.Threading.Timer timer;
         bool closed;
 
@@ -26,6 +28,8 @@ namespace Eto.Headless
         {
             var handler = createMethod.MakeGenericMethod(handlerInterface, typeof(HandlerProxy)).Invoke(null, null);
             ((HandlerProxy)handler).Interface = handlerInterface;
+            if (handlerInterface == typeof(Clipboard.IHandler))
+                ((HandlerProxy)handler).values = clipboard;
             return handler;
         }
 
@@ -121,6 +125,11 @@ namespace Eto.Headless
                     HeadlessLoop.Post(() => Navigate(webView, (Uri)args[0]));
                     return null;
 
+                // A platform lays a loaded control out once the work at hand is done, and tells it its size
+                case "OnLoadComplete" when Widget is Control control && !(control is Window):
+                    HeadlessLoop.Post(() => Raise(control, "OnSizeChanged", EventArgs.Empty));
+                    return null;
+
                 case "Show" when Widget is ContextMenu menu:
                     OpenMenu = menu;
                     return null;
@@ -186,6 +195,39 @@ namespace Eto.Headless
                     writer.Flush();
                     return null;
 
+                // Drawing keeps the texts drawn, in turn (the script reads what a cell paints)
+                case "DrawText" when Interface == typeof(Eto.Drawing.Graphics.IHandler):
+                    Drawn.Add(args[args.Length - 1] as string ?? (args[0] as Eto.Drawing.FormattedText)?.Text);
+                    return null;
+
+                // Cells: rows are 20 points high and columns 100 points wide, in the order of Columns
+                case "GetCellAt" when Widget is Grid grid:
+                    var location = (Eto.Drawing.PointF)args[0];
+                    var rowAt = location.Y < 0 ? -1 : (int)(location.Y / RowHeight);
+                    var columnAt = location.X < 0 ? -1 : (int)(location.X / ColumnWidth);
+                    var itemsAt = Script.Rows(grid);
+                    var found = rowAt < itemsAt.Count && columnAt < grid.Columns.Count && rowAt >= 0 && columnAt >= 0;
+                    if (grid is TreeGridView)
+                        return found ? new TreeGridCell(grid.Columns[columnAt], columnAt, GridCellType.Data, itemsAt[rowAt]) : new TreeGridCell(null, -1, GridCellType.None, null);
+                    return found ? new GridCell(grid.Columns[columnAt], columnAt, rowAt, GridCellType.Data, itemsAt[rowAt]) : new GridCell(null, -1, -1, GridCellType.None, null);
+
+                // The in-cell editor opens on an editable column, until the script ends the edit
+                case "BeginEdit" when Widget is Grid grid && (int)args[1] < grid.Columns.Count && grid.Columns[(int)args[1]].Editable:
+                    values["Editing"] = new[] { (int)args[0], (int)args[1] };
+                    values["IsEditing"] = true;
+                    return null;
+                // Reloaded rows are drawn again: their custom cells are made anew
+                case "ReloadData" when Widget is Grid:
+                case "ReloadItem" when Widget is Grid:
+                    values.Remove("CellControls");
+                    return null;
+
+                case "CommitEdit" when Widget is Grid:
+                case "CancelEdit" when Widget is Grid:
+                    values.Remove("Editing");
+                    values["IsEditing"] = false;
+                    return true;
+
                 // Grid selection
                 case "SelectRow":
                     SetSelectedRows(Get<bool>("AllowMultipleSelection") ? SelectedRows.Concat(new[] { (int)args[0] }) : new[] { (int)args[0] });
@@ -210,9 +252,12 @@ namespace Eto.Headless
             {
                 var property = name.Substring(4);
                 if (values.TryGetValue(property, out var value))
-                    return value;
+                    return value ?? (method.ReturnType == typeof(string) && property == "Text" ? "" : null);
                 if (method.ReturnType == typeof(string) && property == "Text")
                     return "";
+                // Not laid out: a width or height set through the size, else -1 as the platforms give it before layout
+                if ((property == "Width" || property == "Height") && Widget is Control)
+                    return values.TryGetValue("Size", out var size) ? (property == "Width" ? ((Eto.Drawing.Size)size).Width : ((Eto.Drawing.Size)size).Height) : -1;
                 if (method.ReturnType == typeof(bool) && (property == "Enabled" || (property == "Visible" && !(Widget is Window))))
                     return true;
                 return DefaultOf(method.ReturnType);
@@ -222,12 +267,19 @@ namespace Eto.Headless
                 var property = name.Substring(4);
                 values.TryGetValue(property, out var old);
                 values[property] = args[0];
+                if (property == "DataStore")
+                    values.Remove("CellControls");
                 if (!Equals(old, args[0]) && property != "Widget")
                     RaiseChanged(property);
                 return null;
             }
             return DefaultOf(method.ReturnType);
         }
+
+        public const float RowHeight = 20, ColumnWidth = 100;
+
+        /// <summary>The texts drawn on this graphics.</summary>
+        public List<string> Drawn => (List<string>)(values.TryGetValue("Drawn", out var drawn) ? drawn : values["Drawn"] = new List<string>());
 
         static Screen primaryScreen;
 

@@ -32,6 +32,7 @@ namespace BrameVel.Tests
             Assert.Equal(IssueType.Warning, StatusCodeGuiHelper.GetIssueType(Page(session, "/r", 301)));
             Assert.Equal(IssueType.Error, StatusCodeGuiHelper.GetIssueType(Page(session, "/e", 503)));
             Assert.Equal(IssueType.NonCrawlable, StatusCodeGuiHelper.GetIssueType(Page(session, "/x", -1)));
+            Assert.Equal(IssueType.Unknown, StatusCodeGuiHelper.GetIssueType(null));
             Assert.Equal("301 Moved Permanently", StatusCodeGuiHelper.GetStatusCodeTextEx(HttpStatusCode.MovedPermanently));
         }
 

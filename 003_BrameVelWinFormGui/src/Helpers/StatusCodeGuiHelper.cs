@@ -14,9 +14,12 @@ namespace BrameVel.WinFormGui.Helpers
         /// <summary>
         /// No answer: NonCrawlable; 418: ImATeapot; 4xx, 5xx: Error; 3xx: Warning; 2xx and 304:
         /// Normal, or Information when the page says noindex or names another canonical URL.
+        /// A tree node without a page (a host or a folder) is Unknown.
         /// </summary>
         public static IssueType GetIssueType(CrawledPage page)
         {
+            if (page == null)
+                return IssueType.Unknown;
             int code = (int)page.StatusCode;
             if (code < 0)
                 return IssueType.NonCrawlable;
