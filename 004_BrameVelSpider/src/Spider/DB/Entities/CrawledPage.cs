@@ -249,15 +249,15 @@ namespace BrameVel.Spider.DB.Entities
 
         /// <summary>
         /// The robots directives (meta tags and X-Robots-Tag headers) on indexing: false when one
-        /// says noindex or none, true when one says index, null when none speaks of it.
+        /// says noindex or none, else true (the page may be indexed).
         /// </summary>
         public bool? Index
         {
-            get { return GetRobotsDirective("index"); }
+            get { return GetRobotsDirective("index") ?? true; }
         }
 
         /// <summary>
-        /// As Index, for following the page's links (nofollow, none, follow).
+        /// As Index, for following the page's links (nofollow, none, follow), but null when none speaks of it.
         /// </summary>
         public bool? Follow
         {
