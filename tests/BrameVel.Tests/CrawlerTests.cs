@@ -7,6 +7,7 @@ using System.Text;
 using System.Threading;
 using BrameVel.Spider;
 using BrameVel.Spider.DB.Entities;
+using BrameVel.Spider.Exceptions.NonCrawlable;
 using BrameVel.Spider.RobotsTxt;
 using Xunit;
 
@@ -123,6 +124,19 @@ namespace BrameVel.Tests
 
             Assert.Equal(new[] { "/b.html:200", "/missing:404" }, session.Pages.Where(p => p.PageType != EnumPageType.Robots).Select(p => p.Path + ":" + p.StatusCodeInt).OrderBy(p => p));
             Assert.Equal(new[] { "/b.html", "/missing", "/robots.txt" }, requested.OrderBy(p => p));
+        }
+
+        [Fact]
+        public void DisallowedPageTellsWhyItWasNotCrawledAndAPageWithoutDirectiveMayBeIndexed()
+        {
+            var list = new List<Uri> { new Uri(root + "/private/secret.html"), new Uri(root + "/b.html") };
+            var session = Crawl(new CrawlingSessionParameters { CrawlType = EnumCrawlType.Custom, List = list });
+
+            var byPath = session.Pages.ToDictionary(p => p.Path, p => p);
+            Assert.Equal(NonExploredReason.DisallowedByRobotsTxt, byPath["/private/secret.html"].EunumCrawlStatus);
+            Assert.Equal("Disallowed by robots.txt.", byPath["/private/secret.html"].CrawlStatus);
+            Assert.Equal(NonExploredReason.Nothing, byPath["/b.html"].EunumCrawlStatus);
+            Assert.True(byPath["/b.html"].Index);
         }
 
         [Fact]

@@ -21,7 +21,7 @@ namespace BrameVel.Spider
     /// Crawls breadth-first with MaxThreads threads: the URLs of an XML sitemap or sitemap index
     /// (Sitemap), a list of URLs (Custom), or else from the start URL following the links within
     /// the site. Each URL is first checked against its host's robots.txt and the additional
-    /// disallowed paths (a disallowed one is recorded unfetched, with a negative status code); a
+    /// disallowed paths (a disallowed one is recorded unfetched, with a negative status code and its reason); a
     /// redirect is recorded as such and its Location queued. The pages go into CrawlingSession,
     /// which is added to the project through DBBuilder (when set) as the crawl starts and written
     /// again when it ends.
@@ -305,6 +305,7 @@ namespace BrameVel.Spider
             {
                 var blocked = HttpFetcher.NewPage(item.Uri, item.Referrer);
                 blocked.StatusCode = HttpFetcher.NotFetched;
+                blocked.EunumCrawlStatus = NonExploredReason.DisallowedByRobotsTxt;
                 batch.Add(Record(blocked, item));
                 OnMessage(string.Format(CultureInfo.CurrentCulture, "Disallowed by robots.txt: {0} {1}", item.Uri, directive?.LineText));
             }

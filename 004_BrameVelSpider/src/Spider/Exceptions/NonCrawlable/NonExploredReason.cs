@@ -1,8 +1,8 @@
 namespace BrameVel.Spider.Exceptions.NonCrawlable
 {
     /// <summary>
-    /// Why a page was not explored: Nothing when it was, otherwise the network failure that stopped
-    /// its request (named as in System.Net.WebExceptionStatus; a protocol error is a response, recorded by its status code).
+    /// Why a page was not explored: Nothing when it was, DisallowedByRobotsTxt when it was not requested,
+    /// otherwise the network failure that stopped its request (named as in System.Net.WebExceptionStatus; a protocol error is a response, recorded by its status code).
     /// </summary>
     public enum NonExploredReason
     {
@@ -26,6 +26,7 @@ namespace BrameVel.Spider.Exceptions.NonCrawlable
         MessageLengthLimitExceeded,
         CacheEntryNotFound,
         RequestProhibitedByCachePolicy,
-        RequestProhibitedByProxy
+        RequestProhibitedByProxy,
+        DisallowedByRobotsTxt
     }
 }
