@@ -7,6 +7,7 @@ using BrameVel.BL;
 using BrameVel.BL.Breakdown;
 using BrameVel.BL.Descriptors;
 using BrameVel.BL.Histogram;
+using BrameVel.BL.Images;
 using BrameVel.Spider.DB.Entities;
 using BrameVel.WinFormGui.Forms.Readability;
 using Xunit;
@@ -284,6 +285,20 @@ namespace BrameVel.Tests
             Assert.Equal(new[] { 3, 2, 2 }, breakdown.TopItems.Select(i => i.Count));
             Assert.True(breakdown.TopItems[2].IsOthers);
             Assert.Equal(3m / 7, breakdown.TopItems[0].Percent);
+        }
+
+        [Fact]
+        public void ImageAnsweringAnErrorPageCarriesTheStatusOfItsFetch()
+        {
+            var home = Page("http://ex.com/");
+            home.Images.Add(new ImgDescriptor { Src = "/broken.png", SourcePage = home });
+            Page("http://ex.com/broken.png", status: 404).ContentType = "text/html";
+
+            var finder = new ImageFinder();
+            finder.Compute(session.Pages, null);
+
+            Assert.Equal(404, Assert.Single(finder.UniqueImages).StatusCodeInt);
+            Assert.Equal(home.Images, finder.DicImagesByStatusCode["_4xx"]);
         }
 
         [Fact]

@@ -64,7 +64,7 @@ namespace BrameVel.BL.Images
             foreach (CrawledPage page in pages)
             {
                 Uri uri = page.GetPageFullUri();
-                if (uri != null && !PageContentsBuffer.IsHtml(page))
+                if (uri != null)
                 {
                     fetched[uri] = page;
                 }
