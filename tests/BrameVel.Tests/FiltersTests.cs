@@ -111,6 +111,21 @@ namespace BrameVel.Tests
         }
 
         [Fact]
+        public void LinksReachTheirDestinationThroughTheSessionsRedirects()
+        {
+            var session = new CrawlingSession();
+            var home = Page(session, "/", "Home", 200, null, "/missing", "/old");
+            Page(session, "/missing", "Missing", 404);
+            Page(session, "/old", null, 301).Location = "/b";
+            Page(session, "/b", "B");
+            var finder = new LinkFinder { Options = new LinkFinderParams { UrlToMatch = new Uri("http://example.com/"), MatchType = EnumMatchType.Domain } };
+            finder.Compute(session.Pages, new PageContentsBuffer());
+
+            Assert.Equal(new[] { "404", "301 > 200" }, finder.LinksFound.Select(l => l.DestinationHopsText));
+            Assert.Equal(new bool?[] { true, false }, finder.LinksFound.Select(l => l.IsBroken));
+        }
+
+        [Fact]
         public void SitemapHoldsJustTheSelectedPagesWithTheirPriorities()
         {
             var session = new CrawlingSession();

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using BrameVel.Spider.DB.Entities;
 using BrameVel.Spider.Links;
 
@@ -7,7 +8,8 @@ namespace BrameVel.BL.Links
 {
     /// <summary>
     /// The links inspector's search: the web links of a session's HTML pages whose address
-    /// matches the options, and the pages that hold such links and those that don't.
+    /// matches the options, each resolved against the session's pages (through their redirects),
+    /// and the pages that hold such links and those that don't.
     /// </summary>
     public partial class LinkFinder
     {
@@ -48,6 +50,7 @@ namespace BrameVel.BL.Links
             LinksFound = new List<LinkDescriptor>();
             MatchingPages = new List<CrawledPage>();
             NonMatchingPages = new List<CrawledPage>();
+            ILookup<Uri, CrawledPage> pagesByUrl = pages.ToLookup(p => p.GetPageFullUri());
             int inspectedLinks = 0, done = 0;
             foreach (CrawledPage page in pages)
             {
@@ -70,6 +73,7 @@ namespace BrameVel.BL.Links
                     inspectedLinks++;
                     if (matches(link.Url))
                     {
+                        link.DestinationHops = GetHops(link.Url, pagesByUrl);
                         LinksFound.Add(link);
                         pageMatches = true;
                     }
@@ -84,6 +88,22 @@ namespace BrameVel.BL.Links
         }
 
         partial void ComputeDistributions();
+
+        /// <summary>
+        /// The session's pages met from the URL through the redirects they answer; null when the
+        /// session did not fetch the URL.
+        /// </summary>
+        private static List<CrawledPage> GetHops(Uri url, ILookup<Uri, CrawledPage> pagesByUrl)
+        {
+            var hops = new List<CrawledPage>();
+            CrawledPage hop;
+            while (url != null && (hop = pagesByUrl[url].FirstOrDefault()) != null && !hops.Contains(hop))
+            {
+                hops.Add(hop);
+                url = (int)hop.StatusCode / 100 == 3 && hop.Location != null && Uri.TryCreate(url, hop.Location, out url) ? url : null;
+            }
+            return hops.Count > 0 ? hops : null;
+        }
 
         private static Func<Uri, bool> GetMatcher(EnumMatchType matchType, Uri toMatch)
         {
