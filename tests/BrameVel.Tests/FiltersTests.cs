@@ -8,6 +8,7 @@ using System.Xml.Linq;
 using BrameVel.BL.DataExtraction;
 using BrameVel.BL.Filters;
 using BrameVel.BL.Links;
+using BrameVel.BL.SearchStuff;
 using BrameVel.BL.UrlImport;
 using BrameVel.BL.XmlSitemaps;
 using BrameVel.Spider.DB.Entities;
@@ -123,6 +124,14 @@ namespace BrameVel.Tests
 
             Assert.Equal(new[] { "404", "301 > 200" }, finder.LinksFound.Select(l => l.DestinationHopsText));
             Assert.Equal(new bool?[] { true, false }, finder.LinksFound.Select(l => l.IsBroken));
+        }
+
+        [Fact]
+        public void SearchCriteriaTellWhatIsSearchedAndWhere()
+        {
+            var criteria = new SearchPageCriteria { FindWhat = "shoes", InUrl = true, InPageText = true, MatchCase = true };
+
+            Assert.Equal("\"shoes\" in URL, page text (match case)", criteria.ToString());
         }
 
         [Fact]

@@ -1,3 +1,6 @@
+using System.Globalization;
+using System.Linq;
+
 namespace BrameVel.BL.SearchStuff
 {
     /// <summary>
@@ -18,5 +21,14 @@ namespace BrameVel.BL.SearchStuff
         public bool InPageText { get; set; }
 
         public bool MatchCase { get; set; }
+
+        /// <summary>
+        /// The text looked for and the parts searched, e.g. "home" in URL, title (match case).
+        /// </summary>
+        public override string ToString()
+        {
+            var parts = new[] { InUrl ? "URL" : null, InTitle ? "title" : null, InDescription ? "description" : null, InHtml ? "HTML" : null, InPageText ? "page text" : null };
+            return string.Format(CultureInfo.CurrentCulture, "\"{0}\" in {1}{2}", FindWhat, string.Join(", ", parts.Where(p => p != null)), MatchCase ? " (match case)" : string.Empty);
+        }
     }
 }
