@@ -31,6 +31,19 @@ namespace BrameVel.Tests
         }
 
         [Fact]
+        public void StoringANewSessionNotifiesItsId()
+        {
+            var db = new DBBuilder();
+            Assert.True(db.Init("site", false));
+            var session = new CrawlingSession();
+            var changed = new List<string>();
+            session.PropertyChanged += (s, e) => changed.Add(e.PropertyName + "=" + session.Id);
+            db.StoreItem(new StorableItem(session, StorableItem.StoreOp.INSERT));
+
+            Assert.Contains("Id=1", changed);
+        }
+
+        [Fact]
         public void SessionWithPagesAndLinksReadsBackWhole()
         {
             var db = new DBBuilder();

@@ -1,14 +1,23 @@
 using System;
 using System.Collections.Generic;
+using System.ComponentModel;
+using System.Runtime.CompilerServices;
 using System.Xml.Serialization;
 
 namespace BrameVel.Spider.DB.Entities
 {
     /// <summary>
-    /// One crawl of a site: the options it ran with, when and how it ended, and its pages.
+    /// One crawl of a site: the options it ran with, when and how it ended, and its pages. The
+    /// fields a view shows raise PropertyChanged when set.
     /// </summary>
-    public class CrawlingSession
+    public class CrawlingSession : INotifyPropertyChanged
     {
+        private int id;
+        private string sessionName;
+        private string baseUri;
+        private DateTime startDate;
+        private int fetchedUrls;
+
         public CrawlingSession()
         {
             Pages = new List<CrawledPage>();
@@ -17,19 +26,35 @@ namespace BrameVel.Spider.DB.Entities
         /// <summary>
         /// Given by the storage when the session is first stored; 0 before.
         /// </summary>
-        public int Id { get; set; }
+        public int Id
+        {
+            get { return id; }
+            set { Set(ref id, value); }
+        }
 
-        public string SessionName { get; set; }
+        public string SessionName
+        {
+            get { return sessionName; }
+            set { Set(ref sessionName, value); }
+        }
 
         public EnumCrawlType CrawlType { get; set; }
 
-        public string BaseUri { get; set; }
+        public string BaseUri
+        {
+            get { return baseUri; }
+            set { Set(ref baseUri, value); }
+        }
 
         public string Domain { get; set; }
 
         public string DomainLinkedTo { get; set; }
 
-        public DateTime StartDate { get; set; }
+        public DateTime StartDate
+        {
+            get { return startDate; }
+            set { Set(ref startDate, value); }
+        }
 
         public DateTime EndDate { get; set; }
 
@@ -37,7 +62,11 @@ namespace BrameVel.Spider.DB.Entities
 
         public CompletionReason CompletionReason { get; set; }
 
-        public int FetchedUrls { get; set; }
+        public int FetchedUrls
+        {
+            get { return fetchedUrls; }
+            set { Set(ref fetchedUrls, value); }
+        }
 
         #region Crawl options
 
@@ -129,6 +158,14 @@ namespace BrameVel.Spider.DB.Entities
         /// </summary>
         [XmlIgnore]
         public bool BeingSaved { get; internal set; }
+
+        public event PropertyChangedEventHandler PropertyChanged;
+
+        private void Set<T>(ref T field, T value, [CallerMemberName] string name = null)
+        {
+            field = value;
+            PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(name));
+        }
 
         /// <summary>
         /// Adds a page to the session and points it at the session.
