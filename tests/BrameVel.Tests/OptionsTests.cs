@@ -110,8 +110,8 @@ namespace BrameVel.Tests
             var menu = new LanguageMenuItem();
             var items = menu.Items.Cast<RadioMenuItem>().ToList();
             Assert.Equal(7, items.Count);
-            Assert.Equal(new[] { "en" }, items.Where(i => i.Enabled).Select(i => ((System.Globalization.CultureInfo)i.Tag).Name));
-            RadioMenuItem english = items.Single(i => i.Enabled);
+            Assert.Equal(new[] { "en", "de" }, items.Where(i => i.Enabled).Select(i => ((System.Globalization.CultureInfo)i.Tag).Name));
+            RadioMenuItem english = items.First(i => i.Enabled);
             Assert.True(english.Checked);
 
             System.Globalization.CultureInfo chosen = null;
