@@ -19,6 +19,10 @@ using OfficeOpenXml;
 using Xunit;
 using HeadingsWindow = BrameVel.EtoFormGui.Tools.HeadingsWindow;
 using HeadingsWindowController = BrameVel.WinFormGui.Tools.HeadingsWindowController;
+using HttpIssuesWindow = BrameVel.EtoFormGui.Tools.HttpIssuesWindow;
+using HttpIssuesWindowController = BrameVel.WinFormGui.Tools.HttpIssuesWindowController;
+using NonCrawledWindow = BrameVel.EtoFormGui.Tools.NonCrawledWindow;
+using NonCrawledWindowController = BrameVel.WinFormGui.Tools.NonCrawledWindowController;
 
 namespace BrameVel.Tests
 {
@@ -179,6 +183,24 @@ namespace BrameVel.Tests
             Assert.Contains("| News |", dump);
             Assert.Contains("TextBox \"2\"", dump);
             Assert.Contains("TextBox \"http://ex.com/\"", dump);
+        }
+
+        [Fact]
+        public void IssuesAndNonCrawledWindowsListThePagesAsTheyAreFound()
+        {
+            var issues = new HttpIssuesWindow();
+            var nonCrawled = new NonCrawledWindow();
+            new Form { Content = new StackLayout(issues, nonCrawled) }.Show();
+
+            // As the crawl tab's issue and non-crawlable events hand them over.
+            new HttpIssuesWindowController(issues).AddIssues(session.Pages);
+            new NonCrawledWindowController(nonCrawled).AddItems(new List<CrawledPage> { Page("/blocked", 0, "") });
+            HeadlessLoop.RunPending();
+
+            string dump = Script.Dump();
+            Assert.Contains("| http://ex.com/gone |", dump);
+            Assert.Contains("| http://ex.com/old |", dump);
+            Assert.Contains("| http://ex.com/blocked |", dump);
         }
     }
 }

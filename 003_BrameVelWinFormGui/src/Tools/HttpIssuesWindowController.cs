@@ -26,16 +26,8 @@ namespace BrameVel.WinFormGui.Tools
 
         public void AddIssues(List<CrawledPage> pages)
         {
-            foreach (var page in pages.Where(IsIssue))
-            {
-                issues.Add(page);
-                if (IsShown(page))
-                {
-                    view.AddIssue(page);
-                }
-            }
-
-            DisplayCounts();
+            issues.AddRange(pages.Where(IsIssue));
+            BindFilteredList();
         }
 
         public void BindFilteredList()

@@ -15,7 +15,7 @@ namespace BrameVel.WinFormGui.Tools
     public class NonCrawledWindowController : PageListToolWindowController
     {
         private readonly INonCrawledWindowView view;
-        private int count;
+        private readonly List<CrawledPage> items = new List<CrawledPage>();
 
         public NonCrawledWindowController(INonCrawledWindowView view) : base(view)
         {
@@ -33,13 +33,9 @@ namespace BrameVel.WinFormGui.Tools
 
         public void AddItems(List<CrawledPage> pages)
         {
-            foreach (var page in pages)
-            {
-                view.AddItem(page);
-            }
-
-            count += pages.Count;
-            view.DisplayTotItemsFound(count);
+            items.AddRange(pages);
+            view.SortableBind(items);
+            view.DisplayTotItemsFound(items.Count);
         }
 
         public void DoSelectPage()
