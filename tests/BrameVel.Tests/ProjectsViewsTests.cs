@@ -21,6 +21,7 @@ using Eto.Headless;
 using Xunit;
 using StartProjectForm = BrameVel.EtoFormGui.FrameworkForms.StartProjectForm;
 using RecentProjectsGridView = BrameVel.EtoFormGui.Controls.RecentProjectsGridView;
+using StartPageForm = BrameVel.EtoFormGui.Forms.StartPageForm;
 
 namespace BrameVel.Tests
 {
@@ -169,6 +170,31 @@ namespace BrameVel.Tests
             for (int i = 0; i < 500 && TheApp.Instance.SessionDeletionHelper.Deleting; i++)
                 Thread.Sleep(10);
             Assert.Equal(new[] { "renamed" }, StoredNames());
+        }
+
+        [Fact]
+        public void StartPageShowsTheProjectJustCreated()
+        {
+            if (TheApp.Instance.CommonUIHelper == null)
+                TheApp.Instance.CommonUIHelper = BrameVel.EtoFormGui.Helpers.CommonUIHelper.Instance;
+            var db = TheApp.Instance.TheDbBuilder;
+            db.Init("open", false);
+            db.StoreItem(new StorableItem(new CrawlingSession { SessionName = "first", BaseUri = "http://a.example/" }, StorableItem.StoreOp.INSERT));
+            TheApp.Instance.Sessions.Init();
+            var page = new StartPageForm();
+            new Form { Content = page }.Show();
+            HandlerProxy.Raise(page, "OnLoad", EventArgs.Empty);
+
+            // A project switch as the main window makes it: load, then remember and list its sessions.
+            db.Init("created", false);
+            TheApp.Instance.AppState.LastProject = "created";
+            TheApp.Instance.ReInitAll();
+            HeadlessLoop.RunPending();
+
+            string dump = Script.Dump();
+            Assert.Contains("TextBox \"created\"", dump);
+            Assert.Contains("| created |", dump);
+            Assert.Contains("EmptyControlC2A\n", dump);
         }
 
         private static string[] StoredNames()

@@ -409,6 +409,7 @@ namespace BrameVel.EtoFormGui.Forms {
         public void Instance_ProjectLoaded() {
             recentProjectsGridView.Enabled = true;
             txtCurrentProject.Text = TheApp.Instance.AppState.LastProject;
+            recentProjectsGridView.LoadProjectsGroup();
         }
 
         public void InitSessionsGrid(StartPageFormController controller) {

@@ -67,8 +67,8 @@ namespace BrameVel.EtoFormGui.Helpers
 
         private void Collection_CollectionChanged(object sender, NotifyCollectionChangedEventArgs e)
         {
-            // Only Add and Remove change visibility. Reset, Replace and Move leave the panel as it
-            // was.
+            // Add, Remove and Reset (a collection cleared to be filled again) change visibility.
+            // Replace and Move leave the panel as it was.
             switch (e.Action)
             {
                 case NotifyCollectionChangedAction.Add:
@@ -76,6 +76,7 @@ namespace BrameVel.EtoFormGui.Helpers
                     break;
 
                 case NotifyCollectionChangedAction.Remove:
+                case NotifyCollectionChangedAction.Reset:
                     if (((ICollection) _control.DataStore as ICollection).Count == 0)
                         ForceVisibility(true);
                     break;

@@ -35,9 +35,13 @@ namespace BrameVel.WinFormGui.Forms
             SafeEtoGui.SafePost(view.Instance_BeforeProjectLoaded);
         }
 
+        /// <summary>
+        /// Posted even on the UI thread, so the view reads the project after the main window has
+        /// made it the last project and loaded its sessions.
+        /// </summary>
         private void db_ProjectLoaded(object sender, EventArgs e)
         {
-            SafeEtoGui.SafePost(view.Instance_ProjectLoaded);
+            Eto.Forms.Application.Instance.AsyncInvoke(view.Instance_ProjectLoaded);
         }
 
         public void StartNewProject_LinkClicked()
