@@ -105,6 +105,22 @@ namespace BrameVel.Tests
         }
 
         [Fact]
+        public void OkOnTheDialogOpenedOnTheBingPageKeepsTheProjectsSettings()
+        {
+            AppState state = TheApp.Instance.AppState;
+            state.OpenLastProject = state.OpenStartPage = true;
+            // As the grid's "Add Bing data" opens it without a key: the Projects page is never shown.
+            using (var dialog = new BrameVel.EtoFormGui.FrameworkForms.OptionsDialog { InitialForm = PnlForms.BwtKey })
+            {
+                HeadlessLoop.Post(() => dialog.DefaultButton.PerformClick());
+                dialog.ShowModal();
+            }
+
+            Assert.True(state.OpenLastProject);
+            Assert.True(state.OpenStartPage);
+        }
+
+        [Fact]
         public void LanguageMenuOffersOnlyLanguagesWithTextsAndReportsTheChoice()
         {
             var menu = new LanguageMenuItem();

@@ -12,6 +12,7 @@ namespace BrameVel.WinFormGui.FrameworkForms.Options
     public class ProjectsFormController
     {
         private readonly IProjectsFormView view;
+        private bool loaded;
 
         public ProjectsFormController(IProjectsFormView view)
         {
@@ -29,6 +30,7 @@ namespace BrameVel.WinFormGui.FrameworkForms.Options
             view.RadioExportToSheetOfferToOpenAlwaysChecked = state.ExportToSheetOfferToOpen == true;
             view.RadioExportToSheetOfferToOpenNeverChecked = state.ExportToSheetOfferToOpen == false;
             view.RadioExportToSheetOfferToOpenAskChecked = state.ExportToSheetOfferToOpen == null;
+            loaded = true;
         }
 
         public bool IsDirty
@@ -36,8 +38,8 @@ namespace BrameVel.WinFormGui.FrameworkForms.Options
             get
             {
                 var state = TheApp.Instance.AppState;
-                return view.CheckOpenLastPrjChecked != state.OpenLastProject || view.CheckShowStartWindowChecked != state.OpenStartPage
-                    || ProjectsFolder != state.ProjectsFolder || ExportToSheetOfferToOpen != state.ExportToSheetOfferToOpen;
+                return loaded && (view.CheckOpenLastPrjChecked != state.OpenLastProject || view.CheckShowStartWindowChecked != state.OpenStartPage
+                    || ProjectsFolder != state.ProjectsFolder || ExportToSheetOfferToOpen != state.ExportToSheetOfferToOpen);
             }
         }
 
