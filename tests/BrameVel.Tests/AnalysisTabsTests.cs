@@ -229,6 +229,20 @@ namespace BrameVel.Tests
         }
 
         [Fact]
+        public void StoredRobotsTxtFetchedHasNoNotFetchedNotice()
+        {
+            var robots = Page("/robots.txt", "User-agent: *\nDisallow: /private/\n");
+            robots.PageType = EnumPageType.Robots;
+            BrameVel.Spider.IocContainer.Bootstrap();
+            var form = new ViewRobotsTxtForm();
+            Open(form, session);
+
+            string dump = Dump(form);
+            Assert.Contains("TextBox \"200 OK\"", dump);
+            Assert.Contains("has not been fetched.\" (hidden)", dump);
+        }
+
+        [Fact]
         public void CustomFilterMadeInTheTabSelectsThePage()
         {
             var cats = Page("/cats", title: "All about cats");

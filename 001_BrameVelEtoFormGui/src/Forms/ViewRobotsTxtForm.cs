@@ -229,6 +229,8 @@ namespace BrameVel.EtoFormGui.Forms
         public void BindData(List<IRobotsTxt> botList)
         {
             dataGrid.SortableBind(botList);
+            // The notice tells that no robots.txt file was fetched, so it shows only without rows.
+            txtDesclaimerNotReady.Visible = botList == null || botList.Count == 0;
 
             // With a null or empty list, no row is selected and the detail boxes keep whatever
             // they showed before.
