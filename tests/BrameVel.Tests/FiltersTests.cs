@@ -59,7 +59,7 @@ namespace BrameVel.Tests
         }
 
         [Fact]
-        public void XPathCssAndRegexExtractionsTakeTheirValues()
+        public void XPathExtractionsTakeTheirValues()
         {
             var session = new CrawlingSession();
             var page = Page(session, "/p", "P", 200,
@@ -69,11 +69,7 @@ namespace BrameVel.Tests
             var expressions = new List<Expression>
             {
                 new Expression { Name = "heading", Value = "//h1", Action = ExpressionAction.InnerText },
-                new Expression { Name = "link", Value = "//a/@href", Action = ExpressionAction.InnerText },
-                new Expression { Name = "price", Value = "body > div.price span", Action = ExpressionAction.CssInnerText },
-                new Expression { Name = "spans", Value = "div.item > span", Action = ExpressionAction.CssOuterHtml },
-                new Expression { Name = "sku", Value = @"sku: ([A-Z]-\d+)", Action = ExpressionAction.RegexMatch, FirstOnly = false },
-                new Expression { Name = "first sku", Value = @"sku: ([A-Z]-\d+)", Action = ExpressionAction.RegexMatch, FirstOnly = true }
+                new Expression { Name = "link", Value = "//a/@href", Action = ExpressionAction.InnerText }
             };
             var extractor = new DataExtractor { Options = new DataExtractionOptions { WorkingExpressions = expressions } };
             extractor.Compute(session.Pages);
@@ -82,10 +78,6 @@ namespace BrameVel.Tests
             Assert.Same(page, row.GetPage());
             Assert.Equal("Title", row.GetPropertyValue("heading"));
             Assert.Equal("/next", row.GetPropertyValue("link"));
-            Assert.Equal("10 \u20ac", row.GetPropertyValue("price"));
-            Assert.Equal("<span>10 &euro;</span>" + Environment.NewLine + "<span>x</span>", row.GetPropertyValue("spans"));
-            Assert.Equal("A-12" + Environment.NewLine + "B-7", row.GetPropertyValue("sku"));
-            Assert.Equal("A-12", row.GetPropertyValue("first sku"));
             Assert.Equal("http://example.com/p", row.GetPropertyValue("Url"));
         }
 

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Globalization;
 using System.Linq;
-using System.Text.RegularExpressions;
 using System.Xml.XPath;
 using BrameVel.Spider.DB.Entities;
 using HtmlAgilityPack;
@@ -57,7 +56,7 @@ namespace BrameVel.BL.DataExtraction
                     foreach (Expression expression in expressions)
                     {
                         SnippetDescriptor snippet;
-                        List<string> values = Extract(expression, doc, html, out snippet);
+                        List<string> values = Extract(expression, doc, out snippet);
                         row.SetValue(expression.Name, string.Join(Environment.NewLine, values), snippet);
                     }
                     Result.Add(row);
@@ -70,32 +69,12 @@ namespace BrameVel.BL.DataExtraction
         /// What one expression takes from a page (only the first match when FirstOnly), and where
         /// its first match stands.
         /// </summary>
-        public static List<string> Extract(Expression expression, HtmlDocument doc, string html, out SnippetDescriptor snippet)
+        public static List<string> Extract(Expression expression, HtmlDocument doc, out SnippetDescriptor snippet)
         {
             var values = new List<string>();
             bool firstOnly = expression.FirstOnly == true;
             snippet = null;
-            if (expression.Action == ExpressionAction.RegexMatch)
-            {
-                var regex = new Regex(expression.Value ?? string.Empty, RegexOptions.None, TimeSpan.FromSeconds(5));
-                for (Match m = regex.Match(html); m.Success; m = m.NextMatch())
-                {
-                    if (snippet == null)
-                    {
-                        int lineStart = html.LastIndexOf('\n', Math.Max(0, m.Index - 1)) + 1;
-                        snippet = new SnippetDescriptor { LineNumber = html.Take(m.Index).Count(c => c == '\n') + 1, LinePosition = m.Index - lineStart };
-                    }
-                    values.Add(m.Groups.Count > 1 ? m.Groups[1].Value : m.Value);
-                    if (firstOnly)
-                    {
-                        break;
-                    }
-                }
-                return values;
-            }
-            bool css = expression.Action == ExpressionAction.CssInnerText || expression.Action == ExpressionAction.CssInnerHtml
-                || expression.Action == ExpressionAction.CssOuterHtml;
-            object result = doc.CreateNavigator().Evaluate(css ? CssSelector.ToXPath(expression.Value) : expression.Value);
+            object result = doc.CreateNavigator().Evaluate(expression.Value);
             var nodes = result as XPathNodeIterator;
             if (nodes == null)
             {
@@ -109,11 +88,11 @@ namespace BrameVel.BL.DataExtraction
                 {
                     values.Add(nodes.Current.Value);
                 }
-                else if (expression.Action == ExpressionAction.InnerHtml || expression.Action == ExpressionAction.CssInnerHtml)
+                else if (expression.Action == ExpressionAction.InnerHtml)
                 {
                     values.Add(node.InnerHtml);
                 }
-                else if (expression.Action == ExpressionAction.OuterHtml || expression.Action == ExpressionAction.CssOuterHtml)
+                else if (expression.Action == ExpressionAction.OuterHtml)
                 {
                     values.Add(node.OuterHtml);
                 }
