@@ -174,7 +174,7 @@ namespace BrameVel.Tests
         }
 
         [Fact]
-        public void DataExtractionShowsTheExtractedValue()
+        public void DataExtractionShowsTheExtractedValueUnderTheRenamedExpression()
         {
             Page("/x", "<html><body><h1>Hello world</h1></body></html>");
             var form = new DataExtractionForm();
@@ -182,9 +182,12 @@ namespace BrameVel.Tests
             var controller = (DataExtractionFormController)form.Controller;
             controller.NewButton();
             controller.SelectedExpression.Value = "//h1";
+            controller.SelectedExpression.Name = "Heading";
             Run(form, controller.ApplyExpression2);
 
-            Assert.Contains("Hello world", Dump(form));
+            string dump = Dump(form);
+            Assert.Contains("| http://ex.com/x | A title long enough to pass | Hello world", dump);
+            Assert.Contains("- Heading\n", dump);
         }
 
         [Fact]

@@ -90,7 +90,7 @@ namespace BrameVel.EtoFormGui.Forms
             colUrl = new GridColumnEx()
             {
                 Name = "colUrl",
-                DataCell = new TextBoxCell { Binding = Binding.Property<DataGridViewSnippetsRow, string>(r => r.GetPage().Title), TextAlignment = TextAlignment.Left },
+                DataCell = new TextBoxCell { Binding = Binding.Property<DataGridViewSnippetsRow, string>(r => r.GetPage().Url), TextAlignment = TextAlignment.Left },
                 Editable = false,
                 AutoSize = false,
                 Sortable = false,
@@ -1020,6 +1020,17 @@ namespace BrameVel.EtoFormGui.Forms
                 // lookups and GetExpressions match on the column name.
                 gridColumn.HeaderText = expression.Name;
                 gridColumn.Name = expression.Name;
+            }
+
+            // A list item tells no change of its text, so it is put back in its place for the list
+            // to show the new name; the selection is kept.
+            var foundItem = workingExpressions.FirstOrDefault(x => ((ListItem)x).Tag == expression) as ListItem;
+            if (foundItem != null)
+            {
+                int selectedIndex = lsbExpressions.SelectedIndex;
+                foundItem.Text = foundItem.Key = expression.Name;
+                workingExpressions[workingExpressions.IndexOf(foundItem)] = foundItem;
+                lsbExpressions.SelectedIndex = selectedIndex;
             }
         }
 
