@@ -8,6 +8,7 @@ using System.Threading;
 using BrameVel.EtoFormGui.CultureSettings;
 using BrameVel.EtoFormGui.FrameworkForms.Options;
 using BrameVel.Spider;
+using BrameVel.WinFormGui.Forms;
 using BrameVel.WinFormGui.FrameworkForms;
 using BrameVel.WinFormGui.FrameworkForms.Options;
 using BrameVel.WinFormGui.ObjectModel;
@@ -118,6 +119,24 @@ namespace BrameVel.Tests
 
             Assert.True(state.OpenLastProject);
             Assert.True(state.OpenStartPage);
+        }
+
+        [Fact]
+        public void GoogleAccountAddedTwiceIsListedOnce()
+        {
+            var accounts = TheApp.Instance.AppState.ApiKeys.GscTokens;
+            accounts.Clear();
+            int port = LocalSite.FreePort();
+            using (var google = new GoogleApi.GoogleApiStandIn(port))
+            {
+                google.Start();
+                BrameVel.BL.GWT.WebmasterToolsService.BaseUrl = "http://127.0.0.1:" + port + "/";
+                // "Add a Google account" twice, signing in the stand-in's one account each time.
+                for (int i = 0; i < 2; i++)
+                    GwtOAuthFormController.GetGwtAccessToken(null, owner => OutsideServicesTests.SignIn(new BrameVel.BL.GWT.GwtOAuthRequestBuilder()), true);
+            }
+
+            Assert.Equal("tester@example.com", Assert.Single(accounts).EMail);
         }
 
         [Fact]

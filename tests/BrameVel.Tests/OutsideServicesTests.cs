@@ -15,13 +15,28 @@ namespace BrameVel.Tests
 {
     /// <summary>
     /// The program's clients of Google Search Console, Bing Webmaster Tools and Moz against the
-    /// stand-ins of stubs/GoogleApi, stubs/BingApi and stubs/MozApi.
+    /// stand-ins of stubs/GoogleApi, stubs/BingApi and stubs/MozApi. The services' addresses are
+    /// static: the tests share the projects-folder collection with the other sign-in test.
     /// </summary>
+    [Collection("ProjectsFolder")]
     public class OutsideServicesTests
     {
         private static HttpStatusCode StatusOf(Exception exc)
         {
             return ((HttpWebResponse)((WebException)exc).Response).StatusCode;
+        }
+
+        /// <summary>
+        /// Google's sign-in as the web view passes it: the authorization code of its redirect.
+        /// </summary>
+        internal static string SignIn(GwtOAuthRequestBuilder oauth)
+        {
+            var signIn = (HttpWebRequest)WebRequest.Create(oauth.GetAuthorizationRequestUri());
+            signIn.AllowAutoRedirect = false;
+            using (var response = signIn.GetResponse())
+            {
+                return oauth.GetAuthorizationCode(new Uri(response.Headers[HttpResponseHeader.Location]));
+            }
         }
 
         [Fact]
@@ -76,14 +91,7 @@ namespace BrameVel.Tests
                 google.Start();
                 WebmasterToolsService.BaseUrl = "http://127.0.0.1:" + port + "/";
                 var oauth = new GwtOAuthRequestBuilder();
-                var signIn = (HttpWebRequest)WebRequest.Create(oauth.GetAuthorizationRequestUri());
-                signIn.AllowAutoRedirect = false;
-                string redirect;
-                using (var response = signIn.GetResponse())
-                {
-                    redirect = response.Headers[HttpResponseHeader.Location];
-                }
-                GwtOAuthToken token = oauth.RequestToken(oauth.GetAuthorizationCode(new Uri(redirect)));
+                GwtOAuthToken token = oauth.RequestToken(SignIn(oauth));
                 var wts = new WebmasterToolsService();
                 wts.SetAuthenticationToken(token.AccessToken);
                 var criteria = new SearchAnalyticsCriteria { SiteUrl = wts.GetSites().Single().SiteUrl, StartDate = DateTime.Today.AddDays(-27), EndDate = DateTime.Today };

@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using System.Net;
 using BrameVel.BL.GWT;
 using BrameVel.WinFormGui.ObjectModel;
@@ -60,15 +61,16 @@ namespace BrameVel.WinFormGui.Forms
                 return null;
             }
             GwtOAuthToken t = new GwtOAuthRequestBuilder().RequestToken(code);
-            var holder = new GscTokenHolder
+            // An account signed in again keeps its one holder, which takes the new tokens.
+            var holder = apiKeys.GscTokens.FirstOrDefault(h => h.EMail == t.EMail);
+            if (holder == null)
             {
-                EMail = t.EMail,
-                DisplayName = t.EMail,
-                AccessToken = t.AccessToken,
-                AccessTokenExpires = DateTime.Now.AddSeconds(t.ExpiresIn),
-                RefreshToken = t.RefreshToken
-            };
-            apiKeys.GscTokens.Add(holder);
+                holder = new GscTokenHolder { EMail = t.EMail, DisplayName = t.EMail };
+                apiKeys.GscTokens.Add(holder);
+            }
+            holder.AccessToken = t.AccessToken;
+            holder.AccessTokenExpires = DateTime.Now.AddSeconds(t.ExpiresIn);
+            holder.RefreshToken = t.RefreshToken;
             apiKeys.SetSelectedToken(holder);
             TheApp.Instance.AppState.Save();
             return holder;
