@@ -16,7 +16,8 @@
 //   file <path>         the answer of the next file or folder dialog
 //   wait <text>|idle    wait until the text shows in an open window (30 s at most), or one idle turn
 //   dump                print the open windows as indented text (a control without text shows its [tool tip];
-//                       a grid its shown columns' headers after #, then its rows as their cells show them)
+//                       a grid its shown columns' headers after #, then its rows as their cells show them),
+//                       then the items of the context menu open now
 //   close               close the active window
 //   quit                end the program (the run also ends after the last line)
 // Lines starting with # are comments. A line that matches nothing ends the run with exit code 1.
@@ -484,6 +485,8 @@ namespace Eto.Headless
                 foreach (var item in MenuItems(window.Menu?.Items))
                     writer.WriteLine("  menu: " + Clean(item.Text) + (item.Enabled ? "" : " (disabled)"));
             }
+            foreach (var item in MenuItems(HandlerProxy.OpenMenu?.Items))
+                writer.WriteLine("context menu: " + Clean(item.Text) + (item.Enabled ? "" : " (disabled)"));
             return writer.ToString();
         }
 
