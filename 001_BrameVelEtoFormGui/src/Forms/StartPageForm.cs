@@ -21,7 +21,7 @@ namespace BrameVel.EtoFormGui.Forms {
     /// Start page tab of the Eto UI. It reads its localized strings from the WinForms StartPageForm
     /// resources, so both UIs share one set of translations keyed by the WinForms control names.
     /// </summary>
-    public class StartPageForm : TabFormView, IStartPageFormView {
+    public class StartPageForm : TabFormView, IStartPageFormView, ILocalizedTitle {
         private StartPageFormController controller;
         private static readonly Bitmap imgOpenSessionMng = Bitmap.FromResource("BrameVel.EtoFormGui.Images.16_Paste.png");
         private static readonly Bitmap imgAdministeredSites = Bitmap.FromResource("BrameVel.EtoFormGui.Images.16_VerifiedSites.png");
