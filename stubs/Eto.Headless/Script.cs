@@ -2,7 +2,8 @@
 // environment variable ETO_HEADLESS_SCRIPT is run a line at a time whenever the UI is idle:
 //   click <text>        click an item of the context menu open now, else a menu bar item, else a button, link,
 //                       check box or other clickable control (or, with no text, by its tool tip), else an item
-//                       of the context menu shown last; only what is enabled and visible with all its parents
+//                       of a control's context menu or of the tool bar; only what is enabled and visible with all
+//                       its parents
 //   press <text>        click a control (button, link, nav entry) by its text or tool tip, never a menu item
 //   cell <row> | <col>  click a cell of a grid or tree: the row that has a cell of that text, the column by its
 //                       header or its number among the shown columns (1-based); a check box or link in it is clicked
@@ -289,7 +290,7 @@ namespace Eto.Headless
             {
                 var shown = grid.Columns.Where(c => c.Visible).ToList();
                 var rows = Rows(grid);
-                var row = rows.FindIndex(i => Cells(grid, i, rows.IndexOf(i)).Contains(rowText));
+                var row = FindRow(grid, rows, rowText);
                 var column = columnText == null ? shown.FirstOrDefault()
                     : shown.FirstOrDefault(c => c.HeaderText == columnText) ?? (int.TryParse(columnText, out var n) && n >= 1 && n <= shown.Count ? shown[n - 1] : null);
                 if (row < 0 || column == null)
@@ -331,8 +332,7 @@ namespace Eto.Headless
                 var item = Rows(grid)[editing[0]];
                 var column = grid.Columns[editing[1]];
                 (column.DataCell as TextBoxCell)?.Binding?.SetValue(item, text);
-                HandlerProxy.Of(grid).Set("Editing", null);
-                HandlerProxy.Of(grid).Set("IsEditing", false);
+                grid.CommitEdit();
                 ((Grid.ICallback)((ICallbackSource)grid).Callback).OnCellEdited(grid, new GridViewCellEventArgs(column, editing[0], editing[1], item));
                 return true;
             }
@@ -384,8 +384,7 @@ namespace Eto.Headless
                 }
                 else if (control is GridView grid)
                 {
-                    var rows = Rows(grid);
-                    var index = rows.FindIndex(i => Cells(grid, i, rows.IndexOf(i)).Contains(text));
+                    var index = FindRow(grid, Rows(grid), text);
                     if (index >= 0)
                     {
                         grid.UnselectAll();
@@ -417,6 +416,15 @@ namespace Eto.Headless
             if (grid is TreeGridView tree)
                 return TreeItems(tree.DataStore).Cast<object>().ToList();
             return ((grid as GridView)?.DataStore?.Cast<object>() ?? Enumerable.Empty<object>()).ToList();
+        }
+
+        /// <summary>The index of the first row that has a cell of that text, or -1.</summary>
+        static int FindRow(Grid grid, List<object> rows, string text)
+        {
+            for (var i = 0; i < rows.Count; i++)
+                if (Cells(grid, rows[i], i).Contains(text))
+                    return i;
+            return -1;
         }
 
         /// <summary>
