@@ -115,14 +115,16 @@ namespace BrameVel.Tests
         }
 
         [Fact]
-        public void UrlSuggestionsListTheTooLongUrl()
+        public void UrlSuggestionsListTheTooLongUrlWithItsLength()
         {
             var longUrl = Page("/" + new string('a', 130));
             Page("/short");
             var form = new UrlSuggestionsForm();
             Open(form, session);
 
-            Assert.Equal(new[] { longUrl }, Pages(((ISuggestionGridView)form.GetSuggGridUrlTooLong().View).GetCrawledPages()));
+            var rows = ((ISuggestionGridView)form.GetSuggGridUrlTooLong().View).GetCrawledPages();
+            Assert.Equal(new[] { longUrl }, Pages(rows));
+            Assert.Equal(longUrl.Url.Length, ((CrawledPageCounter)rows[0]).Count);
         }
 
         [Fact]

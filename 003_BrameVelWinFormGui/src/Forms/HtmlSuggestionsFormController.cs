@@ -120,7 +120,7 @@ namespace BrameVel.WinFormGui.Forms
             Reports.Add(new RepDescr<HtmlSuggEnum>(HtmlSuggEnum.MultipleH1, gw, EnumAlertLevel.Medium, htmlSugg.MultipleH1, null)
             {
                 SuggGrid = view.GetSuggGridMultipleH1(), Text = Strings.HtmlSuggestionsMultipleH1,
-                CriteriaText = Strings.HtmlSuggestionsCriteriaMultipleH1, CriteriaLimit = 1
+                CriteriaText = Strings.HtmlSuggestionsCriteriaMultipleH1, CriteriaLimit = 1, CountFunc = HtmlSuggestions.CountH1
             });
             Reports.Add(new RepDescr<HtmlSuggEnum>(HtmlSuggEnum.FirstH1Dupes, gw, EnumAlertLevel.Medium, null, htmlSugg.FirstH1Dupes)
             { SuggTree = view.GetSuggTreeFirstH1Dupes(), DupValueName = "H1" });

@@ -58,7 +58,8 @@ namespace BrameVel.BL
         public string HistoBucketTitle { get; set; }
 
         /// <summary>
-        /// The number a suggestion grid shows beside each page (its URL's length, say); 0 without.
+        /// The number a suggestion grid shows beside each page; without it, the value the page has
+        /// in HistoBucket (its URL's length, say), else 0.
         /// </summary>
         public Func<CrawledPage, int> CountFunc { get; set; }
 
@@ -94,7 +95,8 @@ namespace BrameVel.BL
 
                 if (report.SuggGrid != null)
                 {
-                    var counters = report.List.Select(p => new CrawledPageCounter(p, report.CountFunc != null ? report.CountFunc(p) : 0)).ToList();
+                    var counters = report.List.Select(p => new CrawledPageCounter(p, report.CountFunc != null ? report.CountFunc(p)
+                        : report.HistoBucket != null ? report.HistoBucket.ValueOf(p) : 0)).ToList();
                     report.SuggGrid.SetList(counters, report.Text, session, totItems);
                     report.SuggGrid.SetCriteria(report.CriteriaText, report.CriteriaLimit);
                 }

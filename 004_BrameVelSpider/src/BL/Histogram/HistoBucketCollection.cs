@@ -15,6 +15,7 @@ namespace BrameVel.BL.Histogram
     public class HistoBucketCollection<T>
     {
         private readonly List<int> values = new List<int>();
+        private readonly Dictionary<T, int> valueOf = new Dictionary<T, int>();
 
         public HistoBucketCollection(string title, int[] lowerBounds, int? upperLimit = null, int? lowerLimit = null)
         {
@@ -57,7 +58,20 @@ namespace BrameVel.BL.Histogram
             lock (values)
             {
                 values.Add(value);
+                valueOf[item] = value;
                 Buckets.Last(b => b.LowerBound <= value || b == Buckets[0]).List.Add(item);
+            }
+        }
+
+        /// <summary>
+        /// The value the item was added with; 0 for an item not added.
+        /// </summary>
+        public int ValueOf(T item)
+        {
+            lock (values)
+            {
+                int value;
+                return valueOf.TryGetValue(item, out value) ? value : 0;
             }
         }
 

@@ -96,6 +96,14 @@ namespace BrameVel.BL
         }
 
         /// <summary>
+        /// The page's H1 headings: those stored, or the number the crawl counted if greater.
+        /// </summary>
+        public static int CountH1(CrawledPage page)
+        {
+            return Math.Max(page.Headings.Count(h => h.HeadingType == 1), page.H1Nr ?? 0);
+        }
+
+        /// <summary>
         /// Analyses the pages; once for each instance.
         /// </summary>
         public void Compute(ICollection<CrawledPage> pages)
@@ -159,7 +167,7 @@ namespace BrameVel.BL
                 {
                     AddText(firstH1s, firstH1sCan, canonical, firstH1, page);
                 }
-                if (Math.Max(h1s.Count, page.H1Nr ?? 0) > 1)
+                if (CountH1(page) > 1)
                 {
                     MultipleH1.Add(page);
                 }
