@@ -14,7 +14,7 @@ namespace BrameVel.EtoFormGui.Tools {
     /// <summary>
     /// This is the panel for displaying the crawl progress
     /// </summary>
-    public class CrawlProgressWindow : Eto.Forms.Panel, ICrawlProgressWindowView, ITabFormRef {
+    public class CrawlProgressWindow : Eto.Forms.Panel, ICrawlProgressWindowView, ITabFormRef, ILocalizedTitle {
 
         CrawlProgressWindowController controller;
         ITabForm _tabForm;

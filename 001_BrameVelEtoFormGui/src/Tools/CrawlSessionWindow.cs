@@ -22,7 +22,7 @@ using System.Globalization;
 
 namespace BrameVel.EtoFormGui.Tools
 {
-    public partial class CrawlSessionWindow : Panel, ICrawlSessionWindowView, ITabFormRef
+    public partial class CrawlSessionWindow : Panel, ICrawlSessionWindowView, ITabFormRef, ILocalizedTitle
     {
         #region private Fields
         private CrawlSessionWindowController controller;

@@ -13,7 +13,7 @@ namespace BrameVel.EtoFormGui.Tools {
     /// <summary>
     /// This is the UC for displaying a DOM window
     /// </summary>
-    public class DomWindow : Eto.Forms.Panel, IDomWindowView, ITabFormRef {
+    public class DomWindow : Eto.Forms.Panel, IDomWindowView, ITabFormRef, ILocalizedTitle {
 
         /// <summary>
         /// Assigned only through the Controller setter, which casts and so throws on any other

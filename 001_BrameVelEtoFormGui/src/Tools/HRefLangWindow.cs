@@ -21,7 +21,7 @@ using WinFormHRefLangWindow = BrameVel.WinFormGui.Tools.HRefLangWindow;
 
 namespace BrameVel.EtoFormGui.Tools
 {
-    public class HRefLangWindow : Panel, IHRefLangWindowView, ITabFormRef, IClosableForm
+    public class HRefLangWindow : Panel, IHRefLangWindowView, ITabFormRef, ILocalizedTitle, IClosableForm
     {
         private HRefLangWindowController controller;
         private ITabForm tabForm;

@@ -17,7 +17,7 @@ namespace BrameVel.EtoFormGui.Tools
     /// the chart. Unlike the view-state panel, its Display methods set text directly without
     /// SafePost, so callers must already be on the UI thread.
     /// </summary>
-    public class HistogramWindow : Panel,  IHistogramWindowView, ITabFormRef
+    public class HistogramWindow : Panel,  IHistogramWindowView, ITabFormRef, ILocalizedTitle
     {        
         private HistogramWindowController controller;
         private ITabForm tabForm;

@@ -13,7 +13,7 @@ namespace BrameVel.EtoFormGui.Tools
 {
     /// <summary>Class responsible for handling the view
     /// enabling the Search Engine optimizer plugins to output information</summary>
-    public class OutputWindow : Panel, IOutputWindowView, ITabFormRef
+    public class OutputWindow : Panel, IOutputWindowView, ITabFormRef, BrameVel.WinFormGui.Forms.ILocalizedTitle
     {
         #region Instance variables
 

@@ -12,7 +12,7 @@ namespace BrameVel.EtoFormGui.Tools
 {
 	/// <summary>Class responsible for handling the view
 	/// enabling the Search Engine optimizer plugins to preview how it would look on the inspected websites</summary>
-	public class SingleSerpPreviewWindow : Panel, ISingleSerpPreviewWindowView, ITabFormRef
+	public class SingleSerpPreviewWindow : Panel, ISingleSerpPreviewWindowView, ITabFormRef, ILocalizedTitle
     {
         #region Instance variables
 

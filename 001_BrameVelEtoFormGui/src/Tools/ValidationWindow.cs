@@ -13,7 +13,7 @@ namespace BrameVel.EtoFormGui.Tools {
     /// <summary>
     /// This is the panel for displaying validation informations
     /// </summary>
-    public class ValidationWindow : Eto.Forms.Panel, IValidationWindowView, ITabFormRef {
+    public class ValidationWindow : Eto.Forms.Panel, IValidationWindowView, ITabFormRef, ILocalizedTitle {
 
         ValidationWindowController controller;
         ValidationPanelController panelController;

@@ -16,7 +16,7 @@ namespace BrameVel.EtoFormGui.Tools
     /// of its items. The controller must be set through Controller before the panel loads, since
     /// OnLoad and the selection handler call it unguarded.
     /// </summary>
-    public class ViewStateWindow : Panel, IViewStateWindowView, ITabFormRef
+    public class ViewStateWindow : Panel, IViewStateWindowView, ITabFormRef, ILocalizedTitle
     {
 
         private ViewStateWindowController controller;
