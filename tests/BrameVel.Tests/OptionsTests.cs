@@ -126,17 +126,19 @@ namespace BrameVel.Tests
         {
             var accounts = TheApp.Instance.AppState.ApiKeys.GscTokens;
             accounts.Clear();
+            var switcher = new BrameVel.EtoFormGui.Controls.GwtAccountSwitcher();
             int port = LocalSite.FreePort();
             using (var google = new GoogleApi.GoogleApiStandIn(port))
             {
                 google.Start();
                 BrameVel.BL.GWT.WebmasterToolsService.BaseUrl = "http://127.0.0.1:" + port + "/";
-                // "Add a Google account" twice, signing in the stand-in's one account each time.
+                // "Add an account" twice, the sign-in passing through the stand-in's one account each time.
                 for (int i = 0; i < 2; i++)
-                    GwtOAuthFormController.GetGwtAccessToken(null, owner => OutsideServicesTests.SignIn(new BrameVel.BL.GWT.GwtOAuthRequestBuilder()), true);
+                    HandlerProxy.Raise(switcher.Children.OfType<LinkButton>().Single(), "OnClick", EventArgs.Empty);
             }
 
             Assert.Equal("tester@example.com", Assert.Single(accounts).EMail);
+            Assert.Equal("tester@example.com", Assert.Single(switcher.Children.OfType<DropDown>().Single().Items).Text);
         }
 
         [Fact]

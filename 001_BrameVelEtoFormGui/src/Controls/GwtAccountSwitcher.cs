@@ -85,11 +85,16 @@ namespace BrameVel.EtoFormGui.Controls
 			if(param == null)
 				return;
 
-			ListItem item = new ListItem();
-			item.Tag = param;
-			item.Key = param.DisplayName;
-			item.Text = param.DisplayName;
-			cmbAccount.Items.Add(item);
+			// An account already listed (signed in again) is selected, not added again.
+			ListItem item = cmbAccount.Items.OfType<ListItem>().FirstOrDefault(i => i.Tag == param);
+			if(item == null)
+			{
+				item = new ListItem();
+				item.Tag = param;
+				item.Key = param.DisplayName;
+				item.Text = param.DisplayName;
+				cmbAccount.Items.Add(item);
+			}
 			// Setting the index raises SelectedIndexChanged, which tells the controller about the
 			// new account.
 			cmbAccount.SelectedIndex = cmbAccount.Items.IndexOf(item);
