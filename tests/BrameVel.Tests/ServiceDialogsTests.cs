@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using System.Net;
 using System.Threading;
 using AppService;
@@ -76,6 +77,24 @@ namespace BrameVel.Tests
             Assert.StartsWith("Refused", view.ErrorText);
             Assert.Null(TheApp.Instance.AppState.Subscription);
             Assert.Equal(Edition.Community, IocContainer.GetEditionMediator().EditionEnum);
+        }
+
+        [Fact]
+        public void CrashBoxStaysOpenOnAnEmptyAddressAndSendsOnceOneIsTyped()
+        {
+            EtoSetup.Init();
+            var box = new BrameVel.EtoFormGui.FrameworkForms.ExceptionBox(new Exception("boom"));
+            bool closed = false;
+            box.Closed += (s, e) => closed = true;
+            var send = box.Children.OfType<Eto.Forms.Button>().Single();
+
+            send.PerformClick();
+            Assert.False(closed);
+
+            box.Children.OfType<Eto.Forms.TextBox>().Single().Text = "me@example.com";
+            send.PerformClick();
+            Assert.True(closed);
+            Assert.Contains("me@example.com", File.ReadAllText(releases + ".log"));
         }
 
         private class UpdatesView : ICheckForUpdatesFormView

@@ -61,14 +61,18 @@ namespace BrameVel.EtoFormGui.FrameworkForms
         /// </summary>
         private DialogResult result = DialogResult.Abort;
 
+        private bool eMailRejected;
+
         /// <summary>
-        /// Closing right after Send means any retry prompt or error the controller shows has to
-        /// happen inside Send.
+        /// Any retry prompt or error the controller shows happens inside Send; the box closes
+        /// after it unless Send rejected the address, which stays open for correction.
         /// </summary>
         private void btnSend_Click(object sender, EventArgs e)
         {
+            eMailRejected = false;
             controller.Send();
-            this.Close();
+            if (!eMailRejected)
+                this.Close();
         }
 
         public DialogResult DialogResult  
@@ -137,6 +141,7 @@ namespace BrameVel.EtoFormGui.FrameworkForms
 
         public void EMailSetError(string errorMsg)
         {
+            eMailRejected = true;
             MessageBox.Show(errorMsg, MessageBoxType.Error);
         }
         /// <summary>
