@@ -162,6 +162,18 @@ namespace BrameVel.Tests
         }
 
         [Fact]
+        public void ExportToAFolderThatIsNotThereShowsTheErrorInAMessageBox()
+        {
+            OpenTabular(out var grid);
+            Script.File(Path.Combine(folder, "missing", "pages.xlsx"));
+            Script.Answer("Ok");
+
+            grid.GetContextMenuItems().First(m => m != null && m.Text.StartsWith("Export to Excel")).PerformClick();
+
+            Assert.Null(Script.TakeAnswer());
+        }
+
+        [Fact]
         public void HeadingsWindowListsThePageHeadings()
         {
             var page = session.Pages[0];

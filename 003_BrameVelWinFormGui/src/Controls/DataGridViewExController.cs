@@ -215,11 +215,26 @@ namespace BrameVel.WinFormGui.Controls
                 var generic = mi.MakeGenericMethod(typeParam);
 
                 object[] parameters = new object[] { fileName, exportParams.ExportType };
-                // Exceptions thrown inside the invoked method reach here wrapped in
-                // TargetInvocationException, so the IOException and UnauthorizedAccessException
-                // handlers below only catch failures from the existence check and delete, not from
-                // the writers.
-                generic.Invoke(this, parameters);
+                try
+                {
+                    generic.Invoke(this, parameters);
+                }
+                catch (System.Reflection.TargetInvocationException invExc)
+                {
+                    // The writers' errors reach here wrapped (EPPlus wraps its own once more): the
+                    // file error within goes on to the IOException and UnauthorizedAccessException
+                    // handlers below; anything else goes on as it came.
+                    Exception inner = invExc.InnerException;
+                    while (inner != null && !(inner is IOException || inner is UnauthorizedAccessException))
+                    {
+                        inner = inner.InnerException;
+                    }
+                    if (inner == null)
+                    {
+                        throw;
+                    }
+                    throw inner;
+                }
 
                 TheApp.Instance.RaiseAppEvent(new AppEventArgs()
                 {
