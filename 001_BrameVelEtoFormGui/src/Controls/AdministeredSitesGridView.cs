@@ -63,7 +63,7 @@ namespace BrameVel.EtoFormGui.Controls
             colExpire = new GridColumnEx<AdministeredSite>() { Name = "colExpire", DataCell = new TextBoxCell() { Binding = Binding.Property<AdministeredSite, string>(r => BrameVel.WinFormGui.Helpers.FormatHelper.GetShortDateString(r.Expire)), TextAlignment = TextAlignment.Center }, Editable = false, AutoSize = false, Sortable = true, Width = 100 };
             grid.AddPickColumn<AdministeredSite>(colExpire, typeof(BrameVel.WinFormGui.Controls.AdministeredSitesGridView), isSelected: true, isVisible: true, showPickControl: true,
                 GetDataProperty: x => x.Expire, DataType: typeof(DateTime), numericOrdering: true, alignment: TextAlignment.Center);
-            colNotes = new GridColumnEx<AdministeredSite>() { Name = "colNotes", DataCell = new TextBoxCell() { Binding = Binding.Property<AdministeredSite, string>(r => r.Notes), TextAlignment = TextAlignment.Left }, Editable = false, AutoSize = false, Sortable = true, Width = 140 }; ;
+            colNotes = new GridColumnEx<AdministeredSite>() { Name = "colNotes", DataCell = new TextBoxCell() { Binding = Binding.Property<AdministeredSite, string>(r => r.Notes), TextAlignment = TextAlignment.Left }, Editable = true, AutoSize = false, Sortable = true, Width = 140 }; ;
             grid.AddPickColumn<AdministeredSite>(colNotes, typeof(BrameVel.WinFormGui.Controls.AdministeredSitesGridView), isSelected: true, isVisible: true, showPickControl: true,
                 GetDataProperty: x => x.Notes, DataType: typeof(string), numericOrdering: true, alignment: TextAlignment.Left);
             // The edit and delete columns hold only icons; their data property is an empty string
@@ -138,7 +138,7 @@ namespace BrameVel.EtoFormGui.Controls
         {
             var rowItem = e.Item as AdministeredSite;
             string oldValue = rowItem.Notes;
-            grid.BeginEdit(e.Row, e.Column);
+            grid.BeginEdit(e.Row, grid.Columns.IndexOf(this.colNotes));
             this.editedCellOldValue = oldValue;
             // Null is normalised to empty so that clearing absent notes, or leaving them absent,
             // counts as no change.
