@@ -196,9 +196,8 @@ namespace BrameVel.EtoFormGui.Controls
                     lblx = parameters.LabelFunc(item.Key);
                 }
                 // A custom LabelFunc overrides the item name. A label that ends up null or empty
-                // falls back to the empty label, but a null label would first fail inside
-                // TruncateIfNeeded.
-                lbl = TruncateIfNeeded(lblx);
+                // falls back to the empty label.
+                lbl = lblx == null ? null : TruncateIfNeeded(lblx);
 
                 if (string.IsNullOrEmpty(lbl))
                 {
