@@ -539,6 +539,7 @@ namespace BrameVel.EtoFormGui.Controls
 		{
 			set
 			{
+				dockType = value;
 				switch (value)
 				{
 					case DockType.Left:
