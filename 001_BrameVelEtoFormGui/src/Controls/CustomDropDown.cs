@@ -82,7 +82,7 @@ namespace BrameVel.EtoFormGui.Controls
 			
 			// selectedIndex counts top-level menu entries, so it matches Items only when no groups
 			// are used; with groups the entry at that index is a group header.
-			if (Selectable && selectedIndex != -1)
+			if (Selectable && selectedIndex >= 0 && selectedIndex < menu.Items.Count && menu.Items[selectedIndex] is RadioImageMenuItem)
 				((RadioImageMenuItem)menu.Items[selectedIndex]).Checked = true;
 
 			menu.Show(this, new Eto.Drawing.PointF(AlignMenu == MenuAlignment.Right ? this.Width : 0, this.Height));
