@@ -394,7 +394,7 @@ namespace BrameVel.EtoFormGui.Controls
                 if (Orientation == Orientation.Horizontal)
                 {
                     float x = alignImageLeft ? (this.Size.Height - size.Height - Spacing - textSize.Height) / 2 : (this.Size.Height - size.Height) / 2;
-                    graphics.DrawImage(img, Padding, x);
+                    graphics.DrawImage(img, alignImageLeft ? (this.Size.Width - size.Width) / 2f : Padding, x);
                 }
                 else
                 {
@@ -456,7 +456,14 @@ namespace BrameVel.EtoFormGui.Controls
                         test = string.Format("{0}...", sb.ToString());
                         testSize = graphics.MeasureString2(textFont, test, widthPrecision: true);
                         if (testSize.Width > maxTextWidth)
+                        {
+                            if (i > 0)
+                            {
+                                test = string.Format("{0}...", sb.ToString(0, sb.Length - 1));
+                                testSize = graphics.MeasureString2(textFont, test, widthPrecision: true);
+                            }
                             break;
+                        }
 
                         sb.Append(Text[i]);
                     }
@@ -478,11 +485,11 @@ namespace BrameVel.EtoFormGui.Controls
                         x = (this.Size.Width - textSize.Width) / 2;
                         // In stacked layout the image and text are centred together as one block,
                         // with the text below the image.
-                        y = (this.Size.Height - img.Height - textSize.Height) / 2 + img.Height + Spacing;
+                        y = (this.Size.Height - (img != null ? img.Height : 0) - textSize.Height) / 2 + (img != null ? img.Height + Spacing : 0);
                     }
                     else
                     {
-                        x = (this.Size.Width - img.Height - textSize.Height) / 2 + img.Height + Spacing;
+                        x = (this.Size.Width - (img != null ? img.Height : 0) - textSize.Height) / 2 + (img != null ? img.Height + Spacing : 0);
                         y = (this.Size.Height - textSize.Width) / 2;
                     }
                 }
