@@ -118,9 +118,9 @@ namespace BrameVel.EtoFormGui.Controls
 
             if (oldItem != null)
             {
-                // Throws KeyNotFoundException if the collection has never been refreshed, since
+                // The models check is skipped if the collection has never been refreshed, since
                 // models has no entry until then.
-                if (models[collection] == null)
+                if (models.ContainsKey(collection) && models[collection] == null)
                     return;
 
                 oldItem.Description = descr;
