@@ -109,7 +109,7 @@ namespace BrameVel.EtoFormGui.Controls
 
 						btnImageText.Size = isHorizontal ?
 							new Eto.Drawing.Size(size.Width - btnMaximize.Width - btnClose.Width - 8, size.Height)
-							: new Eto.Drawing.Size(size.Width, size.Height - btnMaximize.Width - btnClose.Width - 8);
+							: new Eto.Drawing.Size(size.Width, size.Height - btnMaximize.Height - btnClose.Height - 8);
 
 						
 
@@ -127,7 +127,7 @@ namespace BrameVel.EtoFormGui.Controls
 
 					btnImageText.Size = isHorizontal
 						? new Eto.Drawing.Size(size.Width - btnClose.Width - 8, size.Height)
-						: new Eto.Drawing.Size(size.Width, size.Height - btnClose.Width - 8);
+						: new Eto.Drawing.Size(size.Width, size.Height - btnClose.Height - 8);
 
 					return;
 				}
@@ -142,7 +142,7 @@ namespace BrameVel.EtoFormGui.Controls
 
 					btnImageText.Size = isHorizontal
 						? new Eto.Drawing.Size(size.Width - btnMaximize.Width - 8, size.Height)
-						: new Eto.Drawing.Size(size.Width, size.Height - btnMaximize.Width - 8);
+						: new Eto.Drawing.Size(size.Width, size.Height - btnMaximize.Height - 8);
 
 					return;
 				}
