@@ -22,8 +22,10 @@ namespace BrameVel.EtoFormGui.Controls
             get { return lines; }
             set
             { 
+                List<string> copy = new List<string>();
+                copy.AddRange(value);
                 lines.Clear();
-                lines.AddRange(value);
+                lines.AddRange(copy);
                 base.Text = null;
                 string text = string.Join(Environment.NewLine, value);
                 base.Append(text, true);
