@@ -976,6 +976,14 @@ namespace BrameVel.EtoFormGui.Controls.DataGridViewEx
 			out int rowOut, out int colOut, out bool loopedAround)
 		{
 			var numRows = this.GetNumRows();
+			if (numRows == 0)
+			{
+				rowOut = -1;
+				colOut = -1;
+				loopedAround = false;
+				return false;
+			}
+
 			var searchRowIndex = lastRowIndex;
 			var searchColumnIndex = lastColumnIdx;
 			var rowIndex = lastRowIndex;
