@@ -207,6 +207,7 @@ namespace BrameVel.EtoFormGui.Controls
             try
             {
                 this.Nodes.Clear();
+                this.lookUpDic.Clear();
 
                 if (this.navigator != null)
                 {
@@ -222,6 +223,8 @@ namespace BrameVel.EtoFormGui.Controls
                     {
                         rootNode = this.CreateTreeNode(this.navigator);
                         this.Nodes.Add(rootNode);
+
+                        this.DataStore = Nodes;
                     }
                 }
                 else if (this.Platform.IsMac)
