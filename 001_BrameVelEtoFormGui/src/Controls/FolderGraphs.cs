@@ -80,9 +80,9 @@ namespace BrameVel.EtoFormGui.Controls
                 }
 
                 int othersTotal = 0;
-                // This loop stops before the last sorted entry, so the smallest entry is left out
-                // of the others total.
-                for (int i = top - 1; i < sorted.Count - 1; i++)
+                // This loop runs to the last sorted entry, so every remaining entry is counted in
+                // the others total.
+                for (int i = top - 1; i < sorted.Count; i++)
                 {
                     othersTotal += sorted[i].TotalBytesSize;
                 }
