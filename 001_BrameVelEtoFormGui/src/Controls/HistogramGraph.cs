@@ -247,7 +247,8 @@ namespace BrameVel.EtoFormGui.Controls
 			this.mouseDown = false;
 
 			// A click without drag, or a selection wholly outside the plot, leaves zoom unchanged.
-			if (this.Mode == MouseMode.Zoom && pointStart != e.Location && this.IsValidSelection(pointStart, pointEnd, graphArea))
+			if (this.Mode == MouseMode.Zoom && pointStart != e.Location && this.IsValidSelection(pointStart, pointEnd, graphArea)
+				&& pointEnd.X != pointStart.X && pointEnd.Y != pointStart.Y)
 			{
 				// Ratio of plot width to selection width; a 100px selection in a 400px plot
 				// multiplies ZoomFactorX by 4.
