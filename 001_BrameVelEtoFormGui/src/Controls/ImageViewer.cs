@@ -76,7 +76,7 @@ namespace BrameVel.EtoFormGui.Controls
 				this.imageCanvas.UsedFitMode = value;
 				this.SetImageCanvasSize();
 				// A fit-mode change always repaints, even when the canvas size stays the same.
-				this.Invalidate();
+				this.imageCanvas.Invalidate();
 			}
 		}
 
