@@ -44,8 +44,7 @@ namespace BrameVel.EtoFormGui.Controls
             // in every state.
             set
             {
-                // In the GroupBox look pnlHeader is never assigned, so this setter only works in
-                // the Panel look.
+                // pnlHeader holds the header row in both looks, so it gets the same colour.
                 this.lblHeader.BackgroundColor = value.Value;
                 this.pnlHeader.BackgroundColor = value.Value;
 
@@ -120,7 +119,7 @@ namespace BrameVel.EtoFormGui.Controls
                 {
                     HorizontalContentAlignment = HorizontalAlignment.Stretch,
                 };
-                layout.Items.Add(new StackLayout()
+                layout.Items.Add(this.pnlHeader = new StackLayout()
                 {
                     Orientation = Orientation.Horizontal,
                     HorizontalContentAlignment = HorizontalAlignment.Stretch,
