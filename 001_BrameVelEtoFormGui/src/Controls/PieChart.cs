@@ -166,9 +166,8 @@ namespace BrameVel.EtoFormGui.Controls
             }
 
 
-            // Sized from the clip rectangle, so a partial repaint redraws the background only over
-            // the clipped area.
-            RectangleF rect1 = new RectangleF(0, 0, e.ClipRectangle.Width-1, e.ClipRectangle.Height - 1);
+            // Sized from the whole control, so a partial repaint draws every part at its usual place.
+            RectangleF rect1 = new RectangleF(0, 0, Width - 1, Height - 1);
 
             DrawPie(e.Graphics, rect1);
 
