@@ -322,7 +322,7 @@ namespace BrameVel.EtoFormGui.Controls
 				return; //Not bound yet
 
 			var projectLastOpened = TheApp.Instance.AppState.LastProject;
-			if (projectLastOpened == null && projectLastOpened.Trim().Length == 0)
+			if (projectLastOpened == null || projectLastOpened.Trim().Length == 0)
 				return;
 
 			// A case-insensitive name match to the last-opened project darkens that row's
@@ -407,7 +407,7 @@ namespace BrameVel.EtoFormGui.Controls
 				return false;
 
 			var projectLastOpened = TheApp.Instance.AppState.LastProject;
-			if (projectLastOpened == null && projectLastOpened.Trim().Length == 0)
+			if (projectLastOpened == null || projectLastOpened.Trim().Length == 0)
 				return false;
 
 			return true;
