@@ -319,8 +319,8 @@ namespace BrameVel.EtoFormGui.Controls
 				int length;
 				SafeMeasureString(tokText, ((TextControl)control).Font,
 					new Eto.Drawing.SizeF(control.Bounds.Width, (float)control.Bounds.Height), out length);
-				// A result no longer than the candidate means the candidate fit without overflow.
-				if(length <= tokText.Length)
+				// A result covering the whole candidate means the candidate fit without overflow.
+				if(length >= tokText.Length)
 					return tokText;
 			}
 
