@@ -198,7 +198,7 @@ namespace BrameVel.EtoFormGui.Controls
       }
       else
       {
-        AppendCrawledPageTreeNodeAdv(authNode, page, dic, pageKey);
+        AppendCrawledPageTreeNodeAdvInternal(authNode, page, dic, pageKey);
       }
     }
 
@@ -537,6 +537,11 @@ namespace BrameVel.EtoFormGui.Controls
 
       SizeChanged += (a, b) =>
       {
+        if(treeColUrl == null)
+        {
+          return;
+        }
+
         // The first column takes whatever width the visible other columns leave, less 22 for
         // borders and scrollbar. For example, a width of 1200 with columns of 50, 50, 400 and 400
         // all visible gives 1200 - 22 - 900 = 278. Hiding the progress column makes it 328.
@@ -603,7 +608,10 @@ namespace BrameVel.EtoFormGui.Controls
       btnCollapseAll.Text = resources.GetString("btnCollapseAll.Text");
 
       //treeViewAdv columns
-      treeColUrl.HeaderText = resources.GetString("treeColUrl.Header");
+      if(treeColUrl != null)
+      {
+        treeColUrl.HeaderText = resources.GetString("treeColUrl.Header");
+      }
       treeColCrawProg.HeaderText = resources.GetString("treeColCrawProg.Header");
       treeColStatus.HeaderText = resources.GetString("treeColStatus.Header");
       treeColTitle.HeaderText = resources.GetString("treeColTitle.Header");
