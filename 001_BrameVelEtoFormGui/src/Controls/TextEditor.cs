@@ -202,13 +202,14 @@ namespace BrameVel.EtoFormGui.Controls
 
         private ITextRange textLocation;
         /// <summary>
-        /// Searches from the current match row, then wraps round to the rows not yet searched.
-        /// Wrapping only happens after a previous match; the first search scans from row 0 once.
+        /// Searches from the current match row, then wraps round to the remaining rows, the current
+        /// row included. Wrapping only happens after a previous match; the first search scans every
+        /// row once, from row 0 forward or from the last row backward.
         /// When nothing is found the match is cleared and null returned.
         /// </summary>
         public ITextRange FindNext(bool searchBackward, out bool loopedAround)
         {
-            int crtRow = textLocation != null ? textLocation.Offset : 0;
+            int crtRow = textLocation != null ? textLocation.Offset : (searchBackward ? data.Count - 1 : 0);
             bool found = false;
             loopedAround = false;
             if (searchBackward)
@@ -224,7 +225,8 @@ namespace BrameVel.EtoFormGui.Controls
                 if (!found && textLocation!=null)
                 {
                     loopedAround = true;
-                    for (int i = data.Count - 1; i > crtRow; i--)
+                    textLocation = null;
+                    for (int i = data.Count - 1; i >= crtRow; i--)
                     {
                         if (FindInRow(i, searchBackward))
                         {
@@ -247,7 +249,8 @@ namespace BrameVel.EtoFormGui.Controls
                 if(!found && textLocation != null)
                 {
                     loopedAround = true;
-                    for (int i = 0; i < crtRow; i++)
+                    textLocation = null;
+                    for (int i = 0; i <= crtRow; i++)
                     {
                         if (FindInRow(i, searchBackward))
                         {
