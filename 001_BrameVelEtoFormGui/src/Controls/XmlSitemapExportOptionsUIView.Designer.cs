@@ -171,7 +171,7 @@ namespace BrameVel.EtoFormGui.Controls
                         Spacing = new Eto.Drawing.Size(12,2),
                         Rows = {
                                new Eto.Forms.TableRow(new Eto.Forms.TableCell(this.lblDepthHome = new Eto.Forms.Label() { Text = "Home Page"}, true),
-                                                        new Eto.Forms.TableCell(this.nudPriorityLevHP =  new Eto.Forms.NumericUpDown() { MinValue = 0.1, MaxValue = 1.0 , Value = 0.1, DecimalPlaces = 1, Width = 60}, false)),
+                                                        new Eto.Forms.TableCell(this.nudPriorityLevHP =  new Eto.Forms.NumericUpDown() { MinValue = 0.1, MaxValue = 1.0 , Value = 1.0, DecimalPlaces = 1, Width = 60}, false)),
                                new Eto.Forms.TableRow(new Eto.Forms.TableCell(this.lblDepth1st = new Eto.Forms.Label() { Text = "First level"}, true),
                                                         new Eto.Forms.TableCell(this.nudPriorityLev1st =  new Eto.Forms.NumericUpDown() { MinValue = 0.1, MaxValue = 1.0 , Value = 0.9, DecimalPlaces = 1, Width = 60}, false)),
                                new Eto.Forms.TableRow(new Eto.Forms.TableCell(this.lblDepth2nd = new Eto.Forms.Label() { Text = "Second level"}, true),
