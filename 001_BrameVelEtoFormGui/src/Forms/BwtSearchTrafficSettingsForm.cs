@@ -123,9 +123,10 @@ namespace BrameVel.EtoFormGui.Forms
 
         public void FillComboSites(List<string> gwtVerifiedSites)
         {
-            // Only the text is cleared; items already in the list stay, so a second fill adds to
+            // The text and the items already in the list are cleared, so a second fill replaces
             // them.
             this.cmbProperty.Text = string.Empty;
+            this.cmbProperty.Items.Clear();
 
             foreach (string site in gwtVerifiedSites)
             {
