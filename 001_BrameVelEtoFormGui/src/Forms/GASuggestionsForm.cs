@@ -321,6 +321,7 @@ namespace BrameVel.EtoFormGui.Forms
             tabControl.AddPage(tabRepeatedGACode, false, false);
             tabControl.AddPage(tabMultipleGACode, false, false);
             tabControl.AddPage(tabHavingSynchScript, false, false);
+            tabControl.AddPage(tabWithGACustomVars, false, false);
             tabControl.AddPage(tabHavingUrchinCode, false, false);
             tabControl.AddPage(tabNoGaAndNoGtm, false, false);
             tabControl.AddPage(tabBothGaAndGtm, false, true);
