@@ -390,6 +390,14 @@ namespace BrameVel.EtoFormGui.Forms
                     }
                 }
                 };
+                if (Platform.IsMac)
+                {
+                    chb.CheckedChanged += (sender, e) =>
+                    {
+                        var cb = (Eto.Forms.CheckBox)sender;
+                        ShowHideColumn(cb.Tag is int ? (int)cb.Tag : -1, cb.Checked.HasValue ? cb.Checked.Value : false);
+                    };
+                }
                 return container;
             }
 
@@ -410,14 +418,11 @@ namespace BrameVel.EtoFormGui.Forms
 
                 chb.Enabled = !itemm.ReadOnly;
 
-                // On Mac the checkbox's own event drives toggling; a null Checked counts as
-                // hidden.
+                // On Mac the row is kept in Tag for the CheckedChanged handler set in OnCreateCell;
+                // a null Checked counts as hidden.
                 if (Platform.IsMac)
                 {
-                    chb.CheckedChanged += (sender, e) =>
-                    {
-                        ShowHideColumn(args.Row, ((Eto.Forms.CheckBox)sender).Checked.HasValue ? ((Eto.Forms.CheckBox)sender).Checked.Value : false);
-                    };
+                    chb.Tag = args.Row;
                 }
 
                 base.OnConfigureCell(args, control);
