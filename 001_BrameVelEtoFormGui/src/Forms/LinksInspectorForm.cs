@@ -1086,8 +1086,8 @@ namespace BrameVel.EtoFormGui.Forms {
         }
 
         private void LinksInspectorForm_KeyDown(object sender, KeyEventArgs e) {
-            // Pressing G anywhere on the form runs the same compute as the button.
-            if (e.Key== Keys.G) {
+            // Pressing G on the form, outside the URL box, runs the same compute as the button.
+            if (e.Key== Keys.G && !txtUrlToMatch.HasFocus) {
                 btnCompute_Click(btnCompute, EventArgs.Empty);
             }
         }
