@@ -206,7 +206,7 @@ namespace BrameVel.EtoFormGui.Forms
 					Width = 100
 				},
 				type, true, false, true,
-				raw => SessionHeadDescriptorController.GetTextualCompletionReason(raw.CompletionReason), typeof(string), true, TextAlignment.Right
+				raw => StartPageForm.FormatDuration(raw.CrawlDuration), typeof(string), true, TextAlignment.Right
 			);
 
 			dgvData.AddPickColumn<CrawlingSession>
