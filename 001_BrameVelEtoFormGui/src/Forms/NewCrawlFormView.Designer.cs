@@ -242,7 +242,7 @@ namespace BrameVel.EtoFormGui.Forms
             tlPanelAdminLocalOnlyOptions.Spacing = new Size(5, 0);
             tlPanelAdminLocalOnlyOptions.Rows.Add(new TableRow(
 				new TableCell(this.lblUserAgent = new Label { Text = "Use this User-Agent:", VerticalAlignment = VerticalAlignment.Center, Enabled = false }, true), 
-				new TableCell(this.cmbUserAgent = new DropDown { Width = 450 }, Enabled = false)
+				new TableCell(this.cmbUserAgent = new DropDown { Width = 450, Enabled = false }, false)
 			));
 			
 			tabAdminOnlySLP.Items.Add(tlPanelAdminLocalOnlyOptions);
