@@ -808,6 +808,11 @@ namespace BrameVel.EtoFormGui.Forms
     public BrameVel.BL.Histogram.HistoBucketCollection<CrawledPage> GetSelectedColumnHistoBucket(int colIdx)
     {
       var col = this.grid.Columns[colIdx] as GridColumnEx;
+      if (this._controller.ReadSugg == null)
+      {
+        return null;
+      }
+
       if (col == this.colWords)
       {
         return this._controller.ReadSugg.BucketCollectionWords;
