@@ -277,9 +277,9 @@ namespace BrameVel.EtoFormGui.Forms
         {          
             if (!processEvents)
                 return;
-            // The change is applied to the tree's selected node, not to the node whose cell raised
-            // the event; it does nothing if no TreeCrawlNode is selected.
-            var node = treeViewAdvIndex.SelectedItem as TreeCrawlNode;
+            // The change is applied to the node whose cell raised the event, taken from the
+            // checkbox's data context; it does nothing if that is not a TreeCrawlNode.
+            var node = (sender as CheckBox)?.DataContext as TreeCrawlNode;
             if (node == null)
                 return;
             // Events stay off while descendants are updated. Setting each child's CheckBox raises
