@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
+using System.Linq;
 using Eto.Forms;
 using Eto.Drawing;
 using BrameVel.EtoFormGui.Controls;
@@ -246,7 +247,7 @@ namespace BrameVel.EtoFormGui.Forms
 
         public IRobotsTxt GetItemAt(int rowIndex)
         {
-            return dataGrid.SelectedItem as IRobotsTxt;
+            return dataGrid.DataStore?.ElementAtOrDefault(rowIndex) as IRobotsTxt;
         }
 
         public string TextEditorText
