@@ -39,6 +39,7 @@ namespace BrameVel.EtoFormGui.FrameworkForms.Options
 			controller = new ProjectsFormController(this);
 			Translate();
 			btnProjectsFolderPath.Click += btnProjectsFolderPath_Click;
+			radioCustomLocation.CheckedChanged += radioCustomLocation_CheckedChanged;
 		}
 
 		public string Text { get; private set; }
