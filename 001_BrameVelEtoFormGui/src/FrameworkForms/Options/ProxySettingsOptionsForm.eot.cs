@@ -58,9 +58,9 @@ namespace BrameVel.EtoFormGui.FrameworkForms.Options
             this.txtDomainName.TextChanged += txtProxyParam_TextChanged;
             this.txtUserName.TextChanged += txtProxyParam_TextChanged;
             this.txtPassword.TextChanged += txtProxyParam_TextChanged;
-            // Eto offers no Validating event here, so validation runs on every text change of the
-            // address.
-            this.txtProxyAddress.TextChanged += txtProxyAddress_Validating;
+            // Eto offers no Validating event here, so the address is validated when it loses focus.
+            this.txtProxyAddress.TextChanged += txtProxyParam_TextChanged;
+            this.txtProxyAddress.LostFocus += txtProxyAddress_Validating;
         }
 
         #endregion
@@ -282,8 +282,6 @@ namespace BrameVel.EtoFormGui.FrameworkForms.Options
                 return;
             }
 
-            // The address counts as a changed parameter before it is validated.
-            this.controller.ProxyParamTextChanged();
             this.controller.ProxyAddressValidating();
         }
 
