@@ -97,7 +97,9 @@ namespace BrameVel.EtoFormGui.FrameworkForms
 
 			thresholdsSuggestionsNode.Children.Add(new TreeGridItem() { Tag = OptionsDialogController.PnlForms.pnlHtmlSuggThresolds.ToString() });
 			thresholdsSuggestionsNode.Children.Add(new TreeGridItem() { Tag = OptionsDialogController.PnlForms.pnlUrlSuggThresholds.ToString() });
-			thresholdsSuggestionsNode.Children.Add(perfSuggestions = new TreeGridItem() { Tag = OptionsDialogController.PnlForms.pnlPerfSuggThresholds.ToString() });
+			perfSuggestions = new TreeGridItem() { Tag = OptionsDialogController.PnlForms.pnlPerfSuggThresholds.ToString() };
+			if (!perfSuggRemoved)
+				thresholdsSuggestionsNode.Children.Add(perfSuggestions);
 
 			thresholdsSuggestionsNode.Expanded = true;
 
@@ -169,11 +171,14 @@ namespace BrameVel.EtoFormGui.FrameworkForms
 			this.Close();
 		}
 
+		bool perfSuggRemoved;
 		public void RemoveLaunchPerfSugg()
 		{
-			// The perf node sits under the thresholds group, not at the top level, so removing it
-			// from the root collection does not reach it.
-			model.Remove(perfSuggestions);
+			// Called by the controller's constructor, before the tree is built, so the tree is
+			// built without the perf node; a built perf node sits under the thresholds group.
+			perfSuggRemoved = true;
+			foreach (TreeGridItem item in model)
+				item.Children.Remove(perfSuggestions);
 		}
 
 		void DockForm(IOptionsForm form, Panel panel)
