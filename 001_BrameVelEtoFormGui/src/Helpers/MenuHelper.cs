@@ -243,15 +243,18 @@ namespace BrameVel.EtoFormGui.Helpers
                     var menuDescrParent = menuDescr.Parent;
                     if (menuDescrParent == null)
                         return;
-                    // Insert position counts visible earlier siblings in descriptor order; for
-                    // example, with siblings A (hidden), B (visible) and this item, it goes back
-                    // at index 1.
+                    // Insert position counts visible earlier siblings in descriptor order, less those
+                    // moved to the Mac application menu; for example, with siblings A (hidden),
+                    // B (visible) and this item, it goes back at index 1.
                     int position = 0;
                     foreach (var item in menuDescrParent.Items)
                     {
                         if (item == menuDescr)
                             break;
-                        if (item.Visible)
+                        if (item.Visible && !(Platform.IsMac
+                            && (item.ItemType == MenuItemDescriptor.MenuItemType.QuitItem
+                                || item.ItemType == MenuItemDescriptor.MenuItemType.AboutItem
+                                || item.ItemType == MenuItemDescriptor.MenuItemType.Settings)))
                             ++position;
                     }
                     // Reinsertion needs the parent stored when the item was hidden; without it,
