@@ -286,8 +286,9 @@ namespace BrameVel.EtoFormGui
                 }
 
                 // The tab is created before the key is checked. For commands that return no tab,
-                // the list still receives an entry.
+                // nothing is registered.
                 var tab = CreateTab(padCommand, parameter);
+                if (tab == null) return;
                 if (!dicTabs.ContainsKey(padCommand))
                 {
                     dicTabs[padCommand] = new List<CustomTabPage>();
@@ -303,7 +304,7 @@ namespace BrameVel.EtoFormGui
         public CustomTabPage CreateTab(CommandType padCommand, object parameter = null)
         {
             var tab = CreateTabNoReg(padCommand, parameter);
-            tabControl.AddPage(tab, true, true);
+            if (tab != null) tabControl.AddPage(tab, true, true);
             return tab;
         }
 
@@ -768,7 +769,7 @@ namespace BrameVel.EtoFormGui
                     }    
 
                 // These task commands produce no tab here. CreateTab and CreateOrSelectTab then
-                // add a null page.
+                // add no page.
                 case CommandType.ProgressTask:
                 case CommandType.CompletedTask:
                 case CommandType.CheckoutYourTask:
