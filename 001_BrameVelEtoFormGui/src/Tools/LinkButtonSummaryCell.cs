@@ -67,9 +67,9 @@ namespace BrameVel.EtoFormGui.Tools
             // The image link is read back from the control being configured, so its tooltip and
             // colors reach the right cell.
             var ln = ((StackLayout)control).Items[0].Control as CustomImageLinkButton;
-            // This copies from the fields, which point at the most recently created cell, not
-            // necessarily the control passed in.
-            link.Text = dummy.Text;
+            // The hidden LinkButton is also read back from the control being configured.
+            var dm = ((StackLayout)control).Items[1].Control as LinkButton;
+            ln.Text = dm.Text;
             control.ToolTip = ln.Text;
 
             Color c = Colors.Blue;
