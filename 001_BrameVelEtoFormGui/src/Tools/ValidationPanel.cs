@@ -169,8 +169,10 @@ namespace BrameVel.EtoFormGui.Tools
             {
                 var link = dataGrid.GetSelectedItem<ValidationDescriptor>();
 
-                // The selection is passed without a null check, so this relies on a row being
-                // selected by the time the cell click fires.
+                // No menu is shown when no row is selected by the time the cell click fires.
+                if (link == null)
+                    return;
+
                 ShowContextMenuShort(link);
             }
         }
