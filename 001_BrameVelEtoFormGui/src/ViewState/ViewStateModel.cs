@@ -42,6 +42,11 @@ namespace BrameVel.EtoFormGui.ViewState
                 ErrorMessage = "Could not deserialize the ViewState. Was it serialized with .NET?";
                 return model;
             }
+            catch (Exception ex)
+            {
+                ErrorMessage = ex.Message;
+                return model;
+            }
 
             ParseViewStateGraph(node, 0, string.Empty, null);
 
