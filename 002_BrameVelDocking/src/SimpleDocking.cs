@@ -171,6 +171,7 @@ namespace BrameVel.Docking
                 ((isFill2 == true) || (panel1assigned == true)))
                 )
             {
+                Panel2.Show();
                 if (style == DockType.Right)
                 {
                     // Panel2 gets the control's width; for example an 800-pixel container and a
