@@ -168,7 +168,7 @@ namespace BrameVel.WinFormGui.Controls
 		/// </summary>
 		private string TruncateIfNeeded(string lbl)
 		{
-			if (lbl.Length > maxLen)
+			if (lbl != null && lbl.Length > maxLen)
 			{
 				int maxHalf = (maxLen - ell.Length) / 2;
 				return lbl.Substring(0, maxHalf) + ell + lbl.Substring(lbl.Length - maxHalf - 1);
