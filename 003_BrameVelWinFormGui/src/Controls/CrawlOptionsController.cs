@@ -154,13 +154,12 @@ namespace BrameVel.WinFormGui.Controls
 			}
 
 			/// <summary>
-			/// The hash is case-sensitive while Equals is not, so rows whose names differ only in
-			/// case can be equal yet hash differently.
+			/// The hash ignores case under the invariant culture, matching Equals.
 			/// </summary>
 			public override int GetHashCode()
 			{
 				if(this.PropertyName != null)
-					return this.PropertyName.GetHashCode();
+					return StringComparer.InvariantCultureIgnoreCase.GetHashCode(this.PropertyName);
 
 				return base.GetHashCode();
 			}
