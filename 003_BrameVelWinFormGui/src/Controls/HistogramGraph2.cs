@@ -417,21 +417,23 @@ namespace BrameVel.WinFormGui.Controls
                                     // and a selection 100 px wide give a factor of 4. A zero-width
                                     // selection divides by zero; that yields infinity, which is
                                     // reset to 1.
+                                    Single oldZoomX = ZoomFactorX;
                                     ZoomFactorX *= zoom;
                                     if (Single.IsInfinity(ZoomFactorX)) { ZoomFactorX = 1f; }
 
                                     zoom = graphArea.Height / Math.Abs(pointEnd.Y - pointStart.Y);
+                                    Single oldZoomY = ZoomFactorY;
                                     ZoomFactorY *= zoom;
                                     if (Single.IsInfinity(ZoomFactorY)) { ZoomFactorY = 1f; }
 
                                     // New OffsetFactor X
                                     float deltaX = pointStart.X + (pointEnd.X - pointStart.X) / 2;
                                     float centerX = graphArea.X + graphArea.Width / 2;
-                                    this.OffsetFactorX += (centerX - deltaX) / graphArea.Width;
+                                    this.OffsetFactorX += (centerX - deltaX) / graphArea.Width / oldZoomX;
 
                                     // New OffsetFactor Y
                                     float maximum = pointEnd.Y > pointStart.Y ? pointEnd.Y : pointStart.Y;
-                                    this.OffsetFactorY += ((graphArea.Y + graphArea.Height) - maximum) / graphArea.Height;
+                                    this.OffsetFactorY += ((graphArea.Y + graphArea.Height) - maximum) / graphArea.Height / oldZoomY;
 
                                 }
                             }
@@ -455,8 +457,8 @@ namespace BrameVel.WinFormGui.Controls
             e.Graphics.FillRectangle(Brushes.White, e.ClipRectangle);
             using (Pen p = new Pen(BorderColor))
             {
-                e.Graphics.DrawRectangle(p, e.ClipRectangle.X, e.ClipRectangle.Y,
-                    e.ClipRectangle.Width - 1, e.ClipRectangle.Height - 1);
+                e.Graphics.DrawRectangle(p, ClientRectangle.X, ClientRectangle.Y,
+                    ClientRectangle.Width - 1, ClientRectangle.Height - 1);
             }
 
             // Check size
@@ -464,7 +466,7 @@ namespace BrameVel.WinFormGui.Controls
                 this.Height < HistogramGraph2.maxTitleHeight) { return; } // Control too small
 
             // Draw
-            DrawHistogram(e.Graphics, e.ClipRectangle);
+            DrawHistogram(e.Graphics, ClientRectangle);
 
 
         }
@@ -614,7 +616,7 @@ namespace BrameVel.WinFormGui.Controls
 
 
             // Vertical scale factor depending on the mouse Zoom control 
-            double vcoeff = (graphArea.Height / max * 0.9f) * this.ZoomFactorY;
+            double vcoeff = (graphArea.Height / Math.Max(max, 1) * 0.9f) * this.ZoomFactorY;
 
             // Odd or even number of bars
             //	odd=1: extra bar must be drawed to the left so that border
