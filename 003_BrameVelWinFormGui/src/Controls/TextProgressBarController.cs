@@ -83,6 +83,8 @@ namespace BrameVel.WinFormGui.Controls {
             }
 
             currValue = current;
+            int top = GetMaximum();
+            percentage = top > 0 ? (double)current / top : 0;
             view.SetValue(current);
         }
 
