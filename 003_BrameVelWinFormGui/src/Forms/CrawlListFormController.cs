@@ -235,7 +235,7 @@ namespace BrameVel.WinFormGui.Forms
         private void UpdateUiWithMergedResult(BL.UrlImport.UrlListResult uriListResult)
         {
             List<BL.UrlImport.UrlDescriptor> urlList = uriListResult.UrlList;
-            if (urlList == null || urlList.Count != 0)
+            if (urlList != null && urlList.Count != 0)
             {
                 IEnumerable<BL.UrlImport.UrlDescriptor> currentUrls = view.GetUrlList();
                 // Merges the new results into the grid's current contents, using the persisted
