@@ -602,10 +602,8 @@ namespace BrameVel.WinFormGui.Forms
         protected void OnCountsComputed(CrawlCountsEventArgs e)
         {
             var handler = CountsComputed;
-            // Subscribers are invoked asynchronously via BeginInvoke, so they run off the calling
-            // thread and must marshal to the UI thread themselves; BeginInvoke also requires
-            // exactly one subscriber, or it throws.
-            if (handler != null) handler.BeginInvoke(this, e, null, null);
+            // Subscribers are invoked synchronously on the calling thread.
+            if (handler != null) handler(this, e);
         }
 
 
