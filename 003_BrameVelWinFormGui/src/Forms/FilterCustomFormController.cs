@@ -247,9 +247,11 @@ namespace BrameVel.WinFormGui.Forms
 
       CustomFilter customFilter;
       int customFilterIndex;
-      // The picker's result is not checked, so whatever it returns through the out values is
-      // selected, even on cancel.
-      view.ShowCustomFilterPicker(out customFilter, out customFilterIndex);
+      // Only a confirmed pick replaces the current selection; cancelling leaves it untouched.
+      if (!view.ShowCustomFilterPicker(out customFilter, out customFilterIndex))
+      {
+        return;
+      }
 
       view.ProcessEvents = false;
 
@@ -280,6 +282,7 @@ namespace BrameVel.WinFormGui.Forms
 
       // Only filters already in the list have a stored version to restore; new unsaved ones are
       // just rebound.
+      CustomFilter restored = this.selectedCustomFilter;
       if (this.selectedCustomFilterIndex > -1 && this.selectedCustomFilter != null)
       {
         ICustomFilterCollection<CustomFilter> customFilters = CustomFiltersHelper.GetCustomFilters();
@@ -290,10 +293,11 @@ namespace BrameVel.WinFormGui.Forms
 
         // Replaces the edited item at its index with the stored version.
         customFilters.RestoreItem(this.selectedCustomFilterIndex, this.selectedCustomFilter);
+        restored = ((IList<CustomFilter>)customFilters)[this.selectedCustomFilterIndex];
       }
 
-      // Index is reset to -1 after the restore.
-      SetSelectedCustomFilter(this.selectedCustomFilter, -1);
+      // The restored copy is selected at its index, so a later save replaces the stored filter.
+      SetSelectedCustomFilter(restored, this.selectedCustomFilterIndex);
     }
 
     public void SetDirty(bool isDirty)
@@ -365,6 +369,7 @@ namespace BrameVel.WinFormGui.Forms
 
     public void CloseForm()
     {
+      TheApp.Instance.EditionChanged -= Instance_EditionChanged;
       ((ICloseView)view).CloseForm();
       ((ICloseView)view).DisposeForm();
       // The view is dropped after disposal; LoadUIOnDataReady checks for null afterwards.
@@ -373,7 +378,7 @@ namespace BrameVel.WinFormGui.Forms
     }
     public void OnFormClosed()
     {
-
+      TheApp.Instance.EditionChanged -= Instance_EditionChanged;
     }
 
     /// <summary>
