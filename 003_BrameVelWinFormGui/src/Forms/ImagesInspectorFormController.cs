@@ -191,7 +191,9 @@ namespace BrameVel.WinFormGui.Forms
             Processing_PercentageChanged(sender, e);
             // The count shown during computation is the number of img tags found so far; after
             // loading it is replaced by the final image total.
-            view.SetImgsCountText(e.ImgTagsFoundCount.ToString());
+            var currentView = view;
+            if (currentView == null || currentView.IsFormDisposed) return;
+            currentView.SetImgsCountText(e.ImgTagsFoundCount.ToString());
         }
 
 
@@ -660,10 +662,8 @@ namespace BrameVel.WinFormGui.Forms
             var temp = CountsComputed; //welcome thread-safety?
             if (temp != null)
             {
-                // BeginInvoke runs the handlers on a thread-pool thread, so subscribers must
-                // marshal to the UI thread themselves; this works only with a single subscriber,
-                // since BeginInvoke on a multicast delegate throws.
-                temp.BeginInvoke(this, e, null, null);
+                // Handlers run synchronously on the calling thread, one after another.
+                temp(this, e);
             }
         }
 
