@@ -398,6 +398,13 @@ namespace BrameVel.WinFormGui.Forms
                 return;
             }
 
+            // Without a session nothing was computed, so there are no reports to bind.
+            if (this.intSugg == null)
+            {
+                base.LoadUIOnDataReady();
+                return;
+            }
+
             // The report list must exist before the summary is built from it below.
             this.BuildReportList();
 
