@@ -124,13 +124,11 @@ namespace BrameVel.WinFormGui.Forms {
             grid.Controller.UrlProvider = new DataGridViewUrlProvider<LinkDescriptor>(x => x.SourcePage.GetPageFullUri());
             grid.Controller.IsUrlEligibleForMozFunc = controller.EligibleForMozscapeDataSrc;
 
-            // All four grouping tabs prepare the tree of the first report, not the tree of their
-            // own tab. This needs at least one report in controller.Reports, or ElementAt throws
-            // when the tab is entered.
-            tabLinksByRootDomain.Enter += (sender, e) => { controller.Reports.ElementAt(0).SuggTree.PrepareIfNeeded(); };
-            tabLinksByHostName.Enter += (sender, e) => { controller.Reports.ElementAt(0).SuggTree.PrepareIfNeeded(); };
-            tabLinksByAnchorText.Enter += (sender, e) => { controller.Reports.ElementAt(0).SuggTree.PrepareIfNeeded(); };
-            tabLinksByLinkType.Enter += (sender, e) => { controller.Reports.ElementAt(0).SuggTree.PrepareIfNeeded(); };
+            // Each of the four grouping tabs prepares the tree of its own tab when entered.
+            tabLinksByRootDomain.Enter += (sender, e) => { suggTreeLinksByRootDomain.PrepareIfNeeded(); };
+            tabLinksByHostName.Enter += (sender, e) => { suggTreeLinksByHostName.PrepareIfNeeded(); };
+            tabLinksByAnchorText.Enter += (sender, e) => { suggTreeLinksByAnchorText.PrepareIfNeeded(); };
+            tabLinksByLinkType.Enter += (sender, e) => { suggTreeLinksByLinkType.PrepareIfNeeded(); };
 
             LocalizedEnumComboHelper.SetDataSource<LinksFilterEnum>(tsCmbShowWhat.ComboBox);
             tsCmbShowWhat.SelectedIndex = 0;
