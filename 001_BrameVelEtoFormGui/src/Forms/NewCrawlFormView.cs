@@ -69,6 +69,7 @@ namespace BrameVel.EtoFormGui.Forms
             ThemeManager.SetActionButtomTheme(DefaultButton, ThemeManager.CurrentTheme.ActionButton);
 
             Load += NewCrawlFormView_Load;
+            Closed += (sender, e) => controller.NewCrawlForm_Closed();
 
             this.DefaultButton.Click += this.DefaultButton_Click;
         }

@@ -341,6 +341,11 @@ namespace BrameVel.WinFormGui.Forms
             ReactOnAddressChanges();
         }
 
+        public void NewCrawlForm_Closed()
+        {
+            TheApp.Instance.EditionChanged -= new EventHandler<BrameVel.Spider.ItemEventArgs<BrameVel.WinFormGui.EditionMediators.IEditionMediator>>(Instance_EditionChanged);
+        }
+
         public void NewCrawlForm_Load()
         {
             TheApp.Instance.EditionChanged += new EventHandler<BrameVel.Spider.ItemEventArgs<BrameVel.WinFormGui.EditionMediators.IEditionMediator>>(Instance_EditionChanged);
