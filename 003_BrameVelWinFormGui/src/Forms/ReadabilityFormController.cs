@@ -79,8 +79,8 @@ namespace BrameVel.WinFormGui.Forms
                 }
             };
 
-            dicColors[EnumScoreSystem.FleshKincaid] = new ColorGradient(0, 100, FennodexColor.Red, FennodexColor.Green);
-            dicColors[EnumScoreSystem.FleshReadingEase] = new ColorGradient(0, 16, FennodexColor.Green, FennodexColor.Red);
+            dicColors[EnumScoreSystem.FleshKincaid] = new ColorGradient(0, 16, FennodexColor.Green, FennodexColor.Red);
+            dicColors[EnumScoreSystem.FleshReadingEase] = new ColorGradient(0, 100, FennodexColor.Red, FennodexColor.Green);
             dicColors[EnumScoreSystem.Gunning] = new ColorGradient(0, 16, FennodexColor.Green, FennodexColor.Red);
             dicColors[EnumScoreSystem.SMOG] = new ColorGradient(0, 16, FennodexColor.Green, FennodexColor.Red);
             dicColors[EnumScoreSystem.Coleman] = new ColorGradient(0, 16, FennodexColor.Green, FennodexColor.Red);
