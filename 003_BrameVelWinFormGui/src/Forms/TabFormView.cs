@@ -51,7 +51,8 @@ namespace BrameVel.WinFormGui.Forms
 				if (components != null) {
 					components.Dispose();
 				}
-				controller.Dispose(disposing);
+				if (controller != null)
+					controller.Dispose(disposing);
 			}
 			SafeBaseDisposing(disposing);
 		}
