@@ -840,6 +840,7 @@ namespace BrameVel.WinFormGui.Forms
     {
       // The order matters: close and dispose the view before clearing the reference, then dispose
       // this controller. Any later call that touches the view will throw.
+      TheApp.Instance.EditionChanged -= Instance_EditionChanged;
       this.view.CloseForm();
       this.view.DisposeForm();
       this.view = null;
