@@ -49,8 +49,8 @@ namespace BrameVel.WinFormGui.Helpers
 
 		private void StartCollectingTelemetryData()
 		{
-			// Hits are always queued, but no worker starts while anonymous telemetry is disabled,
-			// so the queue grows until it is enabled.
+			// Hits are only queued while anonymous telemetry is enabled, and no worker starts
+			// while it is disabled.
 			if (!TheApp.Instance.AppState.AnonymousTelemetryData)
 			{
 				return;
@@ -133,6 +133,10 @@ namespace BrameVel.WinFormGui.Helpers
 			if (!string.IsNullOrWhiteSpace(viewportSize))
 			{
 				appTelemetryInfo.ClientInfo.ViewportSize = viewportSize;
+			}
+			if (!TheApp.Instance.AppState.AnonymousTelemetryData)
+			{
+				return;
 			}
 			object obj = this.lockTicket;
 			bool lockTaken = false;
