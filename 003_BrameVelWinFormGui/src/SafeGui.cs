@@ -618,9 +618,8 @@ namespace BrameVel.WinFormGui
                 if (comboBox.IsDisposed) return -1;
                 if (!comboBox.IsHandleCreated)
                 {
-                    // Reports index 0 rather than -1 when the handle does not exist, which looks
-                    // the same as the first item being selected.
-                    return 0;
+                    // Reports -1 when the handle does not exist, the same as no selection.
+                    return -1;
                 }
                 return comboBox.SelectedIndex;
             }
