@@ -253,28 +253,30 @@ namespace BrameVel.EtoFormGui.Controls
 				// Ratio of plot width to selection width; a 100px selection in a 400px plot
 				// multiplies ZoomFactorX by 4.
 				float deltaScreenX = (graphArea.Width) / Math.Abs(pointEnd.X - pointStart.X);
+				float oldZoomX = this.ZoomFactorX;
 				this.ZoomFactorX *= deltaScreenX;
 
 				float deltaScreenY = (graphArea.Height) / Math.Abs(pointEnd.Y - pointStart.Y);
+				float oldZoomY = this.ZoomFactorY;
 				this.ZoomFactorY *= deltaScreenY;
 
 				float currPanelCenterX = pointStart.X + (pointEnd.X - pointStart.X) / 2;
 				float scrCenterX = this.graphArea.X + this.graphArea.Width / 2;
 				// Shifts by the distance between the selection centre and the plot centre, as a
-				// fraction of plot width.
-				OffsetFactorX += ((scrCenterX - currPanelCenterX) / this.graphArea.Width);
+				// fraction of plot width at the zoom before this one.
+				OffsetFactorX += ((scrCenterX - currPanelCenterX) / this.graphArea.Width) / oldZoomX;
 
 				// The lower edge of the selection becomes the new baseline, whichever way the drag
 				// went.
 				if(pointEnd.Y > pointStart.Y)
 				{
 					float bottomY = pointEnd.Y;
-					OffsetFactorY += ((this.graphArea.Y + this.graphArea.Height - bottomY) / this.graphArea.Height);
+					OffsetFactorY += ((this.graphArea.Y + this.graphArea.Height - bottomY) / this.graphArea.Height) / oldZoomY;
 				}
 				else
 				{
 					float bottomY = pointStart.Y;
-					OffsetFactorY += ((this.graphArea.Y + this.graphArea.Height - bottomY) / this.graphArea.Height);
+					OffsetFactorY += ((this.graphArea.Y + this.graphArea.Height - bottomY) / this.graphArea.Height) / oldZoomY;
 				}
 			}
 
@@ -403,7 +405,7 @@ namespace BrameVel.EtoFormGui.Controls
 			float barSpace = barWidth / 2;
 			float barSpaceOffset = (barWidth - barSpace) / 2;
 			// 90% of height is used at zoom 1, so the tallest bar stops below the top edge.
-			double usable_hgt = graphArea.Height / max * 0.90f  * this.ZoomFactorY;
+			double usable_hgt = graphArea.Height / (max > 0 ? max : 1) * 0.90f  * this.ZoomFactorY;
 			int modder = values.Count % 2;
 			int rolleren = values.Count / 2;
 			float axisY = graphArea.Y + graphArea.Height;
