@@ -1403,6 +1403,11 @@ namespace BrameVel.EtoFormGui.Forms {
             var tp = tabControl.SelectedPage;
             if (tp == null)
                 return;
+            // Each grouping tab prepares its own tree when entered.
+            if (tp == tabLinksByRootDomain) suggTreeLinksByRootDomain.PrepareIfNeeded();
+            else if (tp == tabLinksByHostName) suggTreeLinksByHostName.PrepareIfNeeded();
+            else if (tp == tabLinksByAnchorText) suggTreeLinksByAnchorText.PrepareIfNeeded();
+            else if (tp == tabLinksByLinkType) suggTreeLinksByLinkType.PrepareIfNeeded();
             var page = UISuggestionsHelper.GetSelectedPage(tp);
             this.controller.OnPageNodeSelected(sender, new CrawledPageEventArgs(page, null));
         }
