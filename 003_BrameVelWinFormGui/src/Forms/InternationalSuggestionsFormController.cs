@@ -179,10 +179,8 @@ namespace BrameVel.WinFormGui.Forms
             EventHandler<ItemEventArgs<CrawlingSession>> evt = this.SessionChanged;
             if (evt != null)
             {
-                // BeginInvoke runs the subscribers on a thread-pool thread and does not wait for
-                // them. Handlers that touch controls must marshal back to the UI thread
-                // themselves.
-                evt.BeginInvoke(this, e, null, null);
+                // Subscribers are invoked synchronously on the calling thread.
+                evt(this, e);
             }
         }
 
@@ -193,9 +191,8 @@ namespace BrameVel.WinFormGui.Forms
             EventHandler<CrawlCountsEventArgs> evt = this.CountsComputed;
             if (evt != null)
             {
-                // As with SessionChanged, the counts are delivered asynchronously.
-                // LoadUIOnDataReady continues without waiting for subscribers to finish.
-                evt.BeginInvoke(this, e, null, null);
+                // As with SessionChanged, the counts are delivered synchronously.
+                evt(this, e);
             }
         }
         #endregion

@@ -626,7 +626,7 @@ namespace BrameVel.WinFormGui.Forms
         {
             var temp = CountsComputed;
             if (temp != null)
-                temp.BeginInvoke(this, e, null, null);
+                temp(this, e);
         }
 
         #endregion

@@ -423,10 +423,8 @@ namespace BrameVel.WinFormGui.Forms
             var handler = this.CountsComputed;
             if (handler != null)
             {
-                // BeginInvoke runs handlers on a thread-pool thread, so listeners must marshal to
-                // the UI themselves. On a multicast delegate with more than one subscriber
-                // BeginInvoke throws ArgumentException.
-                handler.BeginInvoke(this, e, null, null);
+                // Subscribers are invoked synchronously on the calling thread.
+                handler(this, e);
             }
         }
 

@@ -87,17 +87,14 @@ namespace BrameVel.WinFormGui.Forms
 
         public event EventHandler<CrawlCountsEventArgs> CountsComputed;
         /// <summary>
-        /// BeginInvoke runs each handler on a thread-pool thread and never waits for it. Handlers
-        /// must marshal to the UI thread themselves and cannot rely on finishing before this method
-        /// returns. BeginInvoke on a delegate with more than one handler throws, so this event
-        /// supports a single subscriber.
+        /// Subscribers are invoked synchronously on the calling thread, one after another.
         /// </summary>
         protected void OnCountsComputed(CrawlCountsEventArgs e)
         {
             EventHandler<CrawlCountsEventArgs> handler = this.CountsComputed;
             if (handler != null)
             {
-                handler.BeginInvoke(this, e, null, null);
+                handler(this, e);
             }
         }
 

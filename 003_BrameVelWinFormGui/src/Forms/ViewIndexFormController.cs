@@ -75,7 +75,7 @@ namespace BrameVel.WinFormGui.Forms
             EventHandler<ItemEventArgs<CrawlingSession>> handler = this.SessionChanged;
             if (handler != null)
             {
-                handler.BeginInvoke(this, e, null, null);
+                handler(this, e);
             }
         }
 
@@ -86,7 +86,7 @@ namespace BrameVel.WinFormGui.Forms
             EventHandler<CrawlCountsEventArgs> handler = this.CountsComputed;
             if (handler != null)
             {
-                handler.BeginInvoke(this, e, null, null);
+                handler(this, e);
             }
         }
 

@@ -38,10 +38,8 @@ namespace BrameVel.WinFormGui.Forms
             var handler = SessionChanged;
             if (handler != null)
             {
-                // BeginInvoke runs the handlers on a thread-pool thread, so subscribers must
-                // marshal to the UI thread themselves; it also works only when a single handler is
-                // attached, because delegates with several targets throw ArgumentException.
-                handler.BeginInvoke(this, e, null, null);
+                // Subscribers are invoked synchronously on the calling thread.
+                handler(this, e);
             }
         }
 
@@ -51,7 +49,7 @@ namespace BrameVel.WinFormGui.Forms
             var handler = CountsComputed;
             if (handler != null)
             {
-                handler.BeginInvoke(this, e, null, null);
+                handler(this, e);
             }
         }
         #endregion

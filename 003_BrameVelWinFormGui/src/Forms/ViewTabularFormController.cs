@@ -114,10 +114,8 @@ namespace BrameVel.WinFormGui.Forms
       EventHandler<ItemEventArgs<CrawlingSession>> temp = this.SessionChanged;
       if (temp != null)
       {
-        // BeginInvoke runs the handlers on a thread-pool thread, so subscribers must marshal to
-        // the UI thread themselves. It also works only for a single-subscriber delegate; with
-        // several subscribers the call throws.
-        temp.BeginInvoke(this, e, null, null);
+        // Subscribers are invoked synchronously on the calling thread.
+        temp(this, e);
       }
     }
 
@@ -127,9 +125,8 @@ namespace BrameVel.WinFormGui.Forms
       EventHandler<CrawlCountsEventArgs> temp = this.CountsComputed;
       if (temp != null)
       {
-        // Same as SessionChanged: handlers run asynchronously off the UI thread, and only one
-        // subscriber is supported.
-        temp.BeginInvoke(this, e, null, null);
+        // Same as SessionChanged: handlers run synchronously on the calling thread.
+        temp(this, e);
       }
     }
 
