@@ -348,7 +348,9 @@ namespace BrameVel.WinFormGui.Forms
 
 		private void linkFinder_PercentageChanged(object sender, LinkFinderProgressionEventArgs e)
 		{
-			view.linkFinder_PercentageChanged(sender, e);
+			var currentView = view;
+			if (currentView != null && !currentView.IsFormDisposed)
+				currentView.linkFinder_PercentageChanged(sender, e);
 			Processing_PercentageChanged(sender, e);
 		}
 
