@@ -104,6 +104,9 @@ namespace BrameVel.WinFormGui.Controls
             var watch = new System.Diagnostics.Stopwatch();
             watch.Start();
             var dicCrawl = new Dictionary<string, ICrawlNode>(StringComparer.InvariantCulture);
+            // The view fills dicCrawl with page nodes only in posted actions, so the keys already
+            // seen are kept here as well.
+            var seenPageKeys = new HashSet<string>(StringComparer.InvariantCulture);
             var evalulator = new ProgressiveLauncher(pagesList.Count);
             foreach (CrawledPage page in pagesList)
             {
@@ -121,7 +124,7 @@ namespace BrameVel.WinFormGui.Controls
                 string pageKey = GetPageKey(page);
                 // Pages with the same authority and path are counted in Dupes and dropped. Only
                 // the first occurrence gets a node.
-                if (dicCrawl.ContainsKey(pageKey))
+                if (dicCrawl.ContainsKey(pageKey) || !seenPageKeys.Add(pageKey))
                 {
                     dupes++;
                     continue;
