@@ -84,6 +84,13 @@ namespace BrameVel.WinFormGui.Forms
             {
                 return;
             }
+
+            // Without a session nothing was computed, so there are no reports to bind.
+            if (gaSugg == null)
+            {
+                base.LoadUIOnDataReady();
+                return;
+            }
             BuildReportList();
             var ctx = new ExportContext { ReportName = this.CalculateExportName(Strings.ExportGASuggestions, crawlSession) };
             view.BindSummary(ctx, RepDescr<GASuggEnum>.GetSummaryList(Reports, gaSugg.ValidPages, totItems, crawlSession, view.GetSummaryItemBuilder()));

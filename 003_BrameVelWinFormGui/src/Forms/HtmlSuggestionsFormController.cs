@@ -148,6 +148,13 @@ namespace BrameVel.WinFormGui.Forms
             {
                 return;
             }
+
+            // Without a session nothing was computed, so there are no reports to bind.
+            if (htmlSugg == null)
+            {
+                base.LoadUIOnDataReady();
+                return;
+            }
             BuildReportList();
             Reports.Sort(view.myComp);
             var ctx = new ExportContext { ReportName = this.CalculateExportName(Strings.ExportHtmlSuggestions, crawlSession) };

@@ -132,6 +132,13 @@ namespace BrameVel.WinFormGui.Forms
             {
                 return;
             }
+
+            // Without a session nothing was computed, so there are no reports to bind.
+            if (perfSugg == null)
+            {
+                base.LoadUIOnDataReady();
+                return;
+            }
             BuildReportList();
             var ctx = new ExportContext { ReportName = this.CalculateExportName(Strings.ExportPerfSuggestions, crawlSession) };
             view.BindSummary(ctx, RepDescr<PerfSuggEnum>.GetSummaryList(Reports, perfSugg.ValidPages, totItems, crawlSession, view.GetSummaryItemBuilder()));

@@ -514,6 +514,13 @@ namespace BrameVel.WinFormGui.Forms
 
             if (this.view.Aborted) return;
 
+            // Without a session nothing was computed, so there are no reports to bind.
+            if (this.urlSugg == null)
+            {
+                base.LoadUIOnDataReady();
+                return;
+            }
+
 
 
             // Appends to reports without clearing it first. If this method runs again on the same
