@@ -445,6 +445,10 @@ namespace BrameVel.WinFormGui.Forms
 		public HistoBucketCollection<CrawledPage> GetSelectedColumnHistoBucket(int colIdx)
 		{
 			var col = this.grid.Columns[colIdx];
+			if (this.controller.ReadSugg == null)
+			{
+				return null;
+			}
 
 			// The special ones
 			if (col == this.colWords)
