@@ -169,6 +169,9 @@ namespace BrameVel.Tests
             var page = Page("/r", "<html><body><p>The cat sat on the mat. It was a sunny day and the cat was happy.</p></body></html>");
             var form = new ReadabilityForm();
             Open(form, session);
+            // A click on the Words column before any computation has no histogram to show.
+            var columns = ((BrameVel.EtoFormGui.Controls.DataGridViewEx.DataGridViewExView)((IReadabilityFormView)form).GetDataGridViewExView()).Columns;
+            ((ReadabilityFormController)form.Controller).CellEnter(columns.IndexOf(columns.OfType<BrameVel.EtoFormGui.Controls.DataGridViewEx.GridColumnEx>().Single(c => c.Name == "colWords")), null);
             Run(form, ((ReadabilityFormController)form.Controller).Compute);
 
             var row = Assert.Single(((IReadabilityFormView)form).GetDataGridViewExView().GetAllItems().Cast<ReadabilityItem>());

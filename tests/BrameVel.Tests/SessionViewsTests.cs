@@ -107,6 +107,19 @@ namespace BrameVel.Tests
             Assert.Contains("| 404 |", dump);
             Assert.Contains("| Lost |", dump);
             Assert.Contains("| Moved |", dump);
+
+            // Once the tab is closed, a later edition change no longer reaches its released view.
+            ((BrameVel.WinFormGui.GuiInterfaces.IClosableForm)view).OnFormClosed();
+            TheApp.Instance.FireOnEditionChangedEvent();
+        }
+
+        [Fact]
+        public void FindInAGridWithNoRowsFindsNothing()
+        {
+            OpenTabular(out var grid);
+            grid.SortableBind(new List<CrawledPage>());
+
+            Assert.False(grid.FindRow(false, false, 0, 0, "ex.com", out int row, out int col, out bool looped));
         }
 
         [Fact]
