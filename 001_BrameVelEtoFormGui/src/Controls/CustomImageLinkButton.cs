@@ -374,7 +374,7 @@ namespace BrameVel.EtoFormGui.Controls
                 ImageDisabled = ImagePassive;
             // Any image position other than Left or Right stacks the image above the text with
             // both centred.
-            bool alignImageLeft = ImagePosition != ButtonImagePosition.Left && ImagePosition != ButtonImagePosition.Right;
+            bool imageStacked = ImagePosition != ButtonImagePosition.Left && ImagePosition != ButtonImagePosition.Right;
             SizeF textSize = SizeF.Empty;
             Font textFont = SystemFonts.Default();
             if (!String.IsNullOrEmpty(Text))
@@ -393,8 +393,8 @@ namespace BrameVel.EtoFormGui.Controls
                 Size size = img.Size;
                 if (Orientation == Orientation.Horizontal)
                 {
-                    float x = alignImageLeft ? (this.Size.Height - size.Height - Spacing - textSize.Height) / 2 : (this.Size.Height - size.Height) / 2;
-                    graphics.DrawImage(img, alignImageLeft ? (this.Size.Width - size.Width) / 2f : Padding, x);
+                    float x = imageStacked ? (this.Size.Height - size.Height - Spacing - textSize.Height) / 2 : (this.Size.Height - size.Height) / 2;
+                    graphics.DrawImage(img, imageStacked ? (this.Size.Width - size.Width) / 2f : Padding, x);
                 }
                 else
                 {
@@ -438,10 +438,10 @@ namespace BrameVel.EtoFormGui.Controls
                 // Four pixels are always kept free; padding and spacing are also reserved when the
                 // image sits beside the text.
                 int stop = 4;
-                if (!alignImageLeft)
+                if (!imageStacked)
                     stop += Padding * 2 + ((img != null && !String.IsNullOrEmpty(this.Text)) ? Spacing : 0);
                 int maxTextWidth = size - stop;
-                if (!alignImageLeft)
+                if (!imageStacked)
                     maxTextWidth -= imgSize;
                 // Text that does not fit is cut and ends with "...". Characters are added while
                 // the result fits. For example, if "Hel..." fits but "Hell..." does not, "Hel..."
@@ -472,13 +472,13 @@ namespace BrameVel.EtoFormGui.Controls
                 }
 
                 int shift = Padding;
-                if (!alignImageLeft && img != null && !String.IsNullOrEmpty(this.Text))
+                if (!imageStacked && img != null && !String.IsNullOrEmpty(this.Text))
                 {
                     shift += Spacing;
                 }
                 float x;
                 float y;
-                if (alignImageLeft)
+                if (imageStacked)
                 {
                     if (Orientation == Orientation.Horizontal)
                     {
