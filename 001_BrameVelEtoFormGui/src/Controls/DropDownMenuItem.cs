@@ -202,10 +202,8 @@ namespace BrameVel.EtoFormGui.Controls
                     // Selecting the already selected item raises no event.
                     if (SelectedIndex == i)
                     { return; }
-                    // The setter already raises SelectedIndexChanged, so a new selection raises
-                    // the event twice.
+                    // The setter raises SelectedIndexChanged.
                     SelectedIndex = i;
-                    OnSelectedIndexChanged();
                     return;
                 }
             }
