@@ -16,6 +16,7 @@ namespace BrameVel.EtoFormGui.Forms
     public MozscapeAuthForm()
     {
       InitializeComponent();
+      controller = new MozscapeAuthFormController();
       Icon = Icon.FromResource("BrameVel.EtoFormGui.Images.mozscape.ico");
 
       var resources = new ComponentResourceManager(typeof(WinFormGui.Forms.MozscapeAuthForm));
