@@ -380,9 +380,8 @@ namespace BrameVel.EtoFormGui.Tools
 
         public void SetResults(ICollection<CrawledPage> resultList, SearchPageCriteria searchCriteria)
         {
-            // The labels are set through a posted call, so this method can be called from a worker
-            // thread. The text boxes are then updated later on the UI thread, after the data store
-            // below has been set.
+            // The labels and the grid are set through a posted call, so this method can be called
+            // from a worker thread.
             SafeEtoGui.SafePost(() =>
             {
                 // A null criteria object leaves the criteria box empty.
@@ -390,12 +389,12 @@ namespace BrameVel.EtoFormGui.Tools
                 // The count uses the current culture so its digit grouping matches the rest of the
                 // localized interface.
                 txtPagesFound.Text = resultList.Count.ToString(CultureInfo.CurrentCulture);
+                // The list is wrapped in a new FilterCollection on every call, so a later search
+                // replaces the rows instead of adding to them. OnFilled is raised only after the
+                // grid holds the new rows.
+                dataGrid.DataStore = new FilterCollection<CrawledPage>(resultList);
+                controller.OnFilled(EventArgs.Empty);
             });
-            // The list is wrapped in a new FilterCollection on every call, so a later search
-            // replaces the rows instead of adding to them. OnFilled is raised only after the grid
-            // holds the new rows.
-            dataGrid.DataStore = new FilterCollection<CrawledPage>(resultList);
-            controller.OnFilled(EventArgs.Empty);
         }
         
         public CrawledPage GetCurrentRowItem()
