@@ -27,6 +27,9 @@ namespace BrameVel.WinFormGui.Controls
 			this.zgc.Name = "zgc";
 			this.zgc.Size = new System.Drawing.Size(200, 160);
 			this.zgc.TabIndex = 0;
+			this.zgc.Click += new System.EventHandler(this.BreakDownPieGraph_Click);
+			this.zgc.MouseHover += new System.EventHandler(this.BreakDownPieGraph_MouseHover);
+			this.zgc.MouseLeave += new System.EventHandler(this.BreakDownPieGraph_MouseLeave);
 			// 
 			// BreakDownPieGraph
 			// 

@@ -106,11 +106,12 @@ namespace BrameVel.WinFormGui.Controls
 
 		/// <summary>
 		/// SetParameters must have been called before this, or reading TitleFunc throws
-		/// NullReferenceException. A null or empty breakdown still sets the title and redraws, but
-		/// adds no slices.
+		/// NullReferenceException. The earlier slices are cleared first; a null or empty breakdown
+		/// still sets the title and redraws, but adds no slices.
 		/// </summary>
 		public void GraphBreakDown()
 		{
+			this.zgc.Clear();
 			this.zgc.Visible = true;
 			if (this.parameters.TitleFunc != null)
 				this.zgc.Title = parameters.TitleFunc();
