@@ -193,6 +193,12 @@ namespace BrameVel.Tests
             string dump = Dump(form);
             Assert.Contains("| http://ex.com/x | A title long enough to pass | Hello world", dump);
             Assert.Contains("- Heading\n", dump);
+
+            // With the stored sets unreadable, a new set can't be saved and stays unsaved.
+            ((IDataExtractionFormView)form).ExpressionSets = null;
+            controller.NewColumnsSet();
+            controller.SaveColumnsSet();
+            Assert.True(controller.isDirty);
         }
 
         [Fact]

@@ -755,6 +755,13 @@ namespace BrameVel.WinFormGui.Forms
                 return;
             }
 
+            // Stored sets that could not be read (see PrepareData) leave nowhere to store this one.
+            if (view.ExpressionSets == null)
+            {
+                view.ShowMessageBoxError(WinFormGui.Resources.Strings.MessageBodyIncompatibleDataExtractionVersion, WinFormGui.Resources.Strings.MessageTitleSorry);
+                return;
+            }
+
             // Set names must be unique apart from the set being saved; the comparison is exact and
             // case-sensitive.
             var other = ((IList<ExpressionsSet>)view.ExpressionSets).Where(
@@ -830,7 +837,11 @@ namespace BrameVel.WinFormGui.Forms
             }
 
 
-            ((IExpressionsSetCollection<ExpressionsSet>)view.ExpressionSets).RemoveItem(selectedExpressionSet);
+            // With no stored sets read, the set was never stored, so it is only cleared.
+            if (view.ExpressionSets != null)
+            {
+                ((IExpressionsSetCollection<ExpressionsSet>)view.ExpressionSets).RemoveItem(selectedExpressionSet);
+            }
 
             view.SetSelectedExpressionsSet(null);
             SetSelectedExpression(null);
