@@ -218,6 +218,7 @@ namespace BrameVel.EtoFormGui.Forms
             // Column is null when the click isn't over a cell column, and ChoseMenuItemsForPage
             // must handle that.
             GridColumnEx column = dgResults.GetCellAt(e.Location).Column as GridColumnEx;
+            contextMenuColumn = column;
 
             // The menu is rebuilt on every click. A null entry from the grid stands for a
             // separator.
@@ -506,7 +507,8 @@ namespace BrameVel.EtoFormGui.Forms
 
             if (item == null) return;
 
-            string columnName = ((GridColumnEx)dgResults.Columns[2]).Name;
+            // The code and DOM items are offered only for the expression column right-clicked.
+            string columnName = contextMenuColumn.Name;
 
             controller.OnShowInSomewhere(onShowInDelegate, item, columnName);
         }
@@ -1446,6 +1448,7 @@ namespace BrameVel.EtoFormGui.Forms
 
         GridColumnEx colUrl;
         GridColumnEx colTitle;
+        GridColumnEx contextMenuColumn;
         #endregion
     }
 }
